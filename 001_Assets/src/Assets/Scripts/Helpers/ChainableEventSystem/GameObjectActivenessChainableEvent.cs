@@ -1,0 +1,26 @@
+using UnityEngine;
+
+namespace Assets.Scripts.Helpers.ChainableEventSystem
+{
+    /// <summary>
+    /// Calls SetActive with the stored flag when the event begins; it finishes at once.
+    /// </summary>
+    public class GameObjectActivenessChainableEvent : ChainableEvent
+    {
+        private readonly GameObject _gameObject;
+        private readonly bool _boolean;
+
+        public GameObjectActivenessChainableEvent(GameObject gameObject, bool boolean)
+        {
+            _gameObject = gameObject;
+            _boolean = boolean;
+        }
+
+        public override void Begin()
+        {
+            base.Begin();
+
+            _gameObject.SetActive(_boolean);
+        }
+    }
+}

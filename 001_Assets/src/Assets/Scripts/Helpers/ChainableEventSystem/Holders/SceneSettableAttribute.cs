@@ -1,0 +1,17 @@
+using System;
+
+namespace Assets.Scripts.Helpers.ChainableEventSystem.Holders
+{
+    /// <summary>
+    /// Marks a field with a vertical-layout flag; no use is shown here.
+    /// </summary>
+    public class SceneSettableAttribute : Attribute
+    {
+        public SceneSettableAttribute(bool vertical)
+        {
+            Vertical = vertical;
+        }
+
+        public bool Vertical { get; private set; }
+    }
+}

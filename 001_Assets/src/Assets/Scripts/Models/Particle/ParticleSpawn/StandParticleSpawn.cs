@@ -1,0 +1,10 @@
+using UnityEngine;
+
+namespace Assets.Scripts.Models.Particle.ParticleSpawn
+{
+	/// <summary>
+	/// Separate type so the stand pool can be referenced on its own.
+	/// </summary>
+	public class StandParticleSpawn : BaseParticleSpawn
+	{}
+}
