@@ -19,9 +19,9 @@ namespace Assets.Scripts.Helpers.Constants
         /// </summary>
         public static Dictionary<EpisodeTypes, int> TotalCoinAmountToPassEpisodeDict = new Dictionary<EpisodeTypes, int>()
         {
-            {EpisodeTypes.Peaceful, 500},
-            {EpisodeTypes.Snow, 500},
-            {EpisodeTypes.Fire, 0},
+            {EpisodeTypes.Episode1, 500},
+            {EpisodeTypes.Episode2, 500},
+            {EpisodeTypes.Episode3, 0},
         };
     }
 }

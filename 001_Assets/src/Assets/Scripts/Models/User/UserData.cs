@@ -82,7 +82,7 @@ namespace Assets.Scripts.Models.User {
 		private void Initialize() {
 			MaxAchievedLevelId = ObscuredPrefs.GetInt("MaxAchievedLevelId", 0);
 			LastPlayedLevelId = ObscuredPrefs.GetInt("LastPlayedLevelId", 0);
-			CurrentCharacterType = (CharacterTypes)ObscuredPrefs.GetInt("CurrentCharacterType", (int)CharacterTypes.Main);
+			CurrentCharacterType = (CharacterTypes)ObscuredPrefs.GetInt("CurrentCharacterType", (int)CharacterTypes.Garbebex);
 			LevelCoinAmounts = DeserializeLevelCoinAmountDictionary();
             // Enum.Parse throws if the stored string is not a ControlScheme name.
             CurrentControlScheme = (ControlScheme)Enum.Parse(typeof(ControlScheme), ObscuredPrefs.GetString(ControlsPrefName, ControlScheme.Analog.ToString()));

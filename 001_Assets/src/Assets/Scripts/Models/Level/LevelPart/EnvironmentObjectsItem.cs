@@ -1,6 +1,5 @@
 using Assets.Solrivan.SolrivanSpawnManager;
 using GarbebexDll.Helpers.Enums;
-using GarbebexDll.Helpers.Extension;
 using GarbebexDll.Helpers.Extensions;
 using UnityEngine;
 

@@ -3,7 +3,6 @@ using Assets.Scripts.Controllers.Level.Parallax;
 using Assets.Scripts.Helpers.Common;
 using Assets.Scripts.Models.Level.LevelPart;
 using GarbebexDll.Helpers.Enums;
-using GarbebexDll.Helpers.Extension;
 using GarbebexDll.Helpers.Extensions;
 using UnityEngine;
 

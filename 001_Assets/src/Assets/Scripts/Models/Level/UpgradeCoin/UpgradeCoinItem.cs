@@ -7,8 +7,6 @@ using Assets.Scripts.Controllers.Level;
 using Assets.Scripts.Helpers.Common;
 using Assets.Scripts.Models.Game.Collidable;
 using GarbebexDll.Helpers.Enums;
-using GarbebexDll.Hero.Helpers.Models;
-using GarbebexDll.Shared.Items;
 using UnityEngine;
 
 namespace Assets.Scripts.Models.Level.UpgradeCoin

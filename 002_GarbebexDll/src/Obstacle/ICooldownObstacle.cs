@@ -1,0 +1,7 @@
+namespace GarbebexDll.Obstacle
+{
+    public interface ICooldownObstacle
+    {
+        int Cooldown { get; set; }
+    }
+}

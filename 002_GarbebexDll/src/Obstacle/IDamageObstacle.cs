@@ -1,0 +1,7 @@
+namespace GarbebexDll.Obstacle
+{
+    public interface IDamageObstacle
+    {
+        int Damage { get; set; }
+    }
+}

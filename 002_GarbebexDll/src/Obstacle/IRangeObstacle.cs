@@ -1,0 +1,7 @@
+namespace GarbebexDll.Obstacle
+{
+    public interface IRangeObstacle
+    {
+        int Range { get; set; }
+    }
+}

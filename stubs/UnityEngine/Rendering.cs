@@ -1,0 +1,128 @@
+// Stand-in for the Unity engine's rendering, with no pixels: a renderer is visible while enabled
+// and active (OnBecameVisible / OnBecameInvisible); sprites, materials and textures are blank
+// placeholders that carry their sizes.
+using System;
+
+namespace UnityEngine
+{
+    public class Renderer : Component
+    {
+        private bool _enabled = true;
+        [NonSerialized] private bool _visible;
+
+        public bool enabled
+        {
+            get { return _enabled; }
+            set
+            {
+                _enabled = value;
+                UpdateVisibility();
+            }
+        }
+
+        public bool isVisible { get { return _visible; } }
+        public int sortingOrder { get; set; }
+        public string sortingLayerName { get; set; } = "Default";
+        public int sortingLayerID { get; set; }
+        public Material material { get; set; } = new Material();
+        public Material sharedMaterial { get { return material; } set { material = value; } }
+
+        public virtual Bounds bounds
+        {
+            get { return new Bounds(transform.position, Vector3.zero); }
+        }
+
+        internal override void OnAttached() { UpdateVisibility(); }
+
+        /// <summary>
+        /// Tells the object's scripts when the renderer comes into or goes out of view.
+        /// </summary>
+        internal void UpdateVisibility()
+        {
+            var visible = _enabled && !_destroyed && gameObject != null && gameObject.activeInHierarchy;
+            if (visible == _visible)
+                return;
+            _visible = visible;
+            foreach (var behaviour in gameObject.GetComponents<MonoBehaviour>())
+                if (behaviour.isActiveAndEnabled || !visible)
+                    Messages.Send(behaviour, visible ? "OnBecameVisible" : "OnBecameInvisible");
+        }
+
+        internal override void OnDetached()
+        {
+            _enabled = false;
+            UpdateVisibility();
+        }
+    }
+
+    public class SpriteRenderer : Renderer
+    {
+        public Sprite sprite { get; set; }
+        public Color color { get; set; } = Color.white;
+        public bool flipX { get; set; }
+        public bool flipY { get; set; }
+        public Vector2 size { get; set; } = Vector2.one;
+
+        public override Bounds bounds
+        {
+            get
+            {
+                var local = sprite != null ? sprite.bounds.size : (Vector3)size;
+                var scale = transform.lossyScale;
+                return new Bounds(transform.position, new Vector3(Mathf.Abs(local.x * scale.x), Mathf.Abs(local.y * scale.y), 0f));
+            }
+        }
+    }
+
+    public class Texture : Object
+    {
+        public int width { get; set; }
+        public int height { get; set; }
+    }
+
+    public class Texture2D : Texture
+    {
+        public Texture2D(int width, int height)
+        {
+            this.width = width;
+            this.height = height;
+        }
+    }
+
+    public class Shader : Object
+    {
+        public static Shader Find(string name) { return new Shader { name = name }; }
+    }
+
+    public class Material : Object
+    {
+        public Material() { }
+        public Material(Material source) { color = source.color; shader = source.shader; mainTexture = source.mainTexture; }
+        public Material(Shader shader) { this.shader = shader; }
+
+        public Color color { get; set; } = Color.white;
+        public Shader shader { get; set; }
+        public Texture mainTexture { get; set; }
+    }
+
+    /// <summary>
+    /// A blank sprite: only its rectangle and pixels per unit.
+    /// </summary>
+    public class Sprite : Object
+    {
+        public Rect rect { get; private set; }
+        public Rect textureRect { get { return rect; } }
+        public float pixelsPerUnit { get; private set; } = 100f;
+        public Texture2D texture { get; private set; }
+
+        public Bounds bounds
+        {
+            get { return new Bounds(Vector3.zero, new Vector3(rect.width / pixelsPerUnit, rect.height / pixelsPerUnit, 0f)); }
+        }
+
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100f)
+        {
+            return new Sprite { texture = texture, rect = rect, pixelsPerUnit = pixelsPerUnit };
+        }
+    }
+}
