@@ -16,4 +16,5 @@ public enum ObjectTypes : byte
     Tent        = 9,
     CheckPoint  = 10,
     DiePoint    = 11,
+    SuperSpeedObject = 12,
 }

@@ -5,7 +5,6 @@ using Assets.Scripts;
 using Assets.Scripts.Behaviours.Characters;
 using Assets.Scripts.Behaviours.Characters.GarbebexCharacter;
 using Assets.Scripts.Controllers.UI;
-using Assets.Scripts.Enums;
 using Assets.Scripts.Models.Game.Collidable.Obstacle.Box;
 using Assets.Scripts.Models.Level.CheckPoint;
 using Assets.Scripts.Models.Level.Parallax;

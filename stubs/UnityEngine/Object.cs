@@ -194,6 +194,7 @@ namespace UnityEngine
 
         [NonSerialized] internal readonly List<Component> _components = new List<Component>();
         [NonSerialized] internal bool _dontDestroyOnLoad;
+        [NonSerialized] internal string _sceneName;
         [NonSerialized] private Transform _transform;
         private bool _activeSelf = true;
         private string _tag = "Untagged";

@@ -100,9 +100,17 @@ namespace UnityEngine
         public Material(Material source) { color = source.color; shader = source.shader; mainTexture = source.mainTexture; }
         public Material(Shader shader) { this.shader = shader; }
 
+        [NonSerialized] private System.Collections.Generic.Dictionary<string, Color> _colors = new System.Collections.Generic.Dictionary<string, Color>();
+
         public Color color { get; set; } = Color.white;
         public Shader shader { get; set; }
         public Texture mainTexture { get; set; }
+
+        /// <summary>
+        /// A named colour of the shader; one never set reads white.
+        /// </summary>
+        public Color GetColor(string name) { return _colors.TryGetValue(name, out var c) ? c : Color.white; }
+        public void SetColor(string name, Color value) { _colors[name] = value; }
     }
 
     /// <summary>
@@ -124,5 +132,19 @@ namespace UnityEngine
         {
             return new Sprite { texture = texture, rect = rect, pixelsPerUnit = pixelsPerUnit };
         }
+    }
+}
+
+namespace UnityEngine
+{
+    public class MeshRenderer : Renderer
+    {
+    }
+
+    /// <summary>
+    /// A particle system's renderer: its material holds the particles' colour.
+    /// </summary>
+    public class ParticleSystemRenderer : Renderer
+    {
     }
 }

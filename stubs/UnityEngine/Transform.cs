@@ -204,6 +204,13 @@ namespace UnityEngine
 
         public void Rotate(float xAngle, float yAngle, float zAngle) { Rotate(new Vector3(xAngle, yAngle, zAngle)); }
 
+        public void RotateAround(Vector3 point, Vector3 axis, float angle)
+        {
+            var by = Quaternion.AngleAxis(angle, axis);
+            position = point + by * (position - point);
+            rotation = by * rotation;
+        }
+
         #endregion
     }
 }

@@ -1,8 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using Assets.Scripts.Behaviours.Characters;
-using Assets.Scripts.Behaviours.Game;
-using Assets.Scripts.Controllers.Audio.VoiceData;
 using Assets.Scripts.Controllers.Game;
 using Assets.Scripts.Models.Game.Collidable;
 using UnityEngine;
@@ -128,14 +126,14 @@ namespace Assets.Scripts.Controllers.Audio
         }
 
         /// <summary>
-        /// MoveStatus.None swaps the rolling loop for a single drift clip, Roll does the reverse,
+        /// MoveStatus.Drift swaps the rolling loop for a single drift clip, Roll does the reverse,
         /// and any other status silences both.
         /// </summary>
         private void BaseCharacterBehaviourOnMoveStatusChanged(MoveStatus moveStatus)
         {
             switch (moveStatus)
             {
-                case MoveStatus.None:
+                case MoveStatus.Drift:
                     StopBallRollingEffect();
                     PlayBallDriftEffect();
                     break;
@@ -373,14 +371,14 @@ namespace Assets.Scripts.Controllers.Audio
         {
             var randomNum = UnityEngine.Random.Range(1, 3);
             AudioController.PlayEffect(EffectAudioSourceTypes.FirstJump,
-                randomNum == 1 ? EffectAudioClipTypes.NormalJump1 : EffectAudioClipTypes.NormalJump2);
+                randomNum == 1 ? EffectAudioClipTypes.FirstJump1 : EffectAudioClipTypes.FirstJump2);
         }
 
         public void PlayWallJumpAudio()
         {
             var randomNum = UnityEngine.Random.Range(1, 3);
             AudioController.PlayEffect(EffectAudioSourceTypes.FirstJump,
-                randomNum == 1 ? EffectAudioClipTypes.NormalJump1 : EffectAudioClipTypes.NormalJump2);
+                randomNum == 1 ? EffectAudioClipTypes.FirstJump1 : EffectAudioClipTypes.FirstJump2);
         }
 
         /// <summary>
@@ -457,7 +455,7 @@ namespace Assets.Scripts.Controllers.Audio
             }
 
             AudioController.PlayEffect(EffectAudioSourceTypes.BoxPushing,
-                isBigBox ? EffectAudioClipTypes.BigBoxPush : EffectAudioClipTypes.SmallBoxPush, 0.1f, true);
+                isBigBox ? EffectAudioClipTypes.BocPushingStrong : EffectAudioClipTypes.BoxPushingLow, 0.1f, true);
         }
 
         public void StopBoxPushingEffect()
@@ -468,7 +466,7 @@ namespace Assets.Scripts.Controllers.Audio
         public void PlayBoxImpactEffect(bool isBigBox)
         {
             AudioController.PlayEffect(EffectAudioSourceTypes.BoxImpact,
-                isBigBox ? EffectAudioClipTypes.BigBoxImpact : EffectAudioClipTypes.SmallBoxImpact);
+                isBigBox ? EffectAudioClipTypes.BoxImpactStrong : EffectAudioClipTypes.BoxImpactLow);
         }
 
         public void PlayCoinCollectAudio()
@@ -499,7 +497,7 @@ namespace Assets.Scripts.Controllers.Audio
         {
             var randomNumber = UnityEngine.Random.Range(1, 3);
             AudioController.PlayEffect(EffectAudioSourceTypes.BallRolling,
-                randomNumber == 1 ? EffectAudioClipTypes.BallRollingMag : EffectAudioClipTypes.BallRollingMed1, 0.8f,
+                randomNumber == 1 ? EffectAudioClipTypes.BallRolling1 : EffectAudioClipTypes.BallRolling2, 0.8f,
                 true);
         }
 
@@ -611,7 +609,7 @@ namespace Assets.Scripts.Controllers.Audio
         {
             var randomNum = UnityEngine.Random.Range(1, 3);
             AudioController.PlayEffect(FindAvailableGeneralAudioSource(),
-                randomNum == 1 ? EffectAudioClipTypes.GarbebexFly1 : EffectAudioClipTypes.GarbebexFly2);
+                randomNum == 1 ? EffectAudioClipTypes.Flying1 : EffectAudioClipTypes.flying2);
         }
 
         public void PlayGarbebexSlidingEffect()
@@ -676,7 +674,7 @@ namespace Assets.Scripts.Controllers.Audio
         {
             var randomNum = UnityEngine.Random.Range(1, 3);
             AudioController.PlayEffect(EffectAudioSourceTypes.GeneralGarbebex,
-                randomNum == 1 ? EffectAudioClipTypes.CheckPointPass1 : EffectAudioClipTypes.CheckPointPass2, 0.5f);
+                randomNum == 1 ? EffectAudioClipTypes.CheckpointPass1 : EffectAudioClipTypes.CheckpointPass2, 0.5f);
         }
 
         public void PlayCrabEffect(AudioSource audioSource)

@@ -10,6 +10,8 @@ namespace Assets.Scripts.Controllers.Input
 		[HideInInspector]
 		public Player PlayerInput;
 
+		public float Deadzone;
+
 		private void Awake()
 		{
 			Instance = this;

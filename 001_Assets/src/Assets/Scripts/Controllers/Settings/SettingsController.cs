@@ -1,4 +1,3 @@
-using Assets.Scripts.Behaviours.UI.Common;
 using Assets.Scripts.Controllers.Audio;
 using UnityEngine;
 using UnityEngine.UI;
@@ -87,7 +86,7 @@ namespace Assets.Scripts.Controllers.Settings
         public void OnMainMenuButtonClicked()
         {
             GarbebexAudioController.Instance.PlayGeneralButtonClickEffect();
-            _garbebex.WindowController.OpenWindowWithParallax(ParallaxWindows.LevelPins, WindowParallaxDirections.Right);
+            _garbebex.WindowController.OpenWindowWithParallax(ParallaxWindows.MainMenu, WindowParallaxDirections.Right);
         }
     }
 }

@@ -10,7 +10,7 @@ namespace Assets.Scripts.Controllers.UI
     /// </summary>
     public class CommonUIController : MonoBehaviour
     {
-        public Camera UICamera;
+        public UnityEngine.Camera UICamera;
         public Transform TransformUICanvasMatchHeight;
         public Transform TransformUICanvasMatchWidth;
         public PopupController PopupController;

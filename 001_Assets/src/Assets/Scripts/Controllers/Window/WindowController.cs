@@ -327,7 +327,7 @@ namespace Assets.Scripts.Controllers.Window
                     episodeTypes = EpisodeTypes.Episode3;
                     break;
                 case (int) ParallaxWindows.Episode4:
-                    episodeTypes = EpisodeTypes.Episode4;
+                    episodeTypes = EpisodeTypes.FinalEpisode;
                     break;
             }
 

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Assets.Scripts.Models.Game.Parallax;
 using Assets.Scripts.Models.User;
 using UnityEngine;
 using UnityEngine.UI;

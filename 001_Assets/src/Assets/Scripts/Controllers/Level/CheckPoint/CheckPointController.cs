@@ -49,7 +49,7 @@ namespace Assets.Scripts.Controllers.Level.CheckPoint
 			SetCheckPoint(1);
 		}
 
-		public void DeleteCheckPointData()
+		public static void DeleteCheckPointData()
 		{
 			if (ObscuredPrefs.HasKey("LatestCheckpoint"))
 			{

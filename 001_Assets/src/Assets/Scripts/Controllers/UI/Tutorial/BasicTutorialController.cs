@@ -16,7 +16,7 @@ namespace Assets.Scripts.Controllers.UI.Tutorial
     /// </summary>
     public class BasicTutorialController : MonoBehaviour
     {
-        public Animator Animator;
+        public UnityEngine.Animator Animator;
         public ControlsSelectorController ControlsSelector;
         public TextMeshProUGUI TextTutorialLeft, TextTutorialRight;
 

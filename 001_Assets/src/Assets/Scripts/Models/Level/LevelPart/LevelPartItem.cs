@@ -1,4 +1,3 @@
-using Assets.Scripts.Behaviours.Enemies;
 using Assets.Scripts.Controllers.Level.LevelPart;
 using Assets.Scripts.Helpers.Common;
 using Assets.Scripts.Models.Game.Collidable;

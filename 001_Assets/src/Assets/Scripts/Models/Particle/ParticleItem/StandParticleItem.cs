@@ -1,6 +1,5 @@
 using Assets.Solrivan.SolrivanSpawnManager;
 using Assets.Scripts.Controllers.Level;
-using Assets.Scripts.Helpers.Optimization;
 using UnityEngine;
 
 namespace Assets.Scripts.Models.Particle.ParticleItem

@@ -133,7 +133,7 @@ namespace Assets.Scripts.Behaviours.Characters.Abilities.Action
                         : //Control lock takes the third priority
                         ControlLock
                             ? 0
-                            : Mathf.Abs(axis) > GarbebexInputController.Instance.Deadzone ? Mathf.Sign(axis) : 0;
+                            : Mathf.Abs(axis) > InputController.Instance.Deadzone ? Mathf.Sign(axis) : 0;
             var axisDirAbs = Mathf.Abs(axisDir);
 
             // IsAttemptingMove is false whenever LookAround or ControlLock zeroes the direction,

@@ -25,7 +25,7 @@ namespace Assets.Scripts.Behaviours.Characters.Abilities.Action
 
         public Vector2 SlideCancelledVector = new Vector2(8, 2);
 
-        public event Action WallStickStarted;
+        public event System.Action WallStickStarted;
 
         protected override void Update()
         {

@@ -10,7 +10,7 @@ namespace Assets.Scripts.Controllers.UI.Tutorial.SkillTutorial
     [RequireComponent(typeof(BoardController))]
     public class SkillTutorialController : MonoBehaviour
 	{
-        public Animator VideoAnimator;
+        public UnityEngine.Animator VideoAnimator;
         [SerializeField] public SkillTutorialAnimators SkillTutorialAnimators = new SkillTutorialAnimators();
 
         public TMPro.TextMeshProUGUI TextTutorialTitle;
@@ -52,7 +52,7 @@ namespace Assets.Scripts.Controllers.UI.Tutorial.SkillTutorial
             {
                 SetAppropriateTutorialTexts(characterAbilityType);
                 SetAppropriateTutorialAnimation(characterAbilityType);
-                Board.Show(closeOnCollectReward: false);
+                Board.Show(isCloseButtonVisible: false);
                 // Rewinds the demo to the start of its first state, then keeps it hidden for a
                 // second after the board opens so it is seen from its beginning.
                 VideoAnimator.Play(0, 0, 0);
@@ -88,7 +88,7 @@ namespace Assets.Scripts.Controllers.UI.Tutorial.SkillTutorial
             TextTutorialDesc.gameObject.SetActive(true);
 
             VideoAnimator.runtimeAnimatorController = CoinTutorialAnimatorController;
-            Board.Show(closeOnCollectReward: false);
+            Board.Show(isCloseButtonVisible: false);
             VideoAnimator.Play(0, 0, 0);
             VideoAnimator.gameObject.SetActive(false);
 

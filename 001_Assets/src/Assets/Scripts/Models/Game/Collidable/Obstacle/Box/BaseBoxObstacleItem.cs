@@ -64,8 +64,8 @@ namespace Assets.Scripts.Models.Game.Collidable.Obstacle.Box
         /// </summary>
         protected virtual void Awake()
         {
-            ObstacleId = (int)ObstacleTypes.StableBox;
-            ObstacleType = ObstacleTypes.StableBox;
+            ObstacleId = (int)ObstacleTypes.Box;
+            ObstacleType = ObstacleTypes.Box;
             Name = "StableBox";
             Description = "This is Stable Box";
 

@@ -1,4 +1,3 @@
-using Assets.Scripts.Models.Game.Common;
 using UnityEngine;
 
 namespace Assets.Scripts.Models.Game.Collidable.Obstacle.DieObstacles.Laser
