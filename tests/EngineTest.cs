@@ -1,5 +1,8 @@
 using System;
 using System.IO;
+using System.Linq;
+using System.Reflection;
+using Assets.Scripts;
 using UnityEngine;
 using Xunit;
 
@@ -16,13 +19,24 @@ namespace Tests
 
         protected EngineTest()
         {
-            PlayerLoop.Reset();
+            Restart();
             PlayerPrefs.Folder = PrefsFolder;
+        }
+
+        /// <summary>
+        /// A new run of the program: no objects, and no handlers left on the game's static events.
+        /// </summary>
+        protected static void Restart()
+        {
+            PlayerLoop.Reset();
+            foreach (var field in typeof(Garbebex).Assembly.GetTypes().SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public)))
+                if (typeof(Delegate).IsAssignableFrom(field.FieldType) && !field.IsLiteral && !field.IsInitOnly)
+                    field.SetValue(null, null);
         }
 
         public virtual void Dispose()
         {
-            PlayerLoop.Reset();
+            Restart();
             if (Directory.Exists(PrefsFolder))
                 Directory.Delete(PrefsFolder, true);
         }

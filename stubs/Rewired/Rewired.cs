@@ -83,8 +83,13 @@ namespace Rewired
             }
         }
 
+        static ReInput()
+        {
+            PlayerLoop.Reseted += () => players = new PlayerHelper();
+        }
+
         public static bool isReady { get { return true; } }
 
-        public static PlayerHelper players { get; } = new PlayerHelper();
+        public static PlayerHelper players { get; private set; } = new PlayerHelper();
     }
 }

@@ -96,6 +96,7 @@ namespace UnityEngine
             _playing = true;
             _pausedAt = -1f;
             _startTime = Time.time + delay / 44100f;
+            Debug.Log("[Audio] " + name + " plays " + clip.name + (loop ? " (loop)" : "") + " at volume " + volume.ToString("0.##"));
         }
 
         public void Stop()

@@ -148,6 +148,7 @@ namespace Assets.Scripts.Controllers.Audio
             // EmptyAudioSourcesObject must be assigned in the scene. Its sources then follow the
             // effect volume in SetEffectAudioSourcesVolumes.
             EmptyEffectAudioSources = EmptyAudioSourcesObject.GetComponents<AudioSource>().ToList();
+            _garbebex.WindowController.WindowOpened += AudioController_WindowOpened;
         }
         #region Music
         /// <summary>
@@ -711,9 +712,16 @@ namespace Assets.Scripts.Controllers.Audio
 
         }
 
+        /// <summary>
+        /// The menus have the main menu music; the game window has the level's.
+        /// </summary>
         private void AudioController_WindowOpened(MainWindows window)
         {
-            
+            var garbebexAudioController = GetComponent<GarbebexAudioController>();
+            if (window == MainWindows.Game)
+                garbebexAudioController.StopMainMenuMusic();
+            else
+                garbebexAudioController.PlayMainMenuMusic();
         }
 
         public void AudioController_ButtonPressed()

@@ -1,0 +1,148 @@
+using System;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using Assets.Scripts;
+using Assets.Scripts.Controllers.Audio;
+using Assets.Scripts.Controllers.Loading;
+using Rewired;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+namespace Example
+{
+    /// <summary>
+    /// The typed commands: input the host feeds the game, and what it reads back.
+    /// </summary>
+    public class Commands
+    {
+        private readonly TextWriter _output;
+
+        public Commands(TextWriter output)
+        {
+            _output = output;
+        }
+
+        private static Player Player { get { return ReInput.players.GetPlayer(0); } }
+
+        private static float Number(string text) { return float.Parse(text, CultureInfo.InvariantCulture); }
+
+        public void Run(string line)
+        {
+            var words = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
+            try
+            {
+                switch (words[0])
+                {
+                    case "frames":
+                        PlayerLoop.RunFrames(words.Length > 1 ? int.Parse(words[1]) : 1);
+                        break;
+                    case "axis":
+                        Player.SetAxis(words[1], Number(words[2]));
+                        break;
+                    case "hold":
+                        Player.SetButton(words[1], true);
+                        break;
+                    case "release":
+                        Player.SetButton(words[1], false);
+                        break;
+                    case "press":
+                        Player.SetButton(words[1], true);
+                        PlayerLoop.RunFrame();
+                        Player.SetButton(words[1], false);
+                        break;
+                    case "click":
+                        Click(string.Join(" ", words.Skip(1)));
+                        break;
+                    case "slider":
+                        Find(words[1]).GetComponent<Slider>().value = Number(words[2]);
+                        break;
+                    case "mouse":
+                        Input.mousePosition = new Vector3(Number(words[1]), Number(words[2]), 0f);
+                        Input.SetMouseButton(0, words[3] == "down");
+                        break;
+                    case "touch":
+                        Touch(words[1], words[2] == "down");
+                        break;
+                    case "state":
+                        State();
+                        break;
+                    default:
+                        _output.WriteLine("unknown command: " + words[0]);
+                        break;
+                }
+            }
+            catch (Exception e) when (e is IndexOutOfRangeException || e is FormatException || e is ArgumentException)
+            {
+                _output.WriteLine("bad command: " + line.Trim() + " (" + e.Message + ")");
+            }
+        }
+
+        private static GameObject Find(string path)
+        {
+            var gameObject = GameObject.Find(path);
+            if (gameObject == null)
+                throw new ArgumentException("no active object at " + path);
+            return gameObject;
+        }
+
+        /// <summary>
+        /// A tap on the object: its pointer click handlers get the click, as the event system
+        /// hands it on.
+        /// </summary>
+        private void Click(string path)
+        {
+            var handlers = Find(path).GetComponents<IPointerClickHandler>();
+            if (handlers.Length == 0)
+                throw new ArgumentException(path + " takes no clicks");
+            _output.WriteLine("clicked " + path);
+            foreach (var handler in handlers)
+                handler.OnPointerClick(new PointerEventData(EventSystem.current) { position = Input.mousePosition });
+        }
+
+        private void Touch(string name, bool down)
+        {
+            var target = GameObject.FindObjectsOfType<MonoBehaviour>().Select(b => b.gameObject).FirstOrDefault(g => g.name == name);
+            if (target == null)
+                throw new ArgumentException("no touch control named " + name);
+            var eventData = new PointerEventData(EventSystem.current) { position = Input.mousePosition, pressPosition = Input.mousePosition };
+            if (down)
+                foreach (var handler in target.GetComponents<IPointerDownHandler>())
+                    handler.OnPointerDown(eventData);
+            else
+                foreach (var handler in target.GetComponents<IPointerUpHandler>())
+                    handler.OnPointerUp(eventData);
+        }
+
+        private void State()
+        {
+            var loading = LoadingController.Instance;
+            if (loading)
+                _output.WriteLine("loading: " + (loading.IsShowing ? "shown" : "hidden") + " under " + SceneBuilder.PathOf(loading.transform.parent ?? loading.transform));
+            var loader = GameObject.Find("GameLoader");
+            _output.WriteLine("loader: " + (loader ? "present" : "gone"));
+            var garbebex = Garbebex.Instance;
+            if (!garbebex)
+            {
+                _output.WriteLine("main scene: not loaded");
+                return;
+            }
+
+            var windowController = garbebex.WindowController;
+            _output.WriteLine("window: " + windowController.CurrentWindow + " (parallax window id " + windowController.CurrentWindowId + ")");
+            var agreement = garbebex.CommonUIController.PopupController.UserAgreementPopupController;
+            _output.WriteLine("user agreement: " + (agreement.gameObject.activeInHierarchy ? "showing" : "hidden"));
+
+            var audio = AudioController.Instance;
+            var playing = audio.MusicAudioSources.Where(s => s.Value.isPlaying).Select(s => s.Key + " " + s.Value.clip.name + " at " + s.Value.volume.ToString("0.##", CultureInfo.InvariantCulture)).ToArray();
+            _output.WriteLine("music: " + (playing.Length > 0 ? string.Join(", ", playing) : "silent"));
+
+            var userData = garbebex.UserData;
+            _output.WriteLine(string.Format(CultureInfo.InvariantCulture, "saved: max level {0}, last level {1}, coins {2}, effect volume {3:0.##}, music volume {4:0.##}, controls {5}",
+                userData.MaxAchievedLevelId, userData.LastPlayedLevelId,
+                string.Join(" ", userData.LevelCoinAmounts.Where(p => p.Value > 0).Select(p => p.Key + ":" + p.Value)),
+                audio.GetVoiceVolume(VoiceTypes.Effect), audio.GetVoiceVolume(VoiceTypes.Music), userData.CurrentControlScheme));
+        }
+    }
+}
