@@ -138,6 +138,21 @@ namespace Example
             var playing = audio.MusicAudioSources.Where(s => s.Value.isPlaying).Select(s => s.Key + " " + s.Value.clip.name + " at " + s.Value.volume.ToString("0.##", CultureInfo.InvariantCulture)).ToArray();
             _output.WriteLine("music: " + (playing.Length > 0 ? string.Join(", ", playing) : "silent"));
 
+            var gameController = garbebex.GameController;
+            var level = gameController.CurrentLevelController;
+            _output.WriteLine("game: " + Assets.Scripts.Controllers.Game.GameController.CurrentGameState + (Assets.Scripts.Controllers.Game.GameController.IsGamePaused ? " (paused)" : "")
+                + (level ? ", level " + level.LevelId + ", coins " + gameController.CoinAmountText.text : ", no level"));
+            var character = gameController.CurrentCharacterBehaviour;
+            if (character && character.gameObject.activeInHierarchy)
+            {
+                var body = character.GetComponent<Rigidbody2D>();
+                var collidable = character.CollidableCharacter;
+                _output.WriteLine(string.Format(CultureInfo.InvariantCulture, "character: at ({0:0.00}, {1:0.00}) velocity ({2:0.00}, {3:0.00}) {4} facing {5}{6}{7}{8}",
+                    body.position.x, body.position.y, body.velocity.x, body.velocity.y, character.CurrentStatus, character.CurrentHorizontalRotation,
+                    collidable.IsOnGround ? ", on ground" : ", in the air", collidable.IsOnWall ? ", on wall" : "",
+                    string.Concat(character.AbilityStates.Where(a => !a.Value.State).Select(a => ", " + a.Key + " locked"))));
+            }
+
             var userData = garbebex.UserData;
             _output.WriteLine(string.Format(CultureInfo.InvariantCulture, "saved: max level {0}, last level {1}, coins {2}, effect volume {3:0.##}, music volume {4:0.##}, controls {5}",
                 userData.MaxAchievedLevelId, userData.LastPlayedLevelId,

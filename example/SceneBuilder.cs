@@ -35,6 +35,11 @@ namespace Example
             return gameObject;
         }
 
+        public static GameObject UiChild(GameObject parent, string name, params Type[] components)
+        {
+            return UiChild(parent.transform, name, components);
+        }
+
         public static GameObject UiChild(Component parent, string name, params Type[] components)
         {
             var gameObject = new GameObject(name, typeof(RectTransform));
@@ -52,6 +57,11 @@ namespace Example
         /// <summary>
         /// A button that calls the target's method when clicked, as the scene wires it.
         /// </summary>
+        public static T Button<T>(GameObject parent, string name, UnityEngine.Object target, string methodName) where T : Button
+        {
+            return Button<T>(parent.transform, name, target, methodName);
+        }
+
         public static T Button<T>(Component parent, string name, UnityEngine.Object target, string methodName) where T : Button
         {
             var button = UiChild(parent, name, typeof(Image)).AddComponent<T>();

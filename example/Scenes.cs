@@ -2,7 +2,24 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Assets.Scripts;
+using Assets.Scripts.Behaviours.Characters;
+using Assets.Scripts.Behaviours.Characters.Abilities;
+using Assets.Scripts.Behaviours.Characters.Abilities.Action;
+using Assets.Scripts.Behaviours.Characters.Abilities.Views;
+using Assets.Scripts.Behaviours.Characters.GarbebexCharacter;
+using Assets.Scripts.Behaviours.Characters.GarbebexParticleBehaviour;
 using Assets.Scripts.Behaviours.UI;
+using Assets.Scripts.Controllers.Animator.Character;
+using Assets.Scripts.Controllers.Camera;
+using Assets.Scripts.Controllers.Game;
+using Assets.Scripts.Controllers.LevelSelect;
+using Assets.Scripts.Controllers.UI.Tutorial;
+using Assets.Scripts.Controllers.UI.Tutorial.SkillTutorial;
+using Assets.Scripts.Models.LevelSelect.LevelPin;
+using Assets.Scripts.Models.Particle.ParticleItem;
+using Assets.Scripts.Models.Particle.ParticleSpawn;
+using Controllers.PopupNotification;
+using Rewired.ComponentControls;
 using Assets.Scripts.Controllers.Audio;
 using Assets.Scripts.Controllers.Game.Settings;
 using Assets.Scripts.Controllers.GameLoader;
@@ -59,6 +76,7 @@ namespace Example
         {
             RegisterLayers();
             SceneManager.Register(MainSceneName, BuildMain);
+            SceneManager.Register("Level1", Level.Build);
             BuildLoader();
         }
 
@@ -102,6 +120,8 @@ namespace Example
             BuildAudio(root);
             garbebex.CommonUIController = BuildCommonUI(root);
             BuildWindows(root, garbebex);
+            garbebex.GameController = BuildGame(root, garbebex);
+            garbebex.CharactersDictionary.Add(CharacterTypes.Garbebex, BuildCharacter(root));
 
             root.SetActive(true);
         }
@@ -113,7 +133,7 @@ namespace Example
             var garbebexAudioController = audio.AddComponent<GarbebexAudioController>();
             garbebexAudioController.AudioController = audioController;
             garbebexAudioController.GeneralAudioListener = audio.AddComponent<AudioListener>();
-            audioController.EmptyAudioSourcesObject = Child(audio, "EmptyAudioSources", typeof(AudioSource));
+            audioController.EmptyAudioSourcesObject = Child(audio, "EmptyAudioSources", typeof(AudioSource), typeof(AudioSource), typeof(AudioSource), typeof(AudioSource), typeof(AudioSource));
 
             foreach (var type in Enum.GetValues(typeof(MusicAudioSourceTypes)).Cast<MusicAudioSourceTypes>().Where(t => t != MusicAudioSourceTypes.None))
                 audioController.MusicAudioSources.Add(type, Child(audio, type + "MusicAudioSource", typeof(AudioSource)).GetComponent<AudioSource>());
@@ -216,6 +236,188 @@ namespace Example
             parallax.ParallaxSlidePositions = new List<float> {-20f, 0f, 20f, 40f, 60f, 80f};
             garbebex.MainMenuParallaxController = parallax;
             garbebex.ParallaxCamera = Child(root, "ParallaxCamera", typeof(Camera)).GetComponent<Camera>();
+
+            var levelSelect = windowController.GarbebexWindows[(int)MainWindows.LevelSelect];
+            var pins = UiChild(levelSelect, "LevelPins", typeof(LevelSelectController));
+            mainMenuController.LevelPinsTransform = pins.transform;
+            for (var levelId = 1; levelId <= 2; levelId++)
+            {
+                var pin = UiChild(pins, "LevelPin", typeof(Image), typeof(GarbebexButton), typeof(LevelPinItem)).GetComponent<LevelPinItem>();
+                pin.LevelId = levelId;
+                pin.ButtonLevelPin = pin.GetComponent<GarbebexButton>();
+                pin.ButtonLevelPin.onClick.AddPersistentListener(pin, nameof(LevelPinItem.OnLevelPinButtonClicked));
+                pin.LevelPinBackgroundImage = pin.GetComponent<Image>();
+                pin.CoinIcon = UiChild(pin, "CoinIcon", typeof(Image)).GetComponent<Image>();
+                pin.CoinText = UiChild(pin, "CoinText", typeof(TextMeshProUGUI)).GetComponent<TextMeshProUGUI>();
+            }
+            var mainMenuWindow = windowController.GarbebexWindows[(int)MainWindows.MainMenu];
+            Button<GarbebexButton>(mainMenuWindow, "PlayButton", null, null).onClick.AddListener(() => windowController.OpenWindow(MainWindows.LevelSelect));
+        }
+
+        private static GameController BuildGame(GameObject root, Garbebex garbebex)
+        {
+            var gameController = Child(root, "Game", typeof(GameController)).GetComponent<GameController>();
+            gameController.SkyBoxSpriteRenderer = Child(gameController, "SkyBox", typeof(SpriteRenderer)).GetComponent<SpriteRenderer>();
+
+            var camera = Child(gameController, "CharacterCamera", typeof(Camera), typeof(CharacterCameraController));
+            camera.tag = "MainCamera";
+            camera.transform.position = new Vector3(0f, 0f, -10f);
+            gameController.CharacterCameraController = camera.GetComponent<CharacterCameraController>();
+
+            var particles = Child(gameController, "ParticleSpawn", typeof(ParticleSpawnController)).GetComponent<ParticleSpawnController>();
+            var prefabs = Child(root, "ParticlePrefabs");
+            prefabs.SetActive(false);
+            particles.GarbebexPooledParticles.Add(CharacterParticleTypes.Jump, ParticleSpawn<JumpParticleSpawn, JumpParticleItem>(particles, prefabs, "Jump"));
+            particles.GarbebexPooledParticles.Add(CharacterParticleTypes.Stand, ParticleSpawn<StandParticleSpawn, StandParticleItem>(particles, prefabs, "Stand"));
+            particles.EnviromentPooledParticles.Add(EnviromentParticleTypes.Coin, ParticleSpawn<CoinParticleSpawn, CoinParticleItem>(particles, prefabs, "Coin"));
+            particles.EnviromentPooledParticles.Add(EnviromentParticleTypes.CheckPoint, ParticleSpawn<CheckPointParticleSpawn, CheckPointParticleItem>(particles, prefabs, "CheckPoint"));
+            gameController.ParticleSpawnController = particles;
+
+            var hud = UiChild(garbebex.CommonUIController.TransformUICanvasMatchHeight, "HUD");
+            gameController.CoinAmountText = UiChild(hud, "CoinAmount", typeof(TextMeshProUGUI)).GetComponent<TextMeshProUGUI>();
+            gameController.ButtonPause = Button<GarbebexButton>(hud, "PauseButton", gameController, nameof(GameController.PauseGame));
+            gameController.ButtonLookAround = Button<Button>(hud, "LookAroundButton", null, null);
+            gameController.UIGameObjects = new[] {gameController.CoinAmountText.gameObject, gameController.ButtonPause.gameObject, gameController.ButtonLookAround.gameObject};
+            foreach (var uiGameObject in gameController.UIGameObjects)
+                uiGameObject.SetActive(false);
+
+            var touchControllers = UiChild(hud, "MobileTouchControllers");
+            gameController.TransformMobileTouchControllers = touchControllers.transform;
+            var joystick = UiChild(touchControllers, "Joystick", typeof(Image), typeof(TouchJoystick), typeof(AnalogTypeSwitcher)).GetComponent<AnalogTypeSwitcher>();
+            joystick.Base = joystick.GetComponent<Image>();
+            gameController.Joystick = joystick;
+            UiChild(touchControllers, "JumpRegion", typeof(Image), typeof(TouchRegion));
+            touchControllers.SetActive(false);
+
+            var skillTutorial = UiChild(hud, "SkillTutorial", typeof(SkillTutorialController)).GetComponent<SkillTutorialController>();
+            ReplaceBoard(skillTutorial.gameObject);
+            skillTutorial.VideoAnimator = UiChild(skillTutorial, "Video", typeof(Animator)).GetComponent<Animator>();
+            skillTutorial.TextTutorialTitle = UiChild(skillTutorial, "Title", typeof(TextMeshProUGUI)).GetComponent<TextMeshProUGUI>();
+            skillTutorial.TextTutorialSubtitle = UiChild(skillTutorial, "Subtitle", typeof(TextMeshProUGUI)).GetComponent<TextMeshProUGUI>();
+            skillTutorial.TextTutorialDesc = UiChild(skillTutorial, "Description", typeof(TextMeshProUGUI)).GetComponent<TextMeshProUGUI>();
+            skillTutorial.CoinTutorialAnimatorController = AnimatorController("CoinTutorial", 3f);
+            foreach (var type in new[] {CharacterAbilityTypes.SuperSpeed, CharacterAbilityTypes.DoubleJump, CharacterAbilityTypes.WallJump, CharacterAbilityTypes.LookAround})
+                skillTutorial.SkillTutorialAnimators.Add(type, AnimatorController(type + "Tutorial", 3f));
+            gameController.SkillTutorialController = skillTutorial;
+
+            var controlsSelector = UiChild(hud, "ControlsSelector", typeof(ControlsSelectorController));
+            ReplaceBoard(controlsSelector);
+            Button<GarbebexButton>(controlsSelector.transform, "ButtonControls", controlsSelector.GetComponent<ControlsSelectorController>(), nameof(ControlsSelectorController.ButtonControlsClicked));
+            Button<GarbebexButton>(controlsSelector.transform, "JoystickControls", controlsSelector.GetComponent<ControlsSelectorController>(), nameof(ControlsSelectorController.JoystickControlsClicked));
+            var basicTutorial = UiChild(hud, "BasicTutorial", typeof(BasicTutorialController)).GetComponent<BasicTutorialController>();
+            basicTutorial.ControlsSelector = controlsSelector.GetComponent<ControlsSelectorController>();
+            basicTutorial.Animator = UiChild(basicTutorial, "Hands", typeof(Animator)).GetComponent<Animator>();
+            basicTutorial.TextTutorialLeft = UiChild(basicTutorial, "Left", typeof(TextMeshProUGUI)).GetComponent<TextMeshProUGUI>();
+            basicTutorial.TextTutorialRight = UiChild(basicTutorial, "Right", typeof(TextMeshProUGUI)).GetComponent<TextMeshProUGUI>();
+
+            var notification = UiChild(hud, "PopupNotification", typeof(CanvasGroup), typeof(PopupNotificationController));
+            typeof(PopupNotificationController).GetField("_text", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                .SetValue(notification.GetComponent<PopupNotificationController>(), UiChild(notification, "Text", typeof(Text)).GetComponent<Text>());
+            return gameController;
+        }
+
+        /// <summary>
+        /// A board set up on the object itself, the way a tutorial or selector holds it.
+        /// </summary>
+        private static void ReplaceBoard(GameObject gameObject)
+        {
+            var board = gameObject.GetComponent<BoardController>();
+            board.EntryAnimation = "entry";
+            board.ExitAnimation = "exit";
+            board.LoopAnimation = "loop";
+            board.CloseButtonActive = "loop_close";
+            if (!gameObject.GetComponentInChildren<SkeletonGraphic>(true))
+            {
+                var skeleton = UiChild(board, "Skeleton", typeof(SkeletonGraphic)).GetComponent<SkeletonGraphic>();
+                skeleton.skeletonDataAsset = Skeleton(gameObject.name, .5f);
+                skeleton.unscaledTime = true;
+            }
+            board.CloseButton = Button<GarbebexButton>(board, "CloseButton", board, nameof(BoardController.OnCloseButtonClicked)).transform;
+        }
+
+        private static RuntimeAnimatorController AnimatorController(string name, float clipLength)
+        {
+            return new RuntimeAnimatorController {name = name, animationClips = new[] {new AnimationClip {name = name, length = clipLength}}};
+        }
+
+        private static TSpawn ParticleSpawn<TSpawn, TItem>(Component parent, GameObject prefabs, string name) where TSpawn : BaseParticleSpawn where TItem : BaseParticleItem
+        {
+            var spawn = Child(parent, name + "ParticleSpawn", typeof(TSpawn)).GetComponent<TSpawn>();
+            spawn.Container = spawn.transform;
+            spawn.ParticlePrefab = Child(prefabs, name + "Particle", typeof(TItem));
+            return spawn;
+        }
+
+        /// <summary>
+        /// The Garbebex prefab: body, probes, abilities, animator and particles.
+        /// </summary>
+        private static BaseCharacterBehaviour BuildCharacter(GameObject root)
+        {
+            var prefabs = Child(root, "CharacterPrefabs");
+            prefabs.SetActive(false);
+            var character = Child(prefabs, "Garbebex", typeof(Rigidbody2D), typeof(BoxCollider2D), typeof(AudioListener));
+            character.layer = LayerMask.NameToLayer("Character");
+            var body = character.GetComponent<Rigidbody2D>();
+            body.gravityScale = 2f;
+            body.freezeRotation = true;
+            character.GetComponent<BoxCollider2D>().size = new Vector2(.9f, .9f);
+            character.GetComponent<AudioListener>().enabled = false;
+
+            var collidable = character.AddComponent<CollidableCharacter>();
+            collidable.FrontTransform = Child(character, "Front").transform;
+            collidable.FrontTransform.localPosition = new Vector3(.5f, 0f, 0f);
+            collidable.BackTransform = Child(character, "Back").transform;
+            collidable.BackTransform.localPosition = new Vector3(-.5f, 0f, 0f);
+            collidable.BottomTransform = Child(character, "Bottom").transform;
+            collidable.BottomTransform.localPosition = new Vector3(0f, -.5f, 0f);
+            collidable.BackBottomTransform = Child(character, "BackBottom").transform;
+            collidable.BackBottomTransform.localPosition = new Vector3(-.4f, -.5f, 0f);
+
+            var behaviour = character.AddComponent<GarbebexCharacterBehaviour>();
+            var move = character.AddComponent<MoveAbility>();
+            var jump = character.AddComponent<JumpAbility>();
+            var stick = character.AddComponent<StickToWallAbility>();
+            var wallJump = character.AddComponent<WallJumpAbility>();
+            var superSpeed = character.AddComponent<SuperSpeedAbility>();
+            var loopRoll = character.AddComponent<LoopRollAbility>();
+            stick.RelatedAbilities = new BaseAbility[] {jump, move};
+            wallJump.RelatedAbilities = new BaseAbility[] {move, jump};
+            superSpeed.RelatedAbilities = new BaseAbility[] {move, jump};
+            behaviour.Abilities = new List<CharacterAbilityState>
+            {
+                new CharacterAbilityState {AbilityType = CharacterAbilityTypes.SuperSpeed, Ability = superSpeed},
+                new CharacterAbilityState {AbilityType = CharacterAbilityTypes.DoubleJump, Ability = jump},
+                new CharacterAbilityState {AbilityType = CharacterAbilityTypes.WallJump, Ability = wallJump},
+                new CharacterAbilityState {AbilityType = CharacterAbilityTypes.StickToWall, Ability = stick},
+                new CharacterAbilityState {AbilityType = CharacterAbilityTypes.LookAround},
+                new CharacterAbilityState {AbilityType = CharacterAbilityTypes.LoopRoll, Ability = loopRoll}
+            };
+
+            var animator = Child(character, "Animator", typeof(SkeletonAnimator), typeof(MeshRenderer), typeof(Animator), typeof(CharacterAnimatorController), typeof(CharacterTintObject));
+            var skeletonData = Skeleton("Garbebex", 1f);
+            skeletonData.BoneNames.Add("body");
+            animator.GetComponent<SkeletonAnimator>().skeletonDataAsset = skeletonData;
+            var animatorController = animator.GetComponent<CharacterAnimatorController>();
+            animatorController.CharacterAnimator = animator.GetComponent<Animator>();
+            animatorController.GarbebexBodyBoneName = "body";
+            behaviour.Animator = animatorController;
+            var tint = animator.GetComponent<CharacterTintObject>();
+            tint.Skeleton = animator.GetComponent<SkeletonAnimator>();
+            behaviour.CharacterTintObject = tint;
+
+            var particles = Child(character, "Particles", typeof(GarbebexParticleController)).GetComponent<GarbebexParticleController>();
+            particles.GarbebexCharacterBehaviour = behaviour;
+            particles.GarbebexRigidbody2D = body;
+            particles.TransformParticles = particles.transform;
+            particles.JumpParticleSpawnTransform = Child(particles, "JumpSpawn").transform;
+            particles.StandParticleSpawnTransform = Child(particles, "StandSpawn").transform;
+            particles.GarbebexParticles.Add(CharacterParticleTypes.Move, Child(particles, "MoveParticle", typeof(BaseParticleItem)));
+            particles.GarbebexParticles.Add(CharacterParticleTypes.Slide, Child(particles, "SlideParticle", typeof(BaseParticleItem)));
+
+            var indicator = Child(character, "SuperSpeedIndicator", typeof(SpriteRenderer), typeof(SuperSpeedIndicator)).GetComponent<SuperSpeedIndicator>();
+            indicator.Fill = Child(indicator, "Fill", typeof(SpriteRenderer)).GetComponent<SpriteRenderer>();
+            indicator.Fill.size = new Vector2(.2f, 1f);
+            return behaviour;
         }
 
         #endregion

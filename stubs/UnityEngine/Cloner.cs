@@ -28,6 +28,8 @@ namespace UnityEngine
             foreach (var pair in map.ToArray())
                 if (pair.Key is Component source && !(source is Transform))
                     CopyFields(source, pair.Value, map);
+            foreach (var component in map.Values.OfType<Component>())
+                component.OnAttached();
             clone.name = sourceObject.name + "(Clone)";
             var sourceTransform = sourceObject.transform;
             if (parent != null)
@@ -106,6 +108,35 @@ namespace UnityEngine
                     field.SetValue(target, CopyValue(field.GetValue(source), map));
                 }
             }
+        }
+
+        /// <summary>
+        /// What the engine's serializer gives a new script: no serialized string, array, list or
+        /// serializable class is left null.
+        /// </summary>
+        public static void InitializeSerializedFields(object target)
+        {
+            for (var type = target.GetType(); type != null && type.Assembly != typeof(Object).Assembly; type = type.BaseType)
+                foreach (var field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    if (field.IsInitOnly || field.IsDefined(typeof(NonSerializedAttribute), false) || field.GetValue(target) != null)
+                        continue;
+                    if (!field.IsPublic && field.GetCustomAttribute<SerializeField>() == null || !IsSerializable(field.FieldType))
+                        continue;
+                    var fieldType = field.FieldType;
+                    if (fieldType == typeof(string))
+                        field.SetValue(target, "");
+                    else if (fieldType.IsArray)
+                        field.SetValue(target, Array.CreateInstance(fieldType.GetElementType(), 0));
+                    else if (!typeof(Object).IsAssignableFrom(fieldType) && !fieldType.IsValueType &&
+                             fieldType.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null)
+                    {
+                        var value = Activator.CreateInstance(fieldType, true);
+                        field.SetValue(target, value);
+                        if (!(value is System.Collections.IList))
+                            InitializeSerializedFields(value);
+                    }
+                }
         }
 
         private static bool IsSerializable(Type type)

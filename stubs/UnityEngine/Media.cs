@@ -227,6 +227,12 @@ namespace UnityEngine.SceneManagement
         public string name { get; internal set; }
         public bool isLoaded { get; internal set; }
         public int buildIndex { get; internal set; }
+
+        public GameObject[] GetRootGameObjects()
+        {
+            var sceneName = name;
+            return GameObject.All.Where(g => g.transform.parent == null && g._sceneName == sceneName && Object.IsAlive(g)).ToArray();
+        }
     }
 
     /// <summary>
@@ -244,6 +250,11 @@ namespace UnityEngine.SceneManagement
         public static void Register(string sceneName, Action builder) { Builders[sceneName] = builder; }
 
         public static Scene GetActiveScene() { return ActiveScene; }
+
+        public static Scene GetSceneByName(string sceneName)
+        {
+            return new Scene { name = sceneName, isLoaded = GameObject.All.Any(g => g._sceneName == sceneName) };
+        }
 
         public static void LoadScene(string sceneName, LoadSceneMode mode = LoadSceneMode.Single)
         {

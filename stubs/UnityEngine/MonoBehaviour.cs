@@ -198,22 +198,26 @@ namespace UnityEngine
     /// </summary>
     internal static class Messages
     {
-        private static readonly Dictionary<(Type, string), MethodInfo> Cache = new Dictionary<(Type, string), MethodInfo>();
+        private static readonly Dictionary<(Type, string, bool), MethodInfo> Cache = new Dictionary<(Type, string, bool), MethodInfo>();
 
-        public static MethodInfo Find(Type type, string name)
+        /// <summary>
+        /// The most derived method of that name; with two, the one that takes the argument when
+        /// there is one.
+        /// </summary>
+        public static MethodInfo Find(Type type, string name, bool withArgument = false)
         {
-            if (Cache.TryGetValue((type, name), out var cached))
+            if (Cache.TryGetValue((type, name, withArgument), out var cached))
                 return cached;
             MethodInfo found = null;
             for (var t = type; t != null && found == null && t != typeof(Object); t = t.BaseType)
             {
                 var candidates = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
                     .Where(m => m.Name == name && m.GetParameters().Length <= 1 && !m.IsGenericMethodDefinition)
-                    .OrderByDescending(m => m.GetParameters().Length)
+                    .OrderBy(m => m.GetParameters().Length == (withArgument ? 1 : 0) ? 0 : 1)
                     .ToArray();
                 found = candidates.FirstOrDefault();
             }
-            Cache[(type, name)] = found;
+            Cache[(type, name, withArgument)] = found;
             return found;
         }
 
@@ -222,7 +226,7 @@ namespace UnityEngine
         /// </summary>
         public static bool Send(Object target, string name, object argument = null)
         {
-            var method = Find(target.GetType(), name);
+            var method = Find(target.GetType(), name, argument != null);
             if (method == null)
                 return false;
             try

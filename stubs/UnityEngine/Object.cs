@@ -308,6 +308,7 @@ namespace UnityEngine
                     if (required != null && GetComponent(required) == null && !required.IsAbstract)
                         AddComponent(required);
             var component = (Component)Activator.CreateInstance(type, true);
+            Cloner.InitializeSerializedFields(component);
             AttachNew(component);
             return component;
         }

@@ -110,14 +110,17 @@ namespace Assets.Scripts.Controllers.Game
 			var asyncOperation = SceneManager.LoadSceneAsync(_currentLevelSceneName, LoadSceneMode.Additive);
 			yield return new WaitUntil(() => asyncOperation.isDone);
 
-			CurrentLevelController = FindObjectOfType<LevelController>();
+			// The level's objects wake once it is the current level, since they register with it.
+			var levelRoot = SceneManager.GetSceneByName(_currentLevelSceneName).GetRootGameObjects()[0];
+			CurrentLevelController = levelRoot.GetComponentInChildren<LevelController>(true);
 			CurrentLevelController.LevelName = _currentLevelSceneName;
-			FireLevelChanged(CurrentLevelController);
-
 			if (!CurrentCharacterBehaviour)
 			{
 				CurrentCharacterBehaviour = Instantiate(_garbebex.CharactersDictionary[_garbebex.UserData.CurrentCharacterType], transform, false);
+				GarbebexAudioController.Instance.CharacterAudioListener = CurrentCharacterBehaviour.GetComponent<AudioListener>();
 			}
+			levelRoot.SetActive(true);
+			FireLevelChanged(CurrentLevelController);
 			_garbebex.WindowController.OpenWindow(MainWindows.Game);
 			SetUIGameObjectsStatus(true);
 			TransformMobileTouchControllers.gameObject.SetActive(true);
@@ -125,7 +128,6 @@ namespace Assets.Scripts.Controllers.Game
 			CurrentLevelController.PrepareLevel();
 			CurrentCharacterBehaviour.ResetVelocity();
 			CurrentCharacterBehaviour.SetCharacterAbilitiesStatus(true);
-			CurrentLevelController.CheckPointController.ApplyCheckPointLocksToCharacter(CurrentCharacterBehaviour);
 			_garbebex.UserData.LastPlayedLevelId = levelId;
 
 			_currentGameState = GameStates.GameCycle;

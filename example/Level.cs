@@ -1,0 +1,127 @@
+using Assets.Scripts.Controllers.Level;
+using Assets.Scripts.Controllers.Level.CheckPoint;
+using Assets.Scripts.Controllers.Level.EnvironmentObjects;
+using Assets.Scripts.Controllers.Level.LevelPart;
+using Assets.Scripts.Controllers.Level.Parallax;
+using Assets.Scripts.Models.Level.CheckPoint;
+using Assets.Scripts.Models.Level.Coin;
+using Assets.Scripts.Models.Level.DiePoint;
+using Assets.Scripts.Models.Level.LevelPart;
+using Assets.Scripts.Models.Level.Parallax;
+using UnityEngine;
+using static Example.SceneBuilder;
+
+namespace Example
+{
+    /// <summary>
+    /// One small level with placeholder art. From left to right: a wall, the start (checkpoint
+    /// 1), three coins, checkpoint 2, a die point, a frictionless stretch, a loop-roll stretch
+    /// and the final checkpoint. The ground's top is at y = -0.5.
+    /// </summary>
+    public static class Level
+    {
+        public const float WallX = -6f;
+        public const float CheckPoint2X = 8f;
+        public const float DiePointX = 12f;
+        public const float FrictionlessX = 16f;
+        public const float LoopRollX = 20.5f;
+        public const float FinalCheckPointX = 28f;
+
+        /// <summary>
+        /// The level's root stays inactive: the game wakes it once it is the current level.
+        /// </summary>
+        public static void Build()
+        {
+            var root = Root("Level1");
+            var level = root.AddComponent<LevelController>();
+            level.LevelId = 1;
+            level.Tints = new[] {Color.white};
+            level.CameraHorizontalOffset = 2f;
+            level.CameraVerticalOffset = 1f;
+            level.SpriteSkyBox = Sprite("Level1Sky");
+            level.CameraBounds = Child(root, "CameraBounds", typeof(CameraBounds)).GetComponent<CameraBounds>();
+            level.CameraBounds.transform.position = new Vector3(0f, -6f, 0f);
+            level.UpperCameraBounds = Child(root, "UpperCameraBounds", typeof(CameraBounds)).GetComponent<CameraBounds>();
+            level.UpperCameraBounds.transform.position = new Vector3(0f, 20f, 0f);
+
+            var parallax = Child(root, "LevelParallax", typeof(LevelParallaxController));
+            var hills = Child(parallax, "Hills", typeof(SpriteRenderer), typeof(LevelParallaxItem)).GetComponent<LevelParallaxItem>();
+            hills.ParallaxSpeed = 50f;
+            hills.ParallaxMultiplier = new Vector2(.5f, 0f);
+            level.LevelParallaxController = parallax.GetComponent<LevelParallaxController>();
+
+            Ground(root, "Wall", "Wall", new Vector2(WallX - .5f, 4f), new Vector2(1f, 9f));
+            Ground(root, "Floor", "Ground", new Vector2(2f, -1f), new Vector2(24f, 1f));
+            Ground(root, "Frictionless", "FrictionlessGround", new Vector2(FrictionlessX, -1f), new Vector2(4f, 1f));
+            Ground(root, "LoopRoll", "LoopRollGround", new Vector2(LoopRollX, -1f), new Vector2(5f, 1f));
+            Ground(root, "FloorEnd", "Ground", new Vector2(29f, -1f), new Vector2(12f, 1f));
+
+            var parts = Child(root, "LevelParts", typeof(LevelPartController));
+            LevelPart(parts, 1, new Vector2(4f, 3f), new Vector2(22f, 12f));
+            LevelPart(parts, 2, new Vector2(25f, 3f), new Vector2(20f, 12f));
+            parts.SetActive(false);
+            level.LevelPartController = parts.GetComponent<LevelPartController>();
+
+            var checkPoints = Child(root, "CheckPoints", typeof(CheckPointController));
+            CheckPoint(checkPoints, 1, 0f, false);
+            CheckPoint(checkPoints, 2, CheckPoint2X, false);
+            CheckPoint(checkPoints, 3, FinalCheckPointX, true);
+            level.CheckPointController = checkPoints.GetComponent<CheckPointController>();
+
+            var environment = Child(root, "EnvironmentObjects", typeof(EnvironmentObjectsController));
+            for (var i = 0; i < 3; i++)
+                Coin(environment, i + 1, new Vector2(2f + i, 0f));
+            environment.SetActive(false);
+            level.EnvironmentObjectsController = environment.GetComponent<EnvironmentObjectsController>();
+
+            var diePoint = Child(root, "DiePoint", typeof(BoxCollider2D), typeof(DiePointItem));
+            diePoint.transform.position = new Vector3(DiePointX, 0f, 0f);
+            diePoint.GetComponent<BoxCollider2D>().isTrigger = true;
+        }
+
+        private static GameObject Ground(GameObject parent, string name, string layer, Vector2 center, Vector2 size)
+        {
+            var ground = Child(parent, name, typeof(BoxCollider2D), typeof(SpriteRenderer));
+            ground.layer = LayerMask.NameToLayer(layer);
+            ground.transform.position = center;
+            ground.GetComponent<BoxCollider2D>().size = size;
+            ground.GetComponent<SpriteRenderer>().size = size;
+            return ground;
+        }
+
+        private static void LevelPart(GameObject parent, int levelPartId, Vector2 center, Vector2 size)
+        {
+            var part = Child(parent, "LevelPart" + levelPartId, typeof(BoxCollider2D), typeof(LevelPartItem));
+            part.transform.position = center;
+            part.GetComponent<BoxCollider2D>().size = size;
+            part.GetComponent<BoxCollider2D>().isTrigger = true;
+            var item = part.GetComponent<LevelPartItem>();
+            item.LevelPartId = levelPartId;
+            item.TransformParticles = Child(part, "Particles").transform;
+        }
+
+        private static void CheckPoint(GameObject parent, int checkpointId, float x, bool isFinal)
+        {
+            var checkPoint = Child(parent, "CheckPoint", typeof(BoxCollider2D), typeof(CheckPointItem));
+            checkPoint.transform.position = new Vector3(x, 1.5f, 0f);
+            checkPoint.GetComponent<BoxCollider2D>().size = new Vector2(.5f, 4f);
+            checkPoint.GetComponent<BoxCollider2D>().isTrigger = true;
+            var item = checkPoint.GetComponent<CheckPointItem>();
+            item.CheckpointId = checkpointId;
+            item.IsFinalCheckpoint = isFinal;
+            item.RespawnPoint = Child(checkPoint, "RespawnPoint").transform;
+            item.RespawnPoint.position = new Vector3(x, 0f, 0f);
+        }
+
+        private static void Coin(GameObject parent, int coinId, Vector2 position)
+        {
+            var coin = Child(parent, "Coin", typeof(SpriteRenderer), typeof(CircleCollider2D), typeof(CoinItem));
+            coin.transform.position = position;
+            coin.GetComponent<CircleCollider2D>().radius = .3f;
+            coin.GetComponent<CircleCollider2D>().isTrigger = true;
+            var item = coin.GetComponent<CoinItem>();
+            item.CoinId = coinId;
+            item.SpriteRendererCoin = coin.GetComponent<SpriteRenderer>();
+        }
+    }
+}
