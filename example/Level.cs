@@ -15,13 +15,14 @@ namespace Example
 {
     /// <summary>
     /// One small level with placeholder art. From left to right: a wall, the start (checkpoint
-    /// 1), three coins, checkpoint 2, a die point, a frictionless stretch, a loop-roll stretch
-    /// and the final checkpoint. The ground's top is at y = -0.5.
+    /// 1), three coins, checkpoint 2, a coin, a die point, a frictionless stretch, a loop-roll
+    /// stretch and the final checkpoint. The ground's top is at y = -0.5.
     /// </summary>
     public static class Level
     {
         public const float WallX = -6f;
         public const float CheckPoint2X = 8f;
+        public const float CoinAfterCheckPoint2X = 10f;
         public const float DiePointX = 12f;
         public const float FrictionlessX = 16f;
         public const float LoopRollX = 20.5f;
@@ -71,6 +72,7 @@ namespace Example
             var environment = Child(root, "EnvironmentObjects", typeof(EnvironmentObjectsController));
             for (var i = 0; i < 3; i++)
                 Coin(environment, i + 1, new Vector2(2f + i, 0f));
+            Coin(environment, 4, new Vector2(CoinAfterCheckPoint2X, 0f));
             environment.SetActive(false);
             level.EnvironmentObjectsController = environment.GetComponent<EnvironmentObjectsController>();
 
