@@ -1,0 +1,125 @@
+
+using Assets.Scripts.Controllers.Game;
+using CodeStage.AntiCheat.ObscuredTypes;
+using Example;
+using UnityEngine;
+using Xunit;
+using static Tests.Play;
+
+namespace Tests
+{
+    public class LevelTests : EngineTest
+    {
+        [Fact]
+        public void APinLoadsItsLevelWithTheCharacterAtTheFirstCheckpoint()
+        {
+            ToLevel();
+
+            Assert.Equal(GameStates.GameCycle, GameController.CurrentGameState);
+            Assert.Equal(MainWindows.Game, Root.WindowController.CurrentWindow);
+            Assert.Equal(1, Root.GameController.CurrentLevelController.LevelId);
+            Assert.Equal("0/150", Root.GameController.CoinAmountText.text);
+            Assert.Equal(0f, Body.position.x, 2);
+            Assert.True(Character.CollidableCharacter.IsOnGround);
+            Assert.Equal(1, Root.UserData.LastPlayedLevelId);
+        }
+
+        [Fact]
+        public void CoinsAndCheckpointsCountAndTheFinalCheckpointSavesTheLevel()
+        {
+            ToLevel();
+            Run("axis Move 1");
+            Assert.True(Until(() => Body.position.x > Level.CheckPoint2X + 1f));
+            Assert.Equal("3/150", Root.GameController.CoinAmountText.text);
+            Assert.Equal(2, ObscuredPrefs.GetInt("LatestCheckpoint"));
+
+            Assert.True(Until(() => Body.position.x > Level.DiePointX - 2.4f));
+            Run("press Jump");
+            Assert.True(Until(() => Root.WindowController.CurrentWindow == MainWindows.LevelSelect));
+            Frames(60);
+
+            Assert.Equal(1, Root.UserData.MaxAchievedLevelId);
+            Assert.Equal(4, Root.UserData.GetLevelCoinAmount(1));
+            Assert.Equal(GameStates.AfterGame, GameController.CurrentGameState);
+            Assert.Null(GameObject.Find("Level1"));
+            var pins = "Garbebex/Windows/LevelSelectWindow/LevelPins/";
+            Assert.Equal("4/150", GameObject.Find(pins + "LevelPinItem-1/CoinText").GetComponent<TMPro.TextMeshProUGUI>().text);
+            Assert.True(GameObject.Find(pins + "LevelPinItem-2").GetComponent<UnityEngine.UI.Button>().enabled);
+        }
+
+        [Fact]
+        public void TheDiePointKillsAndTheCharacterComesBackAtTheCheckpointWithItsCoins()
+        {
+            ToLevel();
+            Run("axis Move 1");
+            Assert.True(Until(() => Body.position.x > Level.CoinAfterCheckPoint2X + .5f));
+            Assert.Equal("4/150", Root.GameController.CoinAmountText.text);
+
+            Assert.True(Until(() => Character.CurrentStatus == CharacterStatus.Dead));
+            Run("axis Move 0");
+            Assert.True(Until(() => Character.CurrentStatus != CharacterStatus.Dead));
+            Frames(120);
+
+            Assert.Equal(Level.CheckPoint2X, Body.position.x, 1);
+            Assert.Equal("3/150", Root.GameController.CoinAmountText.text);
+            Assert.True(Character.GetComponent<Assets.Scripts.Behaviours.Characters.Abilities.Action.MoveAbility>().enabled);
+        }
+
+        [Fact]
+        public void PauseStopsTimeAndItsMenuContinuesRestartsOrLeaves()
+        {
+            ToLevel();
+            Run("click " + PauseButton);
+            Frames(30);
+            Assert.True(GameController.IsGamePaused);
+            Assert.Equal(0f, Time.timeScale);
+
+            Run("click " + PauseMenu + "ContinueButton");
+            Frames(60);
+            Assert.False(GameController.IsGamePaused);
+            Run("axis Move 1");
+            Frames(60);
+            Run("axis Move 0");
+            Assert.True(Body.position.x > 2f);
+
+            Run("click " + PauseButton);
+            Frames(30);
+            Run("click " + PauseMenu + "RestartButton");
+            Frames(120);
+            Assert.Equal(0f, Body.position.x, 2);
+            Assert.Equal("0/150", Root.GameController.CoinAmountText.text);
+            Assert.Equal(GameStates.GameCycle, GameController.CurrentGameState);
+
+            Run("click " + PauseButton);
+            Frames(30);
+            Run("click " + PauseMenu + "MainMenuButton");
+            Frames(120);
+            Assert.Equal(MainWindows.MainMenu, Root.WindowController.CurrentWindow);
+            Assert.Equal(GameStates.AfterGame, GameController.CurrentGameState);
+            Assert.False(Character.gameObject.activeSelf);
+        }
+
+        [Fact]
+        public void TheFirstLevelLoadRunsTheBasicTutorialUntilTheJump()
+        {
+            ToLevel(withBasicTutorial: true);
+            Assert.True(GameController.IsGamePaused);
+            Run("click Garbebex/CommonUI/UICanvasMatchHeight/HUD/ControlsSelector/ButtonControls");
+            Frames(60);
+            Assert.False(GameController.IsGamePaused);
+            Assert.Equal(Assets.Scripts.Models.User.ControlScheme.Button, Root.UserData.CurrentControlScheme);
+            Assert.False(Root.GameController.ButtonPause.gameObject.activeSelf);
+
+            Run("axis Move 1");
+            Frames(5);
+            Run("axis Move -1");
+            Frames(5);
+            Run("axis Move 0");
+            Run("press Jump");
+            Frames(30);
+
+            Assert.True(ObscuredPrefs.GetBool("BasicTutorial"));
+            Assert.True(Root.GameController.ButtonPause.gameObject.activeSelf);
+        }
+    }
+}
