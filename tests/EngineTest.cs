@@ -24,14 +24,23 @@ namespace Tests
         }
 
         /// <summary>
-        /// A new run of the program: no objects, and no handlers left on the game's static events.
+        /// The game's static fields as a run of the program starts.
+        /// </summary>
+        private static readonly (FieldInfo Field, object Value)[] InitialStatics = typeof(Garbebex).Assembly.GetTypes()
+            .Where(t => !t.ContainsGenericParameters)
+            .SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly))
+            .Where(f => !f.IsLiteral && !f.IsInitOnly)
+            .Select(f => (f, f.GetValue(null)))
+            .ToArray();
+
+        /// <summary>
+        /// A new run of the program: no objects, and the game's static state as at its start.
         /// </summary>
         protected static void Restart()
         {
             PlayerLoop.Reset();
-            foreach (var field in typeof(Garbebex).Assembly.GetTypes().SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public)))
-                if (typeof(Delegate).IsAssignableFrom(field.FieldType) && !field.IsLiteral && !field.IsInitOnly)
-                    field.SetValue(null, null);
+            foreach (var (field, value) in InitialStatics)
+                field.SetValue(null, value);
         }
 
         public virtual void Dispose()
