@@ -131,8 +131,12 @@ namespace Example
 
             var windowController = garbebex.WindowController;
             _output.WriteLine("window: " + windowController.CurrentWindow + " (parallax window id " + windowController.CurrentWindowId + ")");
+            _output.WriteLine(string.Format(CultureInfo.InvariantCulture, "cameras: ui x {0:0.##}, parallax x {1:0.##}",
+                garbebex.CommonUIController.UICamera.transform.localPosition.x, garbebex.ParallaxCamera.transform.localPosition.x));
             var agreement = garbebex.CommonUIController.PopupController.UserAgreementPopupController;
             _output.WriteLine("user agreement: " + (agreement.gameObject.activeInHierarchy ? "showing" : "hidden"));
+            var popups = garbebex.CommonUIController.PopupController.transform.Cast<Transform>().Where(t => t.gameObject.activeSelf && t != agreement.transform).Select(t => t.name).ToArray();
+            _output.WriteLine("popups: " + (popups.Length > 0 ? string.Join(", ", popups) : "none"));
 
             var audio = AudioController.Instance;
             var playing = audio.MusicAudioSources.Where(s => s.Value.isPlaying).Select(s => s.Key + " " + s.Value.clip.name + " at " + s.Value.volume.ToString("0.##", CultureInfo.InvariantCulture)).ToArray();

@@ -29,7 +29,12 @@ using Assets.Scripts.Controllers.MainMenu;
 using Assets.Scripts.Controllers.Popup;
 using Assets.Scripts.Controllers.UI;
 using Assets.Scripts.Controllers.UI.Common.Board;
+using Assets.Scripts.Controllers.Settings;
+using Assets.Scripts.Controllers.UI.Popup.CoinPopup;
 using Assets.Scripts.Controllers.UI.Popup.GameFinish;
+using Assets.Scripts.Controllers.UI.Popup.Info;
+using Assets.Scripts.Controllers.UI.Popup.ResetProgress;
+using Assets.Scripts.Models.MainMenu;
 using Assets.Scripts.Controllers.UI.Popup.UserAgreement;
 using Assets.Scripts.Controllers.Window;
 using Assets.Scripts.Helpers.Animation;
@@ -189,6 +194,33 @@ namespace Example
             gameFinish.gameObject.SetActive(false);
             popups.GameFinishPopupController = gameFinish;
 
+            var requireCoin = UiChild(popups, "RequireCoinPopup", typeof(RequireCoinPopupController)).GetComponent<RequireCoinPopupController>();
+            requireCoin.Container = UiChild(requireCoin, "Container").transform;
+            requireCoin.BoardController = Board(requireCoin.Container, "Board");
+            requireCoin.TextRequireCoinText = UiChild(requireCoin.Container, "Text", typeof(TextMeshProUGUI)).GetComponent<TextMeshProUGUI>();
+            requireCoin.TextRequireCoinAmountText = UiChild(requireCoin.Container, "Amount", typeof(TextMeshProUGUI)).GetComponent<TextMeshProUGUI>();
+            requireCoin.gameObject.SetActive(false);
+            popups.RequireCoinPopupController = requireCoin;
+
+            var info = UiChild(popups, "InfoPopup", typeof(InfoPopupController)).GetComponent<InfoPopupController>();
+            info.Container = UiChild(info, "Container").transform;
+            info.BoardController = Board(info.Container, "Board");
+            info.TextGameInfo = UiChild(info.Container, "GameInfo", typeof(TextMeshProUGUI)).GetComponent<TextMeshProUGUI>();
+            info.TextCompanyInfo = UiChild(info.Container, "CompanyInfo", typeof(TextMeshProUGUI)).GetComponent<TextMeshProUGUI>();
+            foreach (var link in new[] {"Game_OnFacebookButtonPressed", "Game_OnInstagramButtonPressed", "Game_OnTwitterButtonPressed", "Game_OnWebsiteButtonPressed",
+                "Company_OnFacebookButtonPressed", "Company_OnInstagramButtonPressed", "Company_OnTwitterButtonPressed", "Company_OnYoutubeButtonPressed",
+                "Company_OnWebsiteButtonPressed", "OnPrivacyPolicyButtonPressed", "OnTermsOfServiceButtonPressed"})
+                Button<GarbebexButton>(info.Container, link.Replace("ButtonPressed", "").Replace("_On", ""), info, link);
+            info.gameObject.SetActive(false);
+
+            var resetProgress = UiChild(popups, "ResetProgressPopup", typeof(ResetProgressPopupController)).GetComponent<ResetProgressPopupController>();
+            resetProgress.Container = UiChild(resetProgress, "Container").transform;
+            resetProgress.BoardController = Board(resetProgress.Container, "Board");
+            resetProgress.TextWarning = UiChild(resetProgress.Container, "Warning", typeof(TextMeshProUGUI)).GetComponent<TextMeshProUGUI>();
+            resetProgress.TrashSkeletonGraphic = UiChild(resetProgress.Container, "Trash", typeof(SkeletonGraphic)).GetComponent<SkeletonGraphic>();
+            Button<GarbebexButton>(resetProgress.Container, "ResetButton", resetProgress, nameof(ResetProgressPopupController.OnResetUserProgressButtonClicked));
+            resetProgress.gameObject.SetActive(false);
+
             var pause = UiChild(canvas, "Pause", typeof(PauseController)).GetComponent<PauseController>();
             pause.EntryAnimation = "entry";
             pause.ExitAnimation = "exit";
@@ -250,8 +282,48 @@ namespace Example
                 pin.CoinIcon = UiChild(pin, "CoinIcon", typeof(Image)).GetComponent<Image>();
                 pin.CoinText = UiChild(pin, "CoinText", typeof(TextMeshProUGUI)).GetComponent<TextMeshProUGUI>();
             }
+            var backButton = Button<GarbebexButton>(levelSelect, "BackButton", null, null);
+            backButton.onClick.AddListener(() => windowController.OpenWindow(MainWindows.MainMenu));
+
             var mainMenuWindow = windowController.GarbebexWindows[(int)MainWindows.MainMenu];
             Button<GarbebexButton>(mainMenuWindow, "PlayButton", null, null).onClick.AddListener(() => windowController.OpenWindow(MainWindows.LevelSelect));
+            Button<GarbebexButton>(mainMenuWindow, "LeftArrow", null, null).onClick.AddListener(() => windowController.OpenWindowWithParallax(WindowParallaxDirections.Left));
+            Button<GarbebexButton>(mainMenuWindow, "RightArrow", null, null).onClick.AddListener(() => windowController.OpenWindowWithParallax(WindowParallaxDirections.Right));
+            var popups = garbebex.CommonUIController.PopupController;
+            Button<GarbebexButton>(mainMenuWindow, "InfoButton", popups.GetComponentInChildren<InfoPopupController>(true), nameof(InfoPopupController.Show));
+            Button<GarbebexButton>(mainMenuWindow, "ResetProgressButton", popups.GetComponentInChildren<ResetProgressPopupController>(true), nameof(ResetProgressPopupController.Show));
+            var gameFinish = UiChild(mainMenuWindow, "GameFinish", typeof(GameFinishWindowLocalize)).GetComponent<GameFinishWindowLocalize>();
+            gameFinish.TextFinishGameTitle = UiChild(gameFinish, "Title", typeof(TextMeshProUGUI)).GetComponent<TextMeshProUGUI>();
+            gameFinish.TextFinishGameDesc = UiChild(gameFinish, "Description", typeof(TextMeshProUGUI)).GetComponent<TextMeshProUGUI>();
+
+            var settingsScreen = windowController.ParallaxWindowsList[(int)ParallaxWindows.Settings - 1];
+            var settingsController = UiChild(settingsScreen, "Settings", typeof(SettingsController)).GetComponent<SettingsController>();
+            settingsController.TextSoundValue = UiChild(settingsController, "SoundValue", typeof(Text)).GetComponent<Text>();
+            settingsController.TextMusicValue = UiChild(settingsController, "MusicValue", typeof(Text)).GetComponent<Text>();
+            Button<GarbebexButton>(settingsController, "MainMenuButton", settingsController, nameof(SettingsController.OnMainMenuButtonClicked));
+            Button<GarbebexButton>(mainMenuWindow, "SettingsButton", null, null).onClick.AddListener(() =>
+            {
+                settingsController.LoadAllSettingsValues(garbebex);
+                windowController.OpenWindowWithParallax(ParallaxWindows.Settings, WindowParallaxDirections.Right);
+            });
+            var settingsPanel = UiChild(settingsController, "Panel", typeof(SettingsPanelController)).GetComponent<SettingsPanelController>();
+            settingsPanel.SoundSlider = UiChild(settingsPanel, "SoundSlider", typeof(Slider)).GetComponent<Slider>();
+            settingsPanel.MusicSlider = UiChild(settingsPanel, "MusicSlider", typeof(Slider)).GetComponent<Slider>();
+            settingsPanel.SoundMutedGameObject = UiChild(settingsPanel, "SoundMuted");
+            settingsPanel.MusicMutedGameObject = UiChild(settingsPanel, "MusicMuted");
+            settingsPanel.ButtonControlButton = Button<GarbebexButton>(settingsPanel, "ButtonControl", null, null);
+            settingsPanel.ButtonControlButton.gameObject.AddComponent<CanvasGroup>();
+            settingsPanel.AnalogControlButton = Button<GarbebexButton>(settingsPanel, "AnalogControl", null, null);
+            settingsPanel.AnalogControlButton.gameObject.AddComponent<CanvasGroup>();
+
+            var moon = UiChild(windows.transform, "Moon", typeof(MoonBehaviour)).GetComponent<MoonBehaviour>();
+            moon.MoonData.Add(ParallaxWindows.Settings, new Vector2(-5f, 0f));
+            moon.MoonData.Add(ParallaxWindows.Episode1, new Vector2(5f, 2f));
+            moon.MoonData.Add(ParallaxWindows.Episode2, new Vector2(10f, 4f));
+            var eventHolder = windows.AddComponent<WindowControllerUnityEventHolder>();
+            var windowChanged = (UnityEngine.Events.UnityEventBase)typeof(WindowControllerUnityEventHolder)
+                .GetField("_windowChanged", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(eventHolder);
+            windowChanged.AddPersistentListener(moon, nameof(MoonBehaviour.WindowChange));
         }
 
         private static GameController BuildGame(GameObject root, Garbebex garbebex)

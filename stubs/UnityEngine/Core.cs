@@ -67,7 +67,7 @@ namespace UnityEngine
         /// </summary>
         public static void OpenURL(string url)
         {
-            Console.WriteLine("[OpenURL] " + url);
+            Debug.Log("[OpenURL] " + url);
         }
 
         public static void Quit() { Console.WriteLine("[Application] Quit"); }

@@ -1,3 +1,4 @@
+using Assets.Scripts.Controllers.UI.Popup.CoinPopup;
 using Assets.Scripts.Controllers.UI.Popup.GameFinish;
 using Assets.Scripts.Controllers.UI.Popup.UserAgreement;
 using CodeStage.AntiCheat.ObscuredTypes;
@@ -14,6 +15,7 @@ namespace Assets.Scripts.Controllers.Popup
 
 		public UserAgreementPopupController UserAgreementPopupController;
 		public GameFinishPopupController GameFinishPopupController;
+		public RequireCoinPopupController RequireCoinPopupController;
 
 		private void Start()
 		{

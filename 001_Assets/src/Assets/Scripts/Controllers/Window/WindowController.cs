@@ -164,6 +164,7 @@ namespace Assets.Scripts.Controllers.Window
                 var prevEpisodeType = (EpisodeTypes)((int)CurrentWindowId - 2);
                 if (CurrentWindowId + 1 > 3 && !_garbebex.UserData.IsCollectedCoinAmountEnoughToPassNextLevel(prevEpisodeType))
                 {
+                    _garbebex.CommonUIController.PopupController.RequireCoinPopupController.Show();
                     return;
                 }
                 CurrentWindowId++;
