@@ -8,6 +8,9 @@ using Assets.Scripts.Models.Level.Coin;
 using Assets.Scripts.Models.Level.DiePoint;
 using Assets.Scripts.Models.Level.LevelPart;
 using Assets.Scripts.Models.Level.Parallax;
+using Assets.Scripts.Models.Level.UpgradeCoin;
+using Assets.Scripts.Behaviours.Characters.GarbebexCharacter;
+using Assets.Scripts.Controllers.UI.Tutorial.SkillTutorial;
 using UnityEngine;
 using static Example.SceneBuilder;
 
@@ -15,14 +18,17 @@ namespace Example
 {
     /// <summary>
     /// One small level with placeholder art. From left to right: a wall, the start (checkpoint
-    /// 1), three coins, checkpoint 2, a coin, a die point, a frictionless stretch, a loop-roll
-    /// stretch and the final checkpoint. The ground's top is at y = -0.5.
+    /// 1, where double jump is locked), three coins, the double jump's upgrade coin, checkpoint
+    /// 2, a coin, a die point, a frictionless stretch, a loop-roll stretch, the coin tutorial's
+    /// trigger and the final checkpoint. The ground's top is at y = -0.5.
     /// </summary>
     public static class Level
     {
         public const float WallX = -6f;
         public const float CheckPoint2X = 8f;
         public const float CoinAfterCheckPoint2X = 10f;
+        public const float UpgradeCoinX = 6f;
+        public const float CoinTutorialX = 24f;
         public const float DiePointX = 12f;
         public const float FrictionlessX = 16f;
         public const float LoopRollX = 20.5f;
@@ -64,7 +70,7 @@ namespace Example
             level.LevelPartController = parts.GetComponent<LevelPartController>();
 
             var checkPoints = Child(root, "CheckPoints", typeof(CheckPointController));
-            CheckPoint(checkPoints, 1, 0f, false);
+            CheckPoint(checkPoints, 1, 0f, false).AbilityLockFlags = 1 << (int)CharacterAbilityTypes.DoubleJump;
             CheckPoint(checkPoints, 2, CheckPoint2X, false);
             CheckPoint(checkPoints, 3, FinalCheckPointX, true);
             level.CheckPointController = checkPoints.GetComponent<CheckPointController>();
@@ -73,8 +79,21 @@ namespace Example
             for (var i = 0; i < 3; i++)
                 Coin(environment, i + 1, new Vector2(2f + i, 0f));
             Coin(environment, 4, new Vector2(CoinAfterCheckPoint2X, 0f));
+            var upgradeCoin = Child(environment, "UpgradeCoin", typeof(SpriteRenderer), typeof(CircleCollider2D), typeof(UpgradeCoinItem)).GetComponent<UpgradeCoinItem>();
+            upgradeCoin.transform.position = new Vector3(UpgradeCoinX, 0f, 0f);
+            upgradeCoin.GetComponent<CircleCollider2D>().radius = .3f;
+            upgradeCoin.GetComponent<CircleCollider2D>().isTrigger = true;
+            upgradeCoin.CharacterAbilityType = CharacterAbilityTypes.DoubleJump;
+            upgradeCoin.UpgradeCoinParticle = Child(upgradeCoin, "Particle");
+            upgradeCoin.UpgradeCoinParticle.SetActive(false);
             environment.SetActive(false);
             level.EnvironmentObjectsController = environment.GetComponent<EnvironmentObjectsController>();
+
+            var coinTutorial = Child(root, "CoinTutorial", typeof(BoxCollider2D), typeof(ForcedSkillTutorialShowerTrigger));
+            coinTutorial.transform.position = new Vector3(CoinTutorialX, 1f, 0f);
+            coinTutorial.GetComponent<BoxCollider2D>().size = new Vector2(.5f, 3f);
+            coinTutorial.GetComponent<BoxCollider2D>().isTrigger = true;
+            coinTutorial.GetComponent<ForcedSkillTutorialShowerTrigger>().ShowCoinTutorial = true;
 
             var diePoint = Child(root, "DiePoint", typeof(BoxCollider2D), typeof(DiePointItem));
             diePoint.transform.position = new Vector3(DiePointX, 0f, 0f);
@@ -102,7 +121,7 @@ namespace Example
             item.TransformParticles = Child(part, "Particles").transform;
         }
 
-        private static void CheckPoint(GameObject parent, int checkpointId, float x, bool isFinal)
+        private static CheckPointItem CheckPoint(GameObject parent, int checkpointId, float x, bool isFinal)
         {
             var checkPoint = Child(parent, "CheckPoint", typeof(BoxCollider2D), typeof(CheckPointItem));
             checkPoint.transform.position = new Vector3(x, 1.5f, 0f);
@@ -113,6 +132,7 @@ namespace Example
             item.IsFinalCheckpoint = isFinal;
             item.RespawnPoint = Child(checkPoint, "RespawnPoint").transform;
             item.RespawnPoint.position = new Vector3(x, 0f, 0f);
+            return item;
         }
 
         private static void Coin(GameObject parent, int coinId, Vector2 position)

@@ -353,6 +353,10 @@ namespace Example
             foreach (var uiGameObject in gameController.UIGameObjects)
                 uiGameObject.SetActive(false);
 
+            var superSpeedButton = UiChild(hud, "SuperSpeedButton", typeof(ConditionalAbilityButtonController)).GetComponent<ConditionalAbilityButtonController>();
+            superSpeedButton.AbilityType = CharacterAbilityTypes.SuperSpeed;
+            UiChild(superSpeedButton, "Image", typeof(Image));
+
             var touchControllers = UiChild(hud, "MobileTouchControllers");
             gameController.TransformMobileTouchControllers = touchControllers.transform;
             var joystick = UiChild(touchControllers, "Joystick", typeof(Image), typeof(TouchJoystick), typeof(AnalogTypeSwitcher)).GetComponent<AnalogTypeSwitcher>();

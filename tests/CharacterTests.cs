@@ -46,15 +46,15 @@ namespace Tests
             Frames(20);
             var beforeDoubleJump = Body.velocity.y;
             Run("press Jump");
-            Assert.True(Body.velocity.y > beforeDoubleJump + 5f);
+            Assert.True(Body.velocity.y < beforeDoubleJump);
 
             WaitOnGround();
-            Character.AbilityStates[CharacterAbilityTypes.DoubleJump].State = false;
+            Character.AbilityStates[CharacterAbilityTypes.DoubleJump].State = true;
             Run("press Jump");
             Frames(25);
             beforeDoubleJump = Body.velocity.y;
             Run("press Jump");
-            Assert.True(Body.velocity.y < beforeDoubleJump);
+            Assert.True(Body.velocity.y > beforeDoubleJump + 5f);
         }
 
         [Fact]

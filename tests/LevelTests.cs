@@ -121,5 +121,38 @@ namespace Tests
             Assert.True(ObscuredPrefs.GetBool("BasicTutorial"));
             Assert.True(Root.GameController.ButtonPause.gameObject.activeSelf);
         }
+
+        [Fact]
+        public void TheUpgradeCoinUnlocksItsAbilityAndShowsItsTutorial()
+        {
+            ToLevel();
+            var doubleJump = Character.AbilityStates[Assets.Scripts.Behaviours.Characters.GarbebexCharacter.CharacterAbilityTypes.DoubleJump];
+            Assert.False(doubleJump.State);
+            Run("axis Move 1");
+            Assert.True(Until(() => Body.position.x > Level.UpgradeCoinX + .5f));
+            Run("axis Move 0");
+
+            Assert.True(doubleJump.State);
+            var banner = GameObject.Find("Garbebex/CommonUI/UICanvasMatchHeight/HUD/PopupNotification/Text");
+            Assert.Equal("DoubleJump Unlocked!", banner.GetComponent<UnityEngine.UI.Text>().text);
+            Frames(150);
+            var tutorial = Root.GameController.SkillTutorialController;
+            Assert.True(tutorial.gameObject.activeSelf);
+            Assert.Equal(I2.Loc.ScriptLocalization.Game_Tutorial_DoubleJump, tutorial.TextTutorialTitle.text);
+            Assert.False(Root.GameController.ButtonPause.gameObject.activeSelf);
+            Frames(240);
+            Run("click Garbebex/CommonUI/UICanvasMatchHeight/HUD/SkillTutorial/CloseButton");
+            Frames(60);
+            Assert.False(tutorial.gameObject.activeSelf);
+            Assert.True(Root.GameController.ButtonPause.gameObject.activeSelf);
+            Assert.False(GameObject.Find("Garbebex/CommonUI/UICanvasMatchHeight/HUD/PopupNotification"));
+
+            Body.position = new Vector2(Level.CoinTutorialX - 1f, -.05f);
+            Run("axis Move 1");
+            Frames(30);
+            Assert.True(tutorial.gameObject.activeSelf);
+            Assert.Equal(I2.Loc.ScriptLocalization.Game_Tutorial_Coin, tutorial.TextTutorialDesc.text);
+            Assert.False(tutorial.TextTutorialTitle.gameObject.activeSelf);
+        }
     }
 }

@@ -90,6 +90,7 @@ namespace Assets.Scripts.Models.Level.UpgradeCoin
 					// SetCoinStatus(true) is called from outside.
 					SetCoinStatus(false);
 					UpgradeCoinParticle.SetActive(true);
+					_gameController.CurrentCharacterBehaviour.AbilityStates[CharacterAbilityType].State = true;
 
 					_gameController.SkillTutorialController.ShowTutorial(CharacterAbilityType);
 					CoroutineController.DoAfterGivenTime(3.0f, () => { UpgradeCoinParticle.SetActive(false); });
