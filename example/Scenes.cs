@@ -82,6 +82,7 @@ namespace Example
             RegisterLayers();
             SceneManager.Register(MainSceneName, BuildMain);
             SceneManager.Register("Level1", Level.Build);
+            SceneManager.Register("Level2", ObstacleLevel.Build);
             BuildLoader();
         }
 

@@ -278,8 +278,6 @@ namespace UnityEngine
                     else
                         behaviour.Deactivate();
                 }
-                else if (component is Renderer renderer)
-                    renderer.UpdateVisibility();
             }
             foreach (var child in _transform.Children.ToArray())
                 if (child.gameObject._activeSelf)

@@ -7,17 +7,28 @@ namespace UnityEngine
 {
     public class Renderer : Component
     {
+        private static readonly System.Collections.Generic.List<Renderer> All = new System.Collections.Generic.List<Renderer>();
+
         private bool _enabled = true;
         [NonSerialized] private bool _visible;
+
+        /// <summary>
+        /// Visibility is found when the frame renders, as the engine's cameras do.
+        /// </summary>
+        static Renderer()
+        {
+            PlayerLoop.Render += () =>
+            {
+                foreach (var renderer in All.ToArray())
+                    renderer.UpdateVisibility();
+            };
+            PlayerLoop.Reseted += All.Clear;
+        }
 
         public bool enabled
         {
             get { return _enabled; }
-            set
-            {
-                _enabled = value;
-                UpdateVisibility();
-            }
+            set { _enabled = value; }
         }
 
         public bool isVisible { get { return _visible; } }
@@ -32,7 +43,7 @@ namespace UnityEngine
             get { return new Bounds(transform.position, Vector3.zero); }
         }
 
-        internal override void OnAttached() { UpdateVisibility(); }
+        internal override void OnAttached() { All.Add(this); }
 
         /// <summary>
         /// Tells the object's scripts when the renderer comes into or goes out of view.
@@ -50,6 +61,7 @@ namespace UnityEngine
 
         internal override void OnDetached()
         {
+            All.Remove(this);
             _enabled = false;
             UpdateVisibility();
         }

@@ -110,6 +110,7 @@ namespace Assets.Scripts.Behaviours.Characters
 
 		protected virtual void OnEnable()
 		{
+			_standStartTime = Time.time;
 			GameController.CharacterDeathStarted += GameController_CharacterDeathStarted;
 			GameController.CharacterDeathCompleted += GameController_CharacterDeathCompleted;
 		}
