@@ -65,6 +65,9 @@ namespace Example
                     case "touch":
                         Touch(words[1], words[2] == "down");
                         break;
+                    case "video":
+                        Video(words[1], words.Length > 2 && words[2] == "now");
+                        break;
                     case "state":
                         State();
                         break;
@@ -115,6 +118,24 @@ namespace Example
                     handler.OnPointerUp(eventData);
         }
 
+        /// <summary>
+        /// Plays a video as a caller of the video controller does: after the others, or at once.
+        /// </summary>
+        private static void Video(string clipOrUrl, bool now)
+        {
+            var args = new Assets.Raldadex.CreaVideo.Args.PlayVideoArgs
+            {
+                VideoArgs = Scenes.VideoClips.TryGetValue(clipOrUrl, out var clip)
+                    ? new Assets.Raldadex.CreaVideo.Args.VideoClipArgs(clip)
+                    : (Assets.Raldadex.CreaVideo.Args.BaseVideoArgs)new Assets.Raldadex.CreaVideo.Args.VideoUrlArgs(clipOrUrl),
+                AudioArgs = new Assets.Raldadex.CreaVideo.Args.AudioSourceArgs()
+            };
+            if (now)
+                Assets.Raldadex.CreaVideo.CreaVideoController.Instance.PlayImmediate(args);
+            else
+                Assets.Raldadex.CreaVideo.CreaVideoController.Instance.PlayFromQueue(args);
+        }
+
         private void State()
         {
             var loading = LoadingController.Instance;
@@ -138,6 +159,10 @@ namespace Example
             var popups = garbebex.CommonUIController.PopupController.transform.Cast<Transform>().Where(t => t.gameObject.activeSelf && t != agreement.transform).Select(t => t.name).ToArray();
             _output.WriteLine("popups: " + (popups.Length > 0 ? string.Join(", ", popups) : "none"));
 
+            var video = Assets.Raldadex.CreaVideo.CreaVideoController.Instance;
+            if (video)
+                _output.WriteLine("video: " + (video.VideoPlayerCanvas.gameObject.activeSelf ? "showing" : "hidden") + (video.BackgroundBlockerTransform.gameObject.activeSelf ? " with blocker" : "")
+                    + (video.CreaVideoPlayer.gameObject.activeInHierarchy && video.CreaVideoPlayer.IsPlaying() ? ", playing" : ""));
             var audio = AudioController.Instance;
             var playing = audio.MusicAudioSources.Where(s => s.Value.isPlaying).Select(s => s.Key + " " + s.Value.clip.name + " at " + s.Value.volume.ToString("0.##", CultureInfo.InvariantCulture)).ToArray();
             _output.WriteLine("music: " + (playing.Length > 0 ? string.Join(", ", playing) : "silent"));

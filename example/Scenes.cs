@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Assets.Raldadex.CreaVideo;
 using Assets.Scripts;
 using Assets.Scripts.Behaviours.Characters;
 using Assets.Scripts.Behaviours.Characters.Abilities;
@@ -47,6 +48,7 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
+using UnityEngine.Video;
 using static Example.SceneBuilder;
 
 namespace Example
@@ -222,6 +224,8 @@ namespace Example
             Button<GarbebexButton>(resetProgress.Container, "ResetButton", resetProgress, nameof(ResetProgressPopupController.OnResetUserProgressButtonClicked));
             resetProgress.gameObject.SetActive(false);
 
+            BuildVideo(canvas);
+
             var pause = UiChild(canvas, "Pause", typeof(PauseController)).GetComponent<PauseController>();
             pause.EntryAnimation = "entry";
             pause.ExitAnimation = "exit";
@@ -238,6 +242,33 @@ namespace Example
             Button<GarbebexButton>(pause, "MainMenuButton", pause, nameof(PauseController.OnMainMenuButtonClicked));
             commonUI.PauseController = pause;
             return commonUI;
+        }
+
+        /// <summary>
+        /// The videos the game ships; any other name is taken as a URL.
+        /// </summary>
+        public static readonly Dictionary<string, VideoClip> VideoClips = new Dictionary<string, VideoClip>
+        {
+            {"intro", new VideoClip {name = "intro", length = 3}},
+            {"outro", new VideoClip {name = "outro", length = 2}}
+        };
+
+        private static void BuildVideo(Transform canvas)
+        {
+            var videoController = UiChild(canvas, "Video", typeof(CreaVideoController)).GetComponent<CreaVideoController>();
+            videoController.BackgroundBlockerTransform = UiChild(videoController, "BackgroundBlocker", typeof(Image)).transform;
+            videoController.BackgroundBlockerTransform.gameObject.SetActive(false);
+            videoController.VideoPlayerCanvas = UiChild(videoController, "VideoCanvas", typeof(Canvas)).GetComponent<Canvas>();
+            var player = UiChild(videoController.VideoPlayerCanvas, "Player", typeof(VideoPlayer), typeof(AudioSource), typeof(CreaVideoPlayer)).GetComponent<CreaVideoPlayer>();
+            player.AudioSource = player.GetComponent<AudioSource>();
+            videoController.CreaVideoPlayer = player;
+            videoController.IsClosable = true;
+            videoController.IsPausable = true;
+            videoController.CloseButton = Button<GarbebexButton>(videoController.VideoPlayerCanvas, "CloseButton", videoController, nameof(CreaVideoController.StopVideoPlayer));
+            videoController.PauseButton = Button<GarbebexButton>(videoController.VideoPlayerCanvas, "PauseButton", videoController, nameof(CreaVideoController.PauseResumeVideoPlayer));
+            videoController.PauseSprite = Sprite("Pause");
+            videoController.ResumeSprite = Sprite("Resume");
+            videoController.VideoPlayerCanvas.gameObject.SetActive(false);
         }
 
         private static void BuildWindows(GameObject root, Garbebex garbebex)
