@@ -68,6 +68,13 @@ namespace Example
                     case "video":
                         Video(words[1], words.Length > 2 && words[2] == "now");
                         break;
+                    case "social":
+                        Social(words[1]);
+                        break;
+                    case "option":
+                        Option(string.Join(" ", words.Skip(1).Take(words.Length > 2 && IsNumber(words[words.Length - 1]) ? words.Length - 2 : words.Length - 1)),
+                            words.Length > 2 && IsNumber(words[words.Length - 1]) ? words[words.Length - 1] : null);
+                        break;
                     case "state":
                         State();
                         break;
@@ -80,6 +87,102 @@ namespace Example
             {
                 _output.WriteLine("bad command: " + line.Trim() + " (" + e.Message + ")");
             }
+        }
+
+        private static bool IsNumber(string text) { return float.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out _); }
+
+        private Assets.Scripts.Controllers.Social.SocialController _social;
+
+        /// <summary>
+        /// The Facebook wrapper's calls, made as a caller of the social controller makes them;
+        /// 'account' and 'noaccount' set the stand-in's local account.
+        /// </summary>
+        private void Social(string action)
+        {
+            if (action == "account")
+            {
+                Facebook.Unity.FB.LocalAccount = new Facebook.Unity.FacebookAccount
+                {
+                    Id = "1001", Name = "Ada Lovelace", FirstName = "Ada", Email = "ada@example.com", Gender = "female", AgeMin = 21, Currency = "EUR",
+                    FriendsWhoPlay = {"Charles", "Mary"}, FriendsWhoDontPlay = {"Alan"}
+                };
+                return;
+            }
+            if (action == "noaccount")
+            {
+                Facebook.Unity.FB.LocalAccount = null;
+                return;
+            }
+            if (_social == null)
+            {
+                _social = Assets.Scripts.Controllers.Social.SocialController.Initialize();
+                var lorla = _social.LorlaNia;
+                lorla.LoggedInCompleted += ok => _output.WriteLine("social: logged in " + ok + (ok ? " as " + lorla.FacebookName + " (" + lorla.Email + ", " + lorla.UserCurrency + ")" : ""));
+                lorla.ReauthorizedCompleted += ok => _output.WriteLine("social: publish permission " + ok);
+                lorla.RequestFriendsForWhoPlayGameCompleted += (ok, json) => _output.WriteLine("social: friends who play " + ok + " " + json);
+                lorla.RequestFriendsForWhoNotPlayGameCompleted += (ok, json) => _output.WriteLine("social: friends who don't play " + ok + " " + json);
+            }
+            var lorlaNia = _social.LorlaNia;
+            switch (action)
+            {
+                case "init":
+                    break;
+                case "login":
+                    lorlaNia.LogIn();
+                    break;
+                case "logout":
+                    lorlaNia.LogOut();
+                    break;
+                case "publish":
+                    lorlaNia.ReauthorizeWithPublishPermissions();
+                    break;
+                case "friends":
+                    lorlaNia.GetFriendsWhoPlayGame(lorlaNia.CompletionHandlerForFriendsWhoPlayGame);
+                    lorlaNia.GetFriendsWhoNotPlayGame(lorlaNia.CompletionHandlerForFriendsWhoNotPlayGame);
+                    break;
+                case "request":
+                    lorlaNia.AppRequest("Come and play!", "Garbebex", r => _output.WriteLine("social: app request " + (r.Error ?? r.RequestID + " to " + string.Join(", ", r.To))));
+                    break;
+                case "share":
+                    lorlaNia.ShareLink(new Uri("https://game.example"), "Garbebex", callback: r => _output.WriteLine("social: shared " + (r.Cancelled ? "cancelled" : r.PostId)));
+                    break;
+                case "invite":
+                    lorlaNia.AppInvite(new Uri("https://fb.me/garbebex"), callback: r => _output.WriteLine("social: invite " + (r.Cancelled ? "cancelled" : r.RawResult)));
+                    break;
+                case "applink":
+                    lorlaNia.GetAppUrl(r => _output.WriteLine("social: app link " + r.Url));
+                    break;
+                case "pay":
+                    lorlaNia.CanvasPay("coins", callback: r => _output.WriteLine("social: payment " + (r.Error ?? "paid")));
+                    break;
+                case "image":
+                    lorlaNia.GetProfileImageForUserId(lorlaNia.UserId, r => _output.WriteLine("social: profile image " + (r.Error ?? r.Texture.width + "x" + r.Texture.height)), 64, 64);
+                    break;
+                default:
+                    throw new ArgumentException("unknown social action " + action);
+            }
+        }
+
+        /// <summary>
+        /// A debug option by its display name: an action runs through the debug panel's action
+        /// control, a property is set to the value.
+        /// </summary>
+        private void Option(string name, string value)
+        {
+            var member = typeof(SROptions).GetMembers().FirstOrDefault(m => m.GetCustomAttributes(typeof(SROptions.DisplayNameAttribute), false)
+                .Cast<SROptions.DisplayNameAttribute>().Any(a => a.Name == name));
+            if (member == null)
+                throw new ArgumentException("no option named " + name);
+            if (member is System.Reflection.PropertyInfo property)
+            {
+                if (value != null)
+                    property.SetValue(SROptions.Current, Convert.ChangeType(value, property.PropertyType, CultureInfo.InvariantCulture));
+                _output.WriteLine("option " + name + " = " + property.GetValue(SROptions.Current));
+                return;
+            }
+            var control = GameObject.FindObjectOfType<SRDebugger.UI.Controls.Data.ActionControl>();
+            control.SetMethod(name, new SRF.Helpers.MethodReference(SROptions.Current, (System.Reflection.MethodInfo)member));
+            Click(SceneBuilder.PathOf(control.Button.transform));
         }
 
         private static GameObject Find(string path)
@@ -186,7 +289,8 @@ namespace Example
             _output.WriteLine(string.Format(CultureInfo.InvariantCulture, "saved: max level {0}, last level {1}, coins {2}, effect volume {3:0.##}, music volume {4:0.##}, controls {5}",
                 userData.MaxAchievedLevelId, userData.LastPlayedLevelId,
                 string.Join(" ", userData.LevelCoinAmounts.Where(p => p.Value > 0).Select(p => p.Key + ":" + p.Value)),
-                audio.GetVoiceVolume(VoiceTypes.Effect), audio.GetVoiceVolume(VoiceTypes.Music), userData.CurrentControlScheme));
+                audio.GetVoiceVolume(VoiceTypes.Effect), audio.GetVoiceVolume(VoiceTypes.Music), userData.CurrentControlScheme)
+                + (userData.IsCoinCheckDisable ? ", coin check off" : ""));
         }
     }
 }

@@ -82,6 +82,7 @@ namespace Example
         public static void Start()
         {
             RegisterLayers();
+            Facebook.Unity.FB.AppId = "garbebex";
             SceneManager.Register(MainSceneName, BuildMain);
             SceneManager.Register("Level1", Level.Build);
             SceneManager.Register("Level2", ObstacleLevel.Build);
@@ -225,6 +226,11 @@ namespace Example
             resetProgress.gameObject.SetActive(false);
 
             BuildVideo(canvas);
+
+            var debugPanel = UiChild(canvas, "DebugPanel");
+            var actionControl = UiChild(debugPanel, "ActionControl", typeof(SRDebugger.UI.Controls.Data.ActionControl)).GetComponent<SRDebugger.UI.Controls.Data.ActionControl>();
+            actionControl.Button = Button<Button>(actionControl, "Button", null, null);
+            actionControl.Title = UiChild(actionControl, "Title", typeof(Text)).GetComponent<Text>();
 
             var pause = UiChild(canvas, "Pause", typeof(PauseController)).GetComponent<PauseController>();
             pause.EntryAnimation = "entry";

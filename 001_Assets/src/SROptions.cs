@@ -12,7 +12,6 @@ using CodeStage.AntiCheat.ObscuredTypes;
 using Fabric.Crashlytics;
 using SRDebugger.UI.Controls.Data;
 using SRF;
-using SRF.UI.Layout;
 using SVGImporter;
 using UnityEngine;
 using UnityEngine.SceneManagement;

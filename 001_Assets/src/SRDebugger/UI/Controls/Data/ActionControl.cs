@@ -1,6 +1,5 @@
 using SRF;
 using SRF.Helpers;
-using SRF.UI;
 using UnityEngine;
 using UnityEngine.UI;
 
