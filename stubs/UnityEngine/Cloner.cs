@@ -14,6 +14,8 @@ namespace UnityEngine
         {
             if (!Object.IsAlive(original))
                 throw new ArgumentException("The Object you want to instantiate is null.");
+            if (original is Material material)
+                return new Material(material) { name = material.name + "(Clone)" };
             if (original is ScriptableObject scriptable)
             {
                 var copy = (ScriptableObject)Activator.CreateInstance(scriptable.GetType(), true);

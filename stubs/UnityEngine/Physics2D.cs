@@ -470,6 +470,19 @@ namespace UnityEngine
                     if (otherBody == body)
                         continue;
                     own.GetBox(out var minA, out var maxA);
+                    if (other is EdgeCollider2D edge)
+                    {
+                        var push = edge.PushOut(minA, maxA);
+                        if (push.sqrMagnitude > 0f)
+                        {
+                            body.position += push;
+                            var normal = push.normalized;
+                            var into = Vector2.Dot(body.velocity, normal);
+                            if (into < 0f)
+                                body.velocity -= normal * into;
+                        }
+                        continue;
+                    }
                     other.GetBox(out var minB, out var maxB);
                     var overlapX = Mathf.Min(maxA.x, maxB.x) - Mathf.Max(minA.x, minB.x);
                     var overlapY = Mathf.Min(maxA.y, maxB.y) - Mathf.Max(minA.y, minB.y);

@@ -290,6 +290,8 @@ namespace UnityEngine
             ResumeCoroutines(Phase.Update);
             RunTimers();
             Call("LateUpdate");
+            GUI.BeginFrame();
+            Call("OnGUI");
             Render?.Invoke();
             ResumeCoroutines(Phase.EndOfFrame);
             ProcessDestroys();

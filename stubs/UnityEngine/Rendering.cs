@@ -109,7 +109,14 @@ namespace UnityEngine
     public class Material : Object
     {
         public Material() { }
-        public Material(Material source) { color = source.color; shader = source.shader; mainTexture = source.mainTexture; }
+        public Material(Material source)
+        {
+            color = source.color;
+            shader = source.shader;
+            mainTexture = source.mainTexture;
+            _colors = new System.Collections.Generic.Dictionary<string, Color>(source._colors);
+            _floats = new System.Collections.Generic.Dictionary<string, float>(source._floats);
+        }
         public Material(Shader shader) { this.shader = shader; }
 
         [NonSerialized] private System.Collections.Generic.Dictionary<string, Color> _colors = new System.Collections.Generic.Dictionary<string, Color>();
@@ -121,8 +128,12 @@ namespace UnityEngine
         /// <summary>
         /// A named colour of the shader; one never set reads white.
         /// </summary>
+        [NonSerialized] private System.Collections.Generic.Dictionary<string, float> _floats = new System.Collections.Generic.Dictionary<string, float>();
+
         public Color GetColor(string name) { return _colors.TryGetValue(name, out var c) ? c : Color.white; }
         public void SetColor(string name, Color value) { _colors[name] = value; }
+        public float GetFloat(string name) { return _floats.TryGetValue(name, out var f) ? f : 0f; }
+        public void SetFloat(string name, float value) { _floats[name] = value; }
     }
 
     /// <summary>
