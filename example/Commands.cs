@@ -274,6 +274,12 @@ namespace Example
             var level = gameController.CurrentLevelController;
             _output.WriteLine("game: " + Assets.Scripts.Controllers.Game.GameController.CurrentGameState + (Assets.Scripts.Controllers.Game.GameController.IsGamePaused ? " (paused)" : "")
                 + (level ? ", level " + level.LevelId + ", coins " + gameController.CoinAmountText.text : ", no level"));
+            var mainCamera = Camera.main;
+            if (mainCamera && level)
+                _output.WriteLine(string.Format(CultureInfo.InvariantCulture, "camera: at ({0:0.00}, {1:0.00}) size {2:0.00}; screen {3}x{4}",
+                    mainCamera.transform.position.x, mainCamera.transform.position.y, mainCamera.orthographicSize, Screen.width, Screen.height));
+            if (GUI.Labels.Count > 0)
+                _output.WriteLine("gui: " + string.Join(" | ", GUI.Labels));
             var character = gameController.CurrentCharacterBehaviour;
             if (character && character.gameObject.activeInHierarchy)
             {

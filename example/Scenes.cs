@@ -40,6 +40,8 @@ using Assets.Scripts.Controllers.UI.Popup.UserAgreement;
 using Assets.Scripts.Controllers.Window;
 using Assets.Scripts.Helpers.Animation;
 using Assets.Scripts.Helpers.UI;
+using Assets.Scripts.Controllers.Information;
+using UnityEngine.UI.Extensions;
 using Assets.Scripts.Models.Common;
 using Assets.Scripts.Models.Window;
 using GarbebexDll.Helpers.Enums;
@@ -86,6 +88,7 @@ namespace Example
             SceneManager.Register(MainSceneName, BuildMain);
             SceneManager.Register("Level1", Level.Build);
             SceneManager.Register("Level2", ObstacleLevel.Build);
+            SceneManager.Register("Level3", ShowcaseLevel.Build);
             BuildLoader();
         }
 
@@ -210,7 +213,8 @@ namespace Example
             info.Container = UiChild(info, "Container").transform;
             info.BoardController = Board(info.Container, "Board");
             info.TextGameInfo = UiChild(info.Container, "GameInfo", typeof(TextMeshProUGUI)).GetComponent<TextMeshProUGUI>();
-            info.TextCompanyInfo = UiChild(info.Container, "CompanyInfo", typeof(TextMeshProUGUI)).GetComponent<TextMeshProUGUI>();
+            info.TextCompanyInfo = UiChild(info.Container, "CompanyInfo", typeof(TextMeshProUGUI), typeof(OpenHyperlink)).GetComponent<TextMeshProUGUI>();
+            info.TextCompanyInfo.text = "Made by <link=\"https://www.studio.example\">our studio</link>.";
             foreach (var link in new[] {"Game_OnFacebookButtonPressed", "Game_OnInstagramButtonPressed", "Game_OnTwitterButtonPressed", "Game_OnWebsiteButtonPressed",
                 "Company_OnFacebookButtonPressed", "Company_OnInstagramButtonPressed", "Company_OnTwitterButtonPressed", "Company_OnYoutubeButtonPressed",
                 "Company_OnWebsiteButtonPressed", "OnPrivacyPolicyButtonPressed", "OnTermsOfServiceButtonPressed"})
@@ -262,7 +266,8 @@ namespace Example
         private static void BuildVideo(Transform canvas)
         {
             var videoController = UiChild(canvas, "Video", typeof(CreaVideoController)).GetComponent<CreaVideoController>();
-            videoController.BackgroundBlockerTransform = UiChild(videoController, "BackgroundBlocker", typeof(Image)).transform;
+            videoController.BackgroundBlockerTransform = UiChild(videoController, "BackgroundBlocker", typeof(Image), typeof(BoxCollider2D), typeof(SetUIObjectSizeToFullScreen)).transform;
+            ((RectTransform)videoController.BackgroundBlockerTransform).sizeDelta = new Vector2(1920f, 1080f);
             videoController.BackgroundBlockerTransform.gameObject.SetActive(false);
             videoController.VideoPlayerCanvas = UiChild(videoController, "VideoCanvas", typeof(Canvas)).GetComponent<Canvas>();
             var player = UiChild(videoController.VideoPlayerCanvas, "Player", typeof(VideoPlayer), typeof(AudioSource), typeof(CreaVideoPlayer)).GetComponent<CreaVideoPlayer>();
@@ -310,7 +315,7 @@ namespace Example
             var levelSelect = windowController.GarbebexWindows[(int)MainWindows.LevelSelect];
             var pins = UiChild(levelSelect, "LevelPins", typeof(LevelSelectController));
             mainMenuController.LevelPinsTransform = pins.transform;
-            for (var levelId = 1; levelId <= 2; levelId++)
+            for (var levelId = 1; levelId <= 3; levelId++)
             {
                 var pin = UiChild(pins, "LevelPin", typeof(Image), typeof(GarbebexButton), typeof(LevelPinItem)).GetComponent<LevelPinItem>();
                 pin.LevelId = levelId;
@@ -330,6 +335,23 @@ namespace Example
             var popups = garbebex.CommonUIController.PopupController;
             Button<GarbebexButton>(mainMenuWindow, "InfoButton", popups.GetComponentInChildren<InfoPopupController>(true), nameof(InfoPopupController.Show));
             Button<GarbebexButton>(mainMenuWindow, "ResetProgressButton", popups.GetComponentInChildren<ResetProgressPopupController>(true), nameof(ResetProgressPopupController.Show));
+            UiChild(mainMenuWindow, "LightRays", typeof(Image), typeof(LightRays2DCanvas)).GetComponent<Image>().material = new Material(Shader.Find("LightRays2D"));
+            var information = UiChild(mainMenuWindow, "Information", typeof(InformationController)).GetComponent<InformationController>();
+            information.InformationHeader = UiChild(information, "Header", typeof(Text)).GetComponent<Text>();
+            information.InformationDescription = UiChild(information, "Description", typeof(Text)).GetComponent<Text>();
+            information.InformationImage = UiChild(information, "Image", typeof(Image)).GetComponent<Image>();
+            information.CenterButton = Button<GarbebexButton>(information, "CenterButton", information, nameof(InformationController.OnCenterButtonClicked));
+            information.ButtonText = UiChild(information.CenterButton, "Text", typeof(Text)).GetComponent<Text>();
+
+            var vrCursor = Child(mainMenuWindow.gameObject, "VRCursor", typeof(BoxCollider), typeof(VRCursor)).GetComponent<VRCursor>();
+            vrCursor.GetComponent<BoxCollider>().isTrigger = true;
+            vrCursor.GetComponent<BoxCollider>().size = new Vector3(.2f, .2f, 1f);
+            vrCursor.xSens = .01f;
+            vrCursor.ySens = .01f;
+            var vrInfoButton = Button<GarbebexButton>(mainMenuWindow, "VRInfoButton", popups.GetComponentInChildren<InfoPopupController>(true), nameof(InfoPopupController.Show));
+            vrInfoButton.gameObject.AddComponent<BoxCollider>().size = new Vector3(2f, 2f, 1f);
+            vrInfoButton.transform.position = new Vector3(5f, 3f, 0f);
+
             var gameFinish = UiChild(mainMenuWindow, "GameFinish", typeof(GameFinishWindowLocalize)).GetComponent<GameFinishWindowLocalize>();
             gameFinish.TextFinishGameTitle = UiChild(gameFinish, "Title", typeof(TextMeshProUGUI)).GetComponent<TextMeshProUGUI>();
             gameFinish.TextFinishGameDesc = UiChild(gameFinish, "Description", typeof(TextMeshProUGUI)).GetComponent<TextMeshProUGUI>();
@@ -400,7 +422,14 @@ namespace Example
             var joystick = UiChild(touchControllers, "Joystick", typeof(Image), typeof(TouchJoystick), typeof(AnalogTypeSwitcher)).GetComponent<AnalogTypeSwitcher>();
             joystick.Base = joystick.GetComponent<Image>();
             gameController.Joystick = joystick;
-            UiChild(touchControllers, "JumpRegion", typeof(Image), typeof(TouchRegion));
+            var jumpRegion = UiChild(touchControllers, "JumpRegion", typeof(Image), typeof(TouchRegion)).GetComponent<TouchRegion>();
+            var touchMarker = UiChild(jumpRegion, "TouchMarker", typeof(Image), typeof(TouchRegionImageDisplayer)).GetComponent<TouchRegionImageDisplayer>();
+            touchMarker.TouchRegion = jumpRegion;
+            ((RectTransform)garbebex.CommonUIController.TransformUICanvasMatchHeight).sizeDelta = new Vector2(1920f, 1080f);
+
+            var bar = UiChild(hud, "Bar", typeof(BaseBarBehaviour)).GetComponent<BaseBarBehaviour>();
+            bar.BaseSlider = UiChild(bar, "Slider", typeof(Slider)).GetComponent<Slider>();
+            bar.gameObject.SetActive(false);
             touchControllers.SetActive(false);
 
             var skillTutorial = UiChild(hud, "SkillTutorial", typeof(SkillTutorialController)).GetComponent<SkillTutorialController>();
@@ -470,6 +499,7 @@ namespace Example
             var prefabs = Child(root, "CharacterPrefabs");
             prefabs.SetActive(false);
             var character = Child(prefabs, "Garbebex", typeof(Rigidbody2D), typeof(BoxCollider2D), typeof(AudioListener));
+            character.tag = "Player";
             character.layer = LayerMask.NameToLayer("Character");
             var body = character.GetComponent<Rigidbody2D>();
             body.gravityScale = 2f;
@@ -507,7 +537,7 @@ namespace Example
                 new CharacterAbilityState {AbilityType = CharacterAbilityTypes.LoopRoll, Ability = loopRoll}
             };
 
-            var animator = Child(character, "Animator", typeof(SkeletonAnimator), typeof(MeshRenderer), typeof(Animator), typeof(CharacterAnimatorController), typeof(CharacterTintObject));
+            var animator = Child(character, "Animator", typeof(SkeletonAnimator), typeof(MeshRenderer), typeof(Animator), typeof(CharacterAnimatorController));
             var skeletonData = Skeleton("Garbebex", 1f);
             skeletonData.BoneNames.Add("body");
             animator.GetComponent<SkeletonAnimator>().skeletonDataAsset = skeletonData;
@@ -515,7 +545,7 @@ namespace Example
             animatorController.CharacterAnimator = animator.GetComponent<Animator>();
             animatorController.GarbebexBodyBoneName = "body";
             behaviour.Animator = animatorController;
-            var tint = animator.GetComponent<CharacterTintObject>();
+            var tint = character.AddComponent<CharacterTintObject>();
             tint.Skeleton = animator.GetComponent<SkeletonAnimator>();
             behaviour.CharacterTintObject = tint;
 

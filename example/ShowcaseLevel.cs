@@ -1,0 +1,179 @@
+using System.Collections.Generic;
+using Assets.Scripts.Behaviours.Halloween;
+using Assets.Scripts.Controllers.Audio;
+using Assets.Scripts.Controllers.Level;
+using Assets.Scripts.Controllers.Level.CheckPoint;
+using Assets.Scripts.Controllers.Level.EnvironmentObjects;
+using Assets.Scripts.Controllers.Level.LevelPart;
+using Assets.Scripts.Controllers.Level.Parallax;
+using Assets.Scripts.Helpers.Animation;
+using Assets.Scripts.Helpers.ChainableEventSystem;
+using Assets.Scripts.Helpers.ChainableEventSystem.Holders;
+using Assets.Scripts.Helpers.Common;
+using Assets.Scripts.Models.Game.LineItem;
+using Assets.Scripts.Models.Halloween;
+using Assets.Scripts.Models.Level.CheckPoint;
+using Assets.Scripts.Models.Level.Ghost;
+using Spine.Unity;
+using UnityEngine;
+using static Example.SceneBuilder;
+
+namespace Example
+{
+    /// <summary>
+    /// The third level, a Halloween night: its music and effects, a voice trigger, a ghost area,
+    /// a chain to cut with the mouse, a loop and a spiral of line colliders, and the visual
+    /// helpers (a shaking sign, a lantern that follows the player, a tinted skeleton, a bat that
+    /// flaps now and then).
+    /// </summary>
+    public static class ShowcaseLevel
+    {
+        public const float VoiceTriggerX = 4f;
+        public const float GhostAreaX = 10f;
+        public const float ChainX = 18f;
+        public const float LoopX = 26f;
+        public const float FinalX = 34f;
+
+        public static void Build()
+        {
+            var root = Root("Level3");
+            var level = root.AddComponent<LevelController>();
+            level.LevelId = 3;
+            level.Tints = new[] {new Color(.6f, .6f, .9f)};
+            level.CameraBounds = Child(root, "CameraBounds", typeof(CameraBounds)).GetComponent<CameraBounds>();
+            level.CameraBounds.transform.position = new Vector3(0f, -6f, 0f);
+            level.UpperCameraBounds = Child(root, "UpperCameraBounds", typeof(CameraBounds)).GetComponent<CameraBounds>();
+            level.UpperCameraBounds.transform.position = new Vector3(0f, 20f, 0f);
+            Child(root, "LevelParallax", typeof(LevelParallaxController));
+            level.LevelPartController = Child(root, "LevelParts", typeof(LevelPartController)).GetComponent<LevelPartController>();
+            level.LevelPartController.gameObject.SetActive(false);
+            level.EnvironmentObjectsController = Child(root, "EnvironmentObjects", typeof(EnvironmentObjectsController)).GetComponent<EnvironmentObjectsController>();
+            level.EnvironmentObjectsController.gameObject.SetActive(false);
+
+            var floor = Child(root, "Floor", typeof(BoxCollider2D));
+            floor.layer = LayerMask.NameToLayer("Ground");
+            floor.transform.position = new Vector3(15f, -1f, 0f);
+            floor.GetComponent<BoxCollider2D>().size = new Vector2(50f, 1f);
+
+            var checkPoints = Child(root, "CheckPoints", typeof(CheckPointController));
+            CheckPoint(checkPoints, 1, 0f, false);
+            CheckPoint(checkPoints, 2, FinalX, true);
+            level.CheckPointController = checkPoints.GetComponent<CheckPointController>();
+
+            var halloween = Child(root, "HalloweenAudio", typeof(HalloweenSoundEffectController)).GetComponent<HalloweenSoundEffectController>();
+            halloween.Data = ScriptableObject.CreateInstance<HalloweenLevelAudioData>();
+            halloween.Data.Effects = new[] {new HalloweenEffectData {Clip = EffectAudioClipTypes.RandomHalloweenEffect1}, new HalloweenEffectData {Clip = EffectAudioClipTypes.RandomHalloweenEffect2, Volume = .5f}};
+            halloween.Data.Music = new[] {new HalloweenMusicData {Clip = MusicAudioClipTypes.Halloween1}};
+
+            var voice = Child(root, "TrainStationVoice", typeof(BoxCollider2D), typeof(VoiceTriggerController));
+            voice.transform.position = new Vector3(VoiceTriggerX, 1f, 0f);
+            voice.GetComponent<BoxCollider2D>().size = new Vector2(.5f, 3f);
+            voice.GetComponent<BoxCollider2D>().isTrigger = true;
+            voice.GetComponent<VoiceTriggerController>().VoiceTriggerType = VoiceTriggerType.TrainStation;
+
+            BuildGhostArea(root);
+            BuildChain(root);
+
+            var loop = Child(root, "Loop", typeof(LineRenderer), typeof(EdgeCollider2D), typeof(ColliderLineItem), typeof(DrawCircleCollider));
+            loop.transform.position = new Vector3(LoopX, 3f, 0f);
+            loop.layer = LayerMask.NameToLayer("Ground");
+            var loopLine = loop.GetComponent<ColliderLineItem>();
+            loopLine.LineRenderer = loop.GetComponent<LineRenderer>();
+            loopLine.LineEdgeCollider = loop.GetComponent<EdgeCollider2D>();
+            loop.GetComponent<DrawCircleCollider>().DrawRange = 2f;
+            loop.GetComponent<DrawCircleCollider>().DrawNumPoints = 24;
+            var spiral = Child(root, "Spiral", typeof(LineRenderer), typeof(EdgeCollider2D), typeof(ColliderLineItem), typeof(DrawSpiralCollider));
+            spiral.transform.position = new Vector3(LoopX, 9f, 0f);
+            var spiralLine = spiral.GetComponent<ColliderLineItem>();
+            spiralLine.LineRenderer = spiral.GetComponent<LineRenderer>();
+            spiralLine.LineEdgeCollider = spiral.GetComponent<EdgeCollider2D>();
+            spiral.GetComponent<DrawSpiralCollider>().DrawRange = 2f;
+            spiral.GetComponent<DrawSpiralCollider>().DrawNumPoints = 12;
+
+            var sign = Child(root, "ShakingSign", typeof(SpriteRenderer), typeof(ScaleShake)).GetComponent<ScaleShake>();
+            sign.transform.position = new Vector3(2f, 2f, 0f);
+            sign.xShake = true;
+            sign.yShake = true;
+            sign.amount = .1f;
+            sign.speed = 10;
+
+            var lantern = Child(root, "Lantern", typeof(SpriteRenderer), typeof(ObjectFollowerWithTag)).GetComponent<ObjectFollowerWithTag>();
+            lantern.TargetTag = "Player";
+
+            var pumpkin = Child(root, "Pumpkin", typeof(SkeletonAnimation), typeof(MeshRenderer), typeof(SpineTinter)).GetComponent<SpineTinter>();
+            pumpkin.GetComponent<SkeletonAnimation>().skeletonDataAsset = Skeleton("Pumpkin", 1f);
+            pumpkin.Tint = new Color(1f, .5f, 0f);
+            pumpkin.RapidSet = true;
+
+            var bat = Child(root, "Bat", typeof(SpriteRenderer), typeof(Animation), typeof(RandomAnimationActivator)).GetComponent<RandomAnimationActivator>();
+            bat.GetComponent<Animation>().clip = new AnimationClip {name = "Flap", length = .5f};
+            bat.AnimationDuration = .5f;
+            bat.RandomMinWaitValue = 1f;
+            bat.RandomMaxWaitValue = 2f;
+        }
+
+        private static void CheckPoint(GameObject parent, int checkpointId, float x, bool isFinal)
+        {
+            var checkPoint = Child(parent, "CheckPoint", typeof(BoxCollider2D), typeof(CheckPointItem));
+            checkPoint.transform.position = new Vector3(x, 1.5f, 0f);
+            checkPoint.GetComponent<BoxCollider2D>().size = new Vector2(.5f, 4f);
+            checkPoint.GetComponent<BoxCollider2D>().isTrigger = true;
+            var item = checkPoint.GetComponent<CheckPointItem>();
+            item.CheckpointId = checkpointId;
+            item.IsFinalCheckpoint = isFinal;
+            item.RespawnPoint = Child(checkPoint, "RespawnPoint").transform;
+            item.RespawnPoint.position = new Vector3(x, 0f, 0f);
+        }
+
+        /// <summary>
+        /// The ghost rides the area: its chained moves carry the area and the ghost in it.
+        /// </summary>
+        private static void BuildGhostArea(GameObject root)
+        {
+            var area = Child(root, "GhostArea", typeof(BoxCollider2D), typeof(GhostArea));
+            area.transform.position = new Vector3(GhostAreaX, 1f, 0f);
+            area.GetComponent<BoxCollider2D>().size = new Vector2(8f, 4f);
+            area.GetComponent<BoxCollider2D>().isTrigger = true;
+            var chainer = area.GetComponent<EventHolderChainer>();
+            var up = area.AddComponent<MovementChainableEventHolder>();
+            up.Transform = area.transform;
+            up.Target = new Vector3(0f, 1f, 0f);
+            up.IsRelative = true;
+            up.CurveMultiplier = AnimationCurve.Linear(0f, 0f, 1f, 1f);
+            up.Duration = 1f;
+            var back = area.AddComponent<PositionSetChainableEventHolder>();
+            back.Transform = area.transform;
+            back.Position = area.transform.position;
+            chainer.ChainableEvents = new List<EventHolderChainer.Entry>
+            {
+                new EventHolderChainer.Entry {Holder = up},
+                new EventHolderChainer.Entry {Holder = back, Delay = .5f}
+            };
+            var ghostSign = Child(area, "GhostSign", typeof(SpriteRenderer), typeof(GhostBehaviour));
+            ghostSign.transform.localPosition = new Vector3(0f, 3f, 0f);
+        }
+
+        private static void BuildChain(GameObject root)
+        {
+            var chain = Child(root, "Chain", typeof(Chain)).GetComponent<Chain>();
+            var anchor = Child(chain, "Anchor", typeof(Rigidbody2D)).GetComponent<Rigidbody2D>();
+            anchor.transform.position = new Vector3(ChainX, 6f, 0f);
+            anchor.bodyType = RigidbodyType2D.Kinematic;
+            var above = anchor;
+            for (var i = 0; i < 3; i++)
+            {
+                var link = Child(chain, "Link" + i, typeof(Rigidbody2D), typeof(BoxCollider2D), typeof(HingeJoint2D));
+                link.transform.position = new Vector3(ChainX, 5.5f - i, 0f);
+                link.GetComponent<BoxCollider2D>().size = new Vector2(.3f, 1f);
+                link.GetComponent<BoxCollider2D>().isTrigger = true;
+                link.GetComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Kinematic;
+                var joint = link.GetComponent<HingeJoint2D>();
+                joint.connectedBody = above;
+                chain.Links.Add(new LinkInfo {obj = link, rb2D = link.GetComponent<Rigidbody2D>(), hingleJoint_1 = joint, width = .3f});
+                above = link.GetComponent<Rigidbody2D>();
+            }
+            chain.RigidBodySettings.grav = 0f;
+            Child(root, "CutMouse", typeof(LineRenderer), typeof(CutMouse)).GetComponent<LineRenderer>().positionCount = 2;
+        }
+    }
+}
