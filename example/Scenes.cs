@@ -336,6 +336,9 @@ namespace Example
             Button<GarbebexButton>(mainMenuWindow, "InfoButton", popups.GetComponentInChildren<InfoPopupController>(true), nameof(InfoPopupController.Show));
             Button<GarbebexButton>(mainMenuWindow, "ResetProgressButton", popups.GetComponentInChildren<ResetProgressPopupController>(true), nameof(ResetProgressPopupController.Show));
             UiChild(mainMenuWindow, "LightRays", typeof(Image), typeof(LightRays2DCanvas)).GetComponent<Image>().material = new Material(Shader.Find("LightRays2D"));
+            var mascot = UiChild(mainMenuWindow, "Mascot", typeof(SkeletonGraphic), typeof(SpineGraphicPlayOnEnable));
+            mascot.GetComponent<SkeletonGraphic>().skeletonDataAsset = Skeleton("Mascot", 2f);
+            mascot.GetComponent<SpineGraphicPlayOnEnable>().Animations = new[] {"idle", "blink"};
             var information = UiChild(mainMenuWindow, "Information", typeof(InformationController)).GetComponent<InformationController>();
             information.InformationHeader = UiChild(information, "Header", typeof(Text)).GetComponent<Text>();
             information.InformationDescription = UiChild(information, "Description", typeof(Text)).GetComponent<Text>();

@@ -169,6 +169,16 @@ namespace UnityEngine
         private static readonly bool[] MouseHeld = new bool[3];
         private static readonly int[] MouseChangedFrame = { -1, -1, -1 };
 
+        static Input()
+        {
+            PlayerLoop.Reseted += () =>
+            {
+                HeldKeys.Clear();
+                Array.Clear(MouseHeld, 0, MouseHeld.Length);
+                mousePosition = Vector3.zero;
+            };
+        }
+
         public static Vector3 mousePosition { get; set; }
 
         /// <summary>
