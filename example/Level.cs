@@ -1,4 +1,5 @@
 using Assets.Scripts.Controllers.Level;
+using Assets.Scripts.Controllers.Level.CameraZone;
 using Assets.Scripts.Controllers.Level.CheckPoint;
 using Assets.Scripts.Controllers.Level.EnvironmentObjects;
 using Assets.Scripts.Controllers.Level.LevelPart;
@@ -33,6 +34,7 @@ namespace Example
         public const float FrictionlessX = 16f;
         public const float LoopRollX = 20.5f;
         public const float FinalCheckPointX = 28f;
+        public const float CameraZoneX = 20f;
 
         /// <summary>
         /// The level's root stays inactive: the game wakes it once it is the current level.
@@ -55,6 +57,7 @@ namespace Example
             var hills = Child(parallax, "Hills", typeof(SpriteRenderer), typeof(LevelParallaxItem)).GetComponent<LevelParallaxItem>();
             hills.ParallaxSpeed = 50f;
             hills.ParallaxMultiplier = new Vector2(.5f, 0f);
+            hills.HorizontalRotation = GarbebexDll.Helpers.Enums.HorizontalRotation.Left;
             level.LevelParallaxController = parallax.GetComponent<LevelParallaxController>();
 
             Ground(root, "Wall", "Wall", new Vector2(WallX - .5f, 4f), new Vector2(1f, 9f));
@@ -64,8 +67,15 @@ namespace Example
             Ground(root, "FloorEnd", "Ground", new Vector2(29f, -1f), new Vector2(12f, 1f));
 
             var parts = Child(root, "LevelParts", typeof(LevelPartController));
-            LevelPart(parts, 1, new Vector2(4f, 3f), new Vector2(22f, 12f));
-            LevelPart(parts, 2, new Vector2(25f, 3f), new Vector2(20f, 12f));
+            LevelPart(parts, 1, new Vector2(4f, 3f), new Vector2(20f, 12f));
+            LevelPart(parts, 2, new Vector2(19f, 3f), new Vector2(10f, 12f));
+            var lastPart = LevelPart(parts, 3, new Vector2(29f, 3f), new Vector2(10f, 12f));
+            var decorations = Child(root, "Decorations", typeof(EnvironmentObjectsItem));
+            decorations.GetComponent<EnvironmentObjectsItem>().CoinsTransform = Child(decorations, "Coins").transform;
+            decorations.GetComponent<EnvironmentObjectsItem>().CoinsTransform.gameObject.SetActive(false);
+            decorations.transform.SetParent(Child(root, "Prefabs").transform, false);
+            decorations.transform.parent.gameObject.SetActive(false);
+            lastPart.EnvironmentGameObject = decorations;
             parts.SetActive(false);
             level.LevelPartController = parts.GetComponent<LevelPartController>();
 
@@ -89,6 +99,13 @@ namespace Example
             environment.SetActive(false);
             level.EnvironmentObjectsController = environment.GetComponent<EnvironmentObjectsController>();
 
+            var zones = Child(root, "CameraZones", typeof(CameraZoneController));
+            var zone = Child(zones, "WideZone", typeof(BoxCollider2D), typeof(Assets.Scripts.Models.Level.CameraZone.CameraZone)).GetComponent<Assets.Scripts.Models.Level.CameraZone.CameraZone>();
+            zone.transform.position = new Vector3(CameraZoneX, 2f, 0f);
+            zone.GetComponent<BoxCollider2D>().size = new Vector2(4f, 6f);
+            zone.ZoomLevel = 8f;
+            zone.Offset = new Vector2(0f, 2f);
+
             var coinTutorial = Child(root, "CoinTutorial", typeof(BoxCollider2D), typeof(ForcedSkillTutorialShowerTrigger));
             coinTutorial.transform.position = new Vector3(CoinTutorialX, 1f, 0f);
             coinTutorial.GetComponent<BoxCollider2D>().size = new Vector2(.5f, 3f);
@@ -110,7 +127,7 @@ namespace Example
             return ground;
         }
 
-        private static void LevelPart(GameObject parent, int levelPartId, Vector2 center, Vector2 size)
+        private static LevelPartItem LevelPart(GameObject parent, int levelPartId, Vector2 center, Vector2 size)
         {
             var part = Child(parent, "LevelPart" + levelPartId, typeof(BoxCollider2D), typeof(LevelPartItem));
             part.transform.position = center;
@@ -119,6 +136,7 @@ namespace Example
             var item = part.GetComponent<LevelPartItem>();
             item.LevelPartId = levelPartId;
             item.TransformParticles = Child(part, "Particles").transform;
+            return item;
         }
 
         private static CheckPointItem CheckPoint(GameObject parent, int checkpointId, float x, bool isFinal)

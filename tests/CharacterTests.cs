@@ -33,6 +33,13 @@ namespace Tests
             Frames(20);
             Assert.Equal(0f, Body.velocity.x, 2);
             Assert.Equal(CharacterStatus.Stand, Character.CurrentStatus);
+
+            // In the air it speeds up more slowly than on the ground.
+            Run("press Jump");
+            Frames(3);
+            Run("axis Move -1");
+            Frames(5);
+            Assert.InRange(Body.velocity.x, -.8f, -.5f);
         }
 
         [Fact]
@@ -80,6 +87,8 @@ namespace Tests
         {
             ToLevel();
             var indicatorFill = Character.GetComponentInChildren<SuperSpeedIndicator>().Fill;
+            var superSpeedButton = GameObject.Find("Garbebex/CommonUI/UICanvasMatchHeight/HUD/SuperSpeedButton/Image");
+            Assert.True(superSpeedButton);
             Run("hold SuperSpeed");
             Frames(60);
             Assert.Equal(CharacterStatus.Charge, Character.CurrentStatus);
@@ -91,6 +100,8 @@ namespace Tests
             Frames(2);
             Assert.Equal(CharacterStatus.Move, Character.CurrentStatus);
             Assert.InRange(Body.velocity.x, 14f, 16f);
+            Frames(20);
+            Assert.False(superSpeedButton.activeSelf);
         }
 
         [Fact]

@@ -154,5 +154,37 @@ namespace Tests
             Assert.Equal(I2.Loc.ScriptLocalization.Game_Tutorial_Coin, tutorial.TextTutorialDesc.text);
             Assert.False(tutorial.TextTutorialTitle.gameObject.activeSelf);
         }
+
+        [Fact]
+        public void LevelPartsCameraZonesBoundsAndParallaxFollowTheCharacter()
+        {
+            ToLevel();
+            var parts = "Level1/LevelParts/";
+            Assert.True(GameObject.Find(parts + "LevelPart2/Particles"));
+            Assert.Null(GameObject.Find(parts + "LevelPart3/Particles"));
+            var hills = GameObject.Find("Level1/LevelParallax/Hills").transform;
+            var hillsStart = hills.position.x;
+
+            Body.position = new Vector2(Level.FinalCheckPointX - 2f, -.05f);
+            Frames(60);
+            Assert.Null(GameObject.Find(parts + "LevelPart1/Particles"));
+            Assert.True(GameObject.Find(parts + "LevelPart3/Particles"));
+            Assert.True(GameObject.Find(parts + "LevelPart3/EnvironmentObjects_3/Coins"));
+            Assert.NotEqual(hillsStart, hills.position.x);
+
+            var camera = Root.GameController.CharacterCameraController;
+            Body.position = new Vector2(Level.CameraZoneX, -.05f);
+            Frames(240);
+            Assert.Equal(8f, camera.GetComponent<Camera>().orthographicSize, 1);
+            Assert.Equal(1.95f, camera.transform.position.y, 1);
+            Body.position = new Vector2(Level.CheckPoint2X, -.05f);
+            Frames(180);
+            Assert.Equal(5f, camera.GetComponent<Camera>().orthographicSize, 1);
+
+            camera.MoveCameraSharp(new Vector2(0f, -30f));
+            Assert.Equal(-1f, camera.transform.position.y, 1);
+            camera.MoveCameraSharp(new Vector2(0f, 40f));
+            Assert.Equal(15f, camera.transform.position.y, 1);
+        }
     }
 }

@@ -31,6 +31,7 @@ namespace Tests
 
             new Commands(System.IO.TextWriter.Null).Run("click " + OkayButton);
             Assert.False(agreement.gameObject.activeInHierarchy);
+            Assert.True(AudioController.Instance.EffectAudioSources[EffectAudioSourceTypes.ButtonClick].isPlaying);
 
             Restart();
             Scenes.Start();
