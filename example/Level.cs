@@ -41,19 +41,13 @@ namespace Example
         /// </summary>
         public static void Build()
         {
-            var root = Root("Level1");
-            var level = root.AddComponent<LevelController>();
-            level.LevelId = 1;
-            level.Tints = new[] {Color.white};
+            var level = LevelRoot(1, Color.white);
+            var root = level.gameObject;
             level.CameraHorizontalOffset = 2f;
             level.CameraVerticalOffset = 1f;
             level.SpriteSkyBox = Sprite("Level1Sky");
-            level.CameraBounds = Child(root, "CameraBounds", typeof(CameraBounds)).GetComponent<CameraBounds>();
-            level.CameraBounds.transform.position = new Vector3(0f, -6f, 0f);
-            level.UpperCameraBounds = Child(root, "UpperCameraBounds", typeof(CameraBounds)).GetComponent<CameraBounds>();
-            level.UpperCameraBounds.transform.position = new Vector3(0f, 20f, 0f);
 
-            var parallax = Child(root, "LevelParallax", typeof(LevelParallaxController));
+            var parallax = root.transform.Find("LevelParallax").gameObject;
             var hills = Child(parallax, "Hills", typeof(SpriteRenderer), typeof(LevelParallaxItem)).GetComponent<LevelParallaxItem>();
             hills.ParallaxSpeed = 50f;
             hills.ParallaxMultiplier = new Vector2(.5f, 0f);
@@ -117,7 +111,36 @@ namespace Example
             diePoint.GetComponent<BoxCollider2D>().isTrigger = true;
         }
 
-        private static GameObject Ground(GameObject parent, string name, string layer, Vector2 center, Vector2 size)
+        /// <summary>
+        /// What every level holds: its controller, camera bounds below and above, and the
+        /// parallax the controller looks for by name.
+        /// </summary>
+        public static LevelController LevelRoot(int levelId, Color tint)
+        {
+            var root = Root("Level" + levelId);
+            var level = root.AddComponent<LevelController>();
+            level.LevelId = levelId;
+            level.Tints = new[] {tint};
+            level.CameraBounds = Child(root, "CameraBounds", typeof(CameraBounds)).GetComponent<CameraBounds>();
+            level.CameraBounds.transform.position = new Vector3(0f, -6f, 0f);
+            level.UpperCameraBounds = Child(root, "UpperCameraBounds", typeof(CameraBounds)).GetComponent<CameraBounds>();
+            level.UpperCameraBounds.transform.position = new Vector3(0f, 20f, 0f);
+            Child(root, "LevelParallax", typeof(LevelParallaxController));
+            return level;
+        }
+
+        /// <summary>
+        /// Empty level parts and environment objects, for a level that needs none.
+        /// </summary>
+        public static void NoPartsOrEnvironment(LevelController level)
+        {
+            level.LevelPartController = Child(level, "LevelParts", typeof(LevelPartController)).GetComponent<LevelPartController>();
+            level.LevelPartController.gameObject.SetActive(false);
+            level.EnvironmentObjectsController = Child(level, "EnvironmentObjects", typeof(EnvironmentObjectsController)).GetComponent<EnvironmentObjectsController>();
+            level.EnvironmentObjectsController.gameObject.SetActive(false);
+        }
+
+        public static GameObject Ground(GameObject parent, string name, string layer, Vector2 center, Vector2 size)
         {
             var ground = Child(parent, name, typeof(BoxCollider2D), typeof(SpriteRenderer));
             ground.layer = LayerMask.NameToLayer(layer);
@@ -139,7 +162,7 @@ namespace Example
             return item;
         }
 
-        private static CheckPointItem CheckPoint(GameObject parent, int checkpointId, float x, bool isFinal)
+        public static CheckPointItem CheckPoint(GameObject parent, int checkpointId, float x, bool isFinal)
         {
             var checkPoint = Child(parent, "CheckPoint", typeof(BoxCollider2D), typeof(CheckPointItem));
             checkPoint.transform.position = new Vector3(x, 1.5f, 0f);

@@ -6,11 +6,9 @@ using Assets.Scripts.Controllers.Animator.AI.Vulture;
 using Assets.Scripts.Controllers.Animator.Box;
 using Assets.Scripts.Controllers.Animator.Electric;
 using Assets.Scripts.Controllers.Animator.Tent;
-using Assets.Scripts.Controllers.Level;
 using Assets.Scripts.Controllers.Level.CheckPoint;
 using Assets.Scripts.Controllers.Level.EnvironmentObjects;
 using Assets.Scripts.Controllers.Level.LevelPart;
-using Assets.Scripts.Controllers.Level.Parallax;
 using Assets.Scripts.Models.Game.Collidable.Obstacle;
 using Assets.Scripts.Models.Game.Collidable.Obstacle.Box;
 using Assets.Scripts.Models.Game.Collidable.Obstacle.DieObstacles;
@@ -53,26 +51,19 @@ namespace Example
 
         public static void Build()
         {
-            var root = Root("Level2");
-            var level = root.AddComponent<LevelController>();
-            level.LevelId = 2;
-            level.Tints = new[] {Color.white};
-            level.CameraBounds = Child(root, "CameraBounds", typeof(CameraBounds)).GetComponent<CameraBounds>();
-            level.CameraBounds.transform.position = new Vector3(0f, -6f, 0f);
-            level.UpperCameraBounds = Child(root, "UpperCameraBounds", typeof(CameraBounds)).GetComponent<CameraBounds>();
-            level.UpperCameraBounds.transform.position = new Vector3(0f, 20f, 0f);
-            Child(root, "LevelParallax", typeof(LevelParallaxController));
+            var level = Level.LevelRoot(2, Color.white);
+            var root = level.gameObject;
             level.LevelPartController = Child(root, "LevelParts", typeof(LevelPartController)).GetComponent<LevelPartController>();
             level.LevelPartController.gameObject.SetActive(false);
 
-            Ground(root, "Floor", new Vector2(45f, -1f), new Vector2(110f, 1f));
-            Ground(root, "EndWall", new Vector2(FinalX + 6f, 4f), new Vector2(1f, 9f));
+            Level.Ground(root, "Floor", "Ground", new Vector2(45f, -1f), new Vector2(110f, 1f));
+            Level.Ground(root, "EndWall", "Ground", new Vector2(FinalX + 6f, 4f), new Vector2(1f, 9f));
 
             var checkPoints = Child(root, "CheckPoints", typeof(CheckPointController));
             var checkpointId = 1;
             foreach (var x in new[] {0f, TentX + 3f, NailX - 3f, ElectricX - 3f, HotAreaX - 3f, LaserX - 3f, CrusherX - 3f, SpikedBallX - 3f, CrabX - 4f, RatX - 4f, VultureX - 5f})
-                CheckPoint(checkPoints, checkpointId++, x, false);
-            CheckPoint(checkPoints, checkpointId, FinalX, true);
+                Level.CheckPoint(checkPoints, checkpointId++, x, false);
+            Level.CheckPoint(checkPoints, checkpointId, FinalX, true);
             level.CheckPointController = checkPoints.GetComponent<CheckPointController>();
 
             var environment = Child(root, "EnvironmentObjects", typeof(EnvironmentObjectsController));
@@ -136,8 +127,8 @@ namespace Example
             crab.RightTransform = Probe(crab, .5f);
             crab.LeftTransform = Probe(crab, -.5f);
             crab.InitialHorizontalRotation = HorizontalRotation.Left;
-            Ground(root, "CrabFenceLeft", new Vector2(CrabX - 2.5f, 0f), new Vector2(.2f, 1f));
-            Ground(root, "CrabFenceRight", new Vector2(CrabX + 2.5f, 0f), new Vector2(.2f, 1f));
+            Level.Ground(root, "CrabFenceLeft", "Ground", new Vector2(CrabX - 2.5f, 0f), new Vector2(.2f, 1f));
+            Level.Ground(root, "CrabFenceRight", "Ground", new Vector2(CrabX + 2.5f, 0f), new Vector2(.2f, 1f));
 
             var rat = Patroller<RatObstacleItem>(root, "Rat", RatX, CharacterDeath.Burst);
             rat.RatAnimatorController = Animator<RatAnimatorController>(rat.gameObject);
@@ -147,8 +138,8 @@ namespace Example
             rat.FrontTransform = Probe(rat.RatAnimatorController, .5f);
             rat.BackTransform = Probe(rat.RatAnimatorController, -.5f);
             rat.InitialHorizontalRotation = HorizontalRotation.Left;
-            Ground(root, "RatFenceLeft", new Vector2(RatX - 2.5f, 0f), new Vector2(.2f, 1f));
-            Ground(root, "RatFenceRight", new Vector2(RatX + 2.5f, 0f), new Vector2(.2f, 1f));
+            Level.Ground(root, "RatFenceLeft", "Ground", new Vector2(RatX - 2.5f, 0f), new Vector2(.2f, 1f));
+            Level.Ground(root, "RatFenceRight", "Ground", new Vector2(RatX + 2.5f, 0f), new Vector2(.2f, 1f));
 
             var vulture = Child(root, "Vulture", typeof(Rigidbody2D), typeof(BoxCollider2D), typeof(VultureObstacleItem)).GetComponent<VultureObstacleItem>();
             vulture.transform.position = new Vector3(VultureX, 4f, 0f);
@@ -161,28 +152,6 @@ namespace Example
             vulture.VultureAnimatorController.StandAnimationName = "stand";
             vulture.VultureAnimatorController.ChargeAnimationName = "charge";
             vulture.VultureAnimatorController.AttackAnimationName = "attack";
-        }
-
-        private static GameObject Ground(GameObject parent, string name, Vector2 center, Vector2 size)
-        {
-            var ground = Child(parent, name, typeof(BoxCollider2D), typeof(SpriteRenderer));
-            ground.layer = LayerMask.NameToLayer("Ground");
-            ground.transform.position = center;
-            ground.GetComponent<BoxCollider2D>().size = size;
-            return ground;
-        }
-
-        private static void CheckPoint(GameObject parent, int checkpointId, float x, bool isFinal)
-        {
-            var checkPoint = Child(parent, "CheckPoint", typeof(BoxCollider2D), typeof(CheckPointItem));
-            checkPoint.transform.position = new Vector3(x, 1.5f, 0f);
-            checkPoint.GetComponent<BoxCollider2D>().size = new Vector2(.5f, 4f);
-            checkPoint.GetComponent<BoxCollider2D>().isTrigger = true;
-            var item = checkPoint.GetComponent<CheckPointItem>();
-            item.CheckpointId = checkpointId;
-            item.IsFinalCheckpoint = isFinal;
-            item.RespawnPoint = Child(checkPoint, "RespawnPoint").transform;
-            item.RespawnPoint.position = new Vector3(x, 0f, 0f);
         }
 
         /// <summary>

@@ -1,11 +1,7 @@
 using System.Collections.Generic;
 using Assets.Scripts.Behaviours.Halloween;
 using Assets.Scripts.Controllers.Audio;
-using Assets.Scripts.Controllers.Level;
 using Assets.Scripts.Controllers.Level.CheckPoint;
-using Assets.Scripts.Controllers.Level.EnvironmentObjects;
-using Assets.Scripts.Controllers.Level.LevelPart;
-using Assets.Scripts.Controllers.Level.Parallax;
 using Assets.Scripts.Helpers.Animation;
 using Assets.Scripts.Helpers.ChainableEventSystem;
 using Assets.Scripts.Helpers.ChainableEventSystem.Holders;
@@ -36,28 +32,15 @@ namespace Example
 
         public static void Build()
         {
-            var root = Root("Level3");
-            var level = root.AddComponent<LevelController>();
-            level.LevelId = 3;
-            level.Tints = new[] {new Color(.6f, .6f, .9f)};
-            level.CameraBounds = Child(root, "CameraBounds", typeof(CameraBounds)).GetComponent<CameraBounds>();
-            level.CameraBounds.transform.position = new Vector3(0f, -6f, 0f);
-            level.UpperCameraBounds = Child(root, "UpperCameraBounds", typeof(CameraBounds)).GetComponent<CameraBounds>();
-            level.UpperCameraBounds.transform.position = new Vector3(0f, 20f, 0f);
-            Child(root, "LevelParallax", typeof(LevelParallaxController));
-            level.LevelPartController = Child(root, "LevelParts", typeof(LevelPartController)).GetComponent<LevelPartController>();
-            level.LevelPartController.gameObject.SetActive(false);
-            level.EnvironmentObjectsController = Child(root, "EnvironmentObjects", typeof(EnvironmentObjectsController)).GetComponent<EnvironmentObjectsController>();
-            level.EnvironmentObjectsController.gameObject.SetActive(false);
+            var level = Level.LevelRoot(3, new Color(.6f, .6f, .9f));
+            var root = level.gameObject;
+            Level.NoPartsOrEnvironment(level);
 
-            var floor = Child(root, "Floor", typeof(BoxCollider2D));
-            floor.layer = LayerMask.NameToLayer("Ground");
-            floor.transform.position = new Vector3(15f, -1f, 0f);
-            floor.GetComponent<BoxCollider2D>().size = new Vector2(50f, 1f);
+            Level.Ground(root, "Floor", "Ground", new Vector2(15f, -1f), new Vector2(50f, 1f));
 
             var checkPoints = Child(root, "CheckPoints", typeof(CheckPointController));
-            CheckPoint(checkPoints, 1, 0f, false);
-            CheckPoint(checkPoints, 2, FinalX, true);
+            Level.CheckPoint(checkPoints, 1, 0f, false);
+            Level.CheckPoint(checkPoints, 2, FinalX, true);
             level.CheckPointController = checkPoints.GetComponent<CheckPointController>();
 
             var halloween = Child(root, "HalloweenAudio", typeof(HalloweenSoundEffectController)).GetComponent<HalloweenSoundEffectController>();
@@ -110,19 +93,6 @@ namespace Example
             bat.AnimationDuration = .5f;
             bat.RandomMinWaitValue = 1f;
             bat.RandomMaxWaitValue = 2f;
-        }
-
-        private static void CheckPoint(GameObject parent, int checkpointId, float x, bool isFinal)
-        {
-            var checkPoint = Child(parent, "CheckPoint", typeof(BoxCollider2D), typeof(CheckPointItem));
-            checkPoint.transform.position = new Vector3(x, 1.5f, 0f);
-            checkPoint.GetComponent<BoxCollider2D>().size = new Vector2(.5f, 4f);
-            checkPoint.GetComponent<BoxCollider2D>().isTrigger = true;
-            var item = checkPoint.GetComponent<CheckPointItem>();
-            item.CheckpointId = checkpointId;
-            item.IsFinalCheckpoint = isFinal;
-            item.RespawnPoint = Child(checkPoint, "RespawnPoint").transform;
-            item.RespawnPoint.position = new Vector3(x, 0f, 0f);
         }
 
         /// <summary>
