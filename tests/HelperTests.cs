@@ -19,12 +19,7 @@ namespace Tests
     {
         private static void ToShowcaseLevel()
         {
-            ObscuredPrefs.SetInt("MaxAchievedLevelId", 2);
-            ObscuredPrefs.SetBool("BasicTutorial", true);
-            ToMainMenu();
-            Run("click " + PlayButton);
-            Run("click Garbebex/Windows/LevelSelectWindow/LevelPins/LevelPinItem-3");
-            Frames(120);
+            ToLevel(levelId: 3);
         }
 
         private static void Mouse(Vector2 world, bool down)

@@ -19,12 +19,7 @@ namespace Tests
 
         private void ToObstacleLevel()
         {
-            ObscuredPrefs.SetInt("MaxAchievedLevelId", 1);
-            ObscuredPrefs.SetBool("BasicTutorial", true);
-            ToMainMenu();
-            Run("click " + PlayButton);
-            Run("click Garbebex/Windows/LevelSelectWindow/LevelPins/LevelPinItem-2");
-            Frames(120);
+            ToLevel(levelId: 2);
             GameController.CharacterDeathStarted += (character, death) => _death = death;
         }
 

@@ -37,13 +37,15 @@ namespace Tests
         /// <summary>
         /// From the start into level 1; the basic tutorial is skipped unless asked for.
         /// </summary>
-        public static void ToLevel(bool withBasicTutorial = false)
+        public static void ToLevel(bool withBasicTutorial = false, int levelId = 1)
         {
             if (!withBasicTutorial)
                 ObscuredPrefs.SetBool("BasicTutorial", true);
+            if (levelId > 1)
+                ObscuredPrefs.SetInt("MaxAchievedLevelId", levelId - 1);
             ToMainMenu();
             Run("click " + PlayButton);
-            Run("click Garbebex/Windows/LevelSelectWindow/LevelPins/LevelPinItem-1");
+            Run("click Garbebex/Windows/LevelSelectWindow/LevelPins/LevelPinItem-" + levelId);
             PlayerLoop.RunFrames(120);
         }
 

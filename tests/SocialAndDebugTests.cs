@@ -143,12 +143,7 @@ namespace Tests
         [Fact]
         public void DebugOptionsDestroyBoxesAndParallaxAndTurnOffSvgRenderers()
         {
-            ObscuredPrefs.SetInt("MaxAchievedLevelId", 1);
-            ObscuredPrefs.SetBool("BasicTutorial", true);
-            ToMainMenu();
-            Run("click " + PlayButton);
-            Run("click Garbebex/Windows/LevelSelectWindow/LevelPins/LevelPinItem-2");
-            Frames(120);
+            ToLevel(levelId: 2);
             var svg = new GameObject("Svg").AddComponent<SVGImporter.SVGRenderer>();
 
             Run("option DestroyBoxes");
