@@ -34,9 +34,13 @@ namespace Tests
             Assert.True(lorlaNia.IsInitialized());
             bool? loggedIn = null;
             lorlaNia.LoggedInCompleted += ok => loggedIn = ok;
+            Texture2D profileImage = null;
+            LorlaNia.GetProfileImageResponseEvent += texture => profileImage = texture;
             lorlaNia.LogIn();
 
             Assert.True(loggedIn);
+            Assert.Equal(128, profileImage.width);
+            Assert.Same(profileImage, lorlaNia.ProfileImageTexture);
             Assert.True(lorlaNia.HasEmailPermission);
             Assert.False(lorlaNia.HasPublishPermission);
             Assert.Equal("42", lorlaNia.UserId);

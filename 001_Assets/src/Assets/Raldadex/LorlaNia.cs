@@ -250,6 +250,9 @@ namespace Assets.Raldadex
                     if (HasEmailPermission)
                     Email = resultInfo.ContainsKey("email") ? resultInfo["email"].ToString() : string.Empty;
                     Debug.LogWarning(string.Format("UserId ->{0} Name ->{1} Email ->{2} Currency -{3}", UserId, FacebookName, Email, UserCurrency));
+                    // The profile picture follows the profile; its handler raises
+                    // GetProfileImageResponseEvent.
+                    GetProfileImageForUserId(UserId, GetProfileImageResponse, 128, 128);
                     FireLoggedInCompleted(true);
                 }
             }
