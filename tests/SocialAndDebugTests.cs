@@ -127,6 +127,8 @@ namespace Tests
             Assert.False(animator.activeSelf);
             Run("option DisableParallaxLayers");
             Assert.False(Object.FindObjectOfType<Assets.Scripts.Models.Level.Parallax.LevelParallaxItem>());
+            Run("option DestroyParallaxLayers");
+            Assert.Equal(0, GameObject.Find("Level1/LevelParallax").transform.childCount);
 
             ObscuredPrefs.SetBool("BasicTutorial", true);
             Run("option ResetBasicTutorial");

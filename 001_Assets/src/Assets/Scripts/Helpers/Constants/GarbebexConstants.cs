@@ -15,7 +15,7 @@ namespace Assets.Scripts.Helpers.Constants
         public const int TotalCoinAmountInEpisode = 600;
         public const int TotalCoinAmountToPassEpisode = 100;
         /// <summary>
-        /// Per-episode pass thresholds; a value of 0 means the Fire episode needs no coins.
+        /// Per-episode pass thresholds; a value of 0 means the third episode needs no coins.
         /// </summary>
         public static Dictionary<EpisodeTypes, int> TotalCoinAmountToPassEpisodeDict = new Dictionary<EpisodeTypes, int>()
         {
