@@ -9,9 +9,22 @@ namespace Example
     /// </summary>
     public static class Program
     {
+        /// <summary>
+        /// The game's own events, printed as they happen.
+        /// </summary>
+        private static void Watch()
+        {
+            Assets.Scripts.Behaviours.Characters.BaseCharacterBehaviour.CharacterStatusChangedEvent += (previous, current) => Console.WriteLine("[Character] " + previous + " -> " + current);
+            Assets.Scripts.Controllers.Game.GameController.LevelLoaded += levelId => Console.WriteLine("[Game] level " + levelId + " loaded");
+            Assets.Scripts.Controllers.Game.GameController.LevelUnloaded += levelId => Console.WriteLine("[Game] level " + levelId + " unloaded");
+            Assets.Scripts.Controllers.Game.GameController.CharacterDeathStarted += (character, death) => Console.WriteLine("[Game] the character died: " + death);
+            Assets.Scripts.Controllers.Game.GameController.CharacterDeathCompleted += (character, death) => Console.WriteLine("[Game] the character is back at its checkpoint");
+        }
+
         public static void Main(string[] args)
         {
             Scenes.Start();
+            Watch();
             var commands = new Commands(Console.Out);
             string line;
             while ((line = Console.ReadLine()) != null)
