@@ -1,3 +1,5 @@
+// The chain plug-in's Chain, which its Link, LinkInfo and CutMouse files here call: written from
+// those callers.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;

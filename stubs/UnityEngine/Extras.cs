@@ -1,5 +1,5 @@
-// Stand-in for the rest of the Unity engine the helpers use, plain: hinge joints that hold two
-// bodies together, line renderers, 2D rays, edge colliders, 3D trigger colliders and the
+// Stand-in for the rest of the Unity engine the helpers use, plain: hinge joints (connections only,
+// no solver), line renderers, 2D rays, edge colliders, 3D trigger colliders and the
 // immediate-mode GUI's labels.
 using System;
 using System.Collections.Generic;
