@@ -30,14 +30,10 @@ namespace Assets.Scripts.Controllers.Level.LevelPart
 				{
 					continue;
 				}
+				levelPartItem.DestroyEnvironmentObjects();
 				if (isNear)
 				{
-					levelPartItem.DestroyEnvironmentObjects();
 					levelPartItem.CreateEnvironmentObjects();
-				}
-				else
-				{
-					levelPartItem.DestroyEnvironmentObjects();
 				}
 			}
 		}
