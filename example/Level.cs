@@ -21,7 +21,8 @@ namespace Example
     /// One small level with placeholder art. From left to right: a wall, the start (checkpoint
     /// 1, where double jump is locked), three coins, the double jump's upgrade coin, checkpoint
     /// 2, a coin, a die point, a frictionless stretch, a loop-roll stretch, the coin tutorial's
-    /// trigger and the final checkpoint. The ground's top is at y = -0.5.
+    /// trigger, the last level part's environment objects with a coin, and the final checkpoint.
+    /// The ground's top is at y = -0.5.
     /// </summary>
     public static class Level
     {
@@ -34,6 +35,7 @@ namespace Example
         public const float FrictionlessX = 16f;
         public const float LoopRollX = 20.5f;
         public const float FinalCheckPointX = 28f;
+        public const float PartCoinX = 26f;
         public const float CameraZoneX = 20f;
 
         /// <summary>
@@ -66,6 +68,7 @@ namespace Example
             var lastPart = LevelPart(parts, 3, new Vector2(29f, 3f), new Vector2(10f, 12f));
             var decorations = Child(root, "Decorations", typeof(EnvironmentObjectsItem));
             decorations.GetComponent<EnvironmentObjectsItem>().CoinsTransform = Child(decorations, "Coins").transform;
+            Coin(decorations.GetComponent<EnvironmentObjectsItem>().CoinsTransform.gameObject, 5, new Vector2(PartCoinX, 0f) - (Vector2)lastPart.transform.position);
             decorations.GetComponent<EnvironmentObjectsItem>().CoinsTransform.gameObject.SetActive(false);
             decorations.transform.SetParent(Child(root, "Prefabs").transform, false);
             decorations.transform.parent.gameObject.SetActive(false);

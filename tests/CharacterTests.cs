@@ -141,6 +141,13 @@ namespace Tests
             Assert.Equal(CharacterStatus.Look, Character.CurrentStatus);
             Assert.Equal(0f, Body.velocity.x, 2);
             Assert.False(superSpeed.ControlLock);
+            var camera = Root.GameController.CharacterCameraController.transform;
+            Assert.True(camera.position.x < Body.position.x - 3f);
+
+            Run("release LookAround");
+            Run("axis Move 0");
+            Frames(90);
+            Assert.True(camera.position.x > Body.position.x - .5f);
         }
 
         [Fact]

@@ -28,22 +28,26 @@ namespace Tests
         public void CoinsAndCheckpointsCountAndTheFinalCheckpointSavesTheLevel()
         {
             ToLevel();
+            var celebrated = false;
+            Assets.Scripts.Behaviours.Characters.BaseCharacterBehaviour.CharacterStatusChangedEvent += (previous, current) => celebrated |= current == CharacterStatus.Happy;
             Run("axis Move 1");
             Assert.True(Until(() => Body.position.x > Level.CheckPoint2X + 1f));
             Assert.Equal("3/150", Root.GameController.CoinAmountText.text);
             Assert.Equal(2, ObscuredPrefs.GetInt("LatestCheckpoint"));
 
+            // Move stays held through the finish; the level part's coin counts once.
             Assert.True(Until(() => Body.position.x > Level.DiePointX - 2.4f));
             Run("press Jump");
             Assert.True(Until(() => Root.WindowController.CurrentWindow == MainWindows.LevelSelect));
             Frames(60);
 
+            Assert.True(celebrated);
             Assert.Equal(1, Root.UserData.MaxAchievedLevelId);
-            Assert.Equal(4, Root.UserData.GetLevelCoinAmount(1));
+            Assert.Equal(5, Root.UserData.GetLevelCoinAmount(1));
             Assert.Equal(GameStates.AfterGame, GameController.CurrentGameState);
             Assert.Null(GameObject.Find("Level1"));
             var pins = "Garbebex/Windows/LevelSelectWindow/LevelPins/";
-            Assert.Equal("4/150", GameObject.Find(pins + "LevelPinItem-1/CoinText").GetComponent<TMPro.TextMeshProUGUI>().text);
+            Assert.Equal("5/150", GameObject.Find(pins + "LevelPinItem-1/CoinText").GetComponent<TMPro.TextMeshProUGUI>().text);
             Assert.True(GameObject.Find(pins + "LevelPinItem-2").GetComponent<UnityEngine.UI.Button>().enabled);
         }
 
@@ -63,6 +67,29 @@ namespace Tests
             Assert.Equal(Level.CheckPoint2X, Body.position.x, 1);
             Assert.Equal("3/150", Root.GameController.CoinAmountText.text);
             Assert.True(Character.GetComponent<Assets.Scripts.Behaviours.Characters.Abilities.Action.MoveAbility>().enabled);
+        }
+
+        [Fact]
+        public void LeavingALevelMidDeathAndSoonAfterLoadingGivesALiveCharacterAndTheMenuMusic()
+        {
+            ObscuredPrefs.SetBool("BasicTutorial", true);
+            ToMainMenu();
+            Run("click " + PlayButton);
+            Run("click Garbebex/Windows/LevelSelectWindow/LevelPins/LevelPinItem-1");
+            Frames(20);
+            Root.GameController.KillCharacter(CharacterDeath.None);
+            Run("click " + PauseButton);
+            Frames(10);
+            Run("click " + PauseMenu + "MainMenuButton");
+            Frames(600);
+            Assert.True(Assets.Scripts.Controllers.Audio.AudioController.Instance.MusicAudioSources[MusicAudioSourceTypes.MainMenu].isPlaying);
+
+            Run("click " + PlayButton);
+            Run("click Garbebex/Windows/LevelSelectWindow/LevelPins/LevelPinItem-1");
+            Frames(120);
+            Run("axis Move 1");
+            Frames(30);
+            Assert.Equal(CharacterStatus.Move, Character.CurrentStatus);
         }
 
         [Fact]

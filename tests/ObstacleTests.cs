@@ -4,6 +4,7 @@ using Assets.Scripts.Models.Game.Collidable.Obstacle.Box;
 using Assets.Scripts.Models.Game.Collidable.Obstacle.DieObstacles.Crab;
 using Assets.Scripts.Models.Game.Collidable.Obstacle.DieObstacles.Rat;
 using CodeStage.AntiCheat.ObscuredTypes;
+using System.Linq;
 using Example;
 using UnityEngine;
 using Xunit;
@@ -78,6 +79,13 @@ namespace Tests
             Assert.True(tint.G > .9f);
             PlaceCharacter(ObstacleLevel.HotAreaX);
             Assert.Equal(CharacterDeath.Heat, DeathWithin(400));
+
+            // The hot roof's loop ends with the death and starts again on the next crossing.
+            System.Func<bool> hotRoofLoopPlays = () => Object.FindObjectsOfType<AudioSource>().Any(s => s.isPlaying && s.clip.name == "HotRoofLoop");
+            Assert.False(hotRoofLoopPlays());
+            Seconds(1.5f);
+            PlaceCharacter(ObstacleLevel.HotAreaX);
+            Assert.True(hotRoofLoopPlays());
         }
 
         [Fact]
@@ -148,6 +156,9 @@ namespace Tests
             ToObstacleLevel();
             PlaceCharacter(ObstacleLevel.TentX, 3f);
             Assert.True(Until(() => Body.velocity.y > 5f, 120));
+            Assert.True(Until(() => Body.velocity.y < 0f, 120));
+            Run("press Jump");
+            Assert.True(Body.velocity.y > 5f);
             Assert.True(Until(() => Body.velocity.y < 0f, 120));
             Run("press Jump");
             Assert.True(Body.velocity.y > 5f);

@@ -262,6 +262,8 @@ public static class LeanTween
 
     public static bool isTweening(GameObject gameObject) { return Tweens.Any(t => t.Target == gameObject && !t.Done); }
 
+    public static bool isTweening(int id) { return Tweens.Any(t => t.id == id && !t.Done); }
+
     public static void cancel(GameObject gameObject)
     {
         foreach (var tween in Tweens.Where(t => t.Target == gameObject).ToArray())

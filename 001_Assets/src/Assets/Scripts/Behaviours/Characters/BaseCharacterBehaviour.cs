@@ -117,6 +117,8 @@ namespace Assets.Scripts.Behaviours.Characters
 
 		protected virtual void OnDisable()
 		{
+			// Leaving the level ends a death that had no time to complete.
+			_isDead = false;
 			GameController.CharacterDeathStarted -= GameController_CharacterDeathStarted;
 			GameController.CharacterDeathCompleted -= GameController_CharacterDeathCompleted;
 		}
@@ -201,6 +203,8 @@ namespace Assets.Scripts.Behaviours.Characters
 		public void SetCharacterAbilitiesStatus(bool status)
 		{
 			_abilitiesEnabled = status;
+			if (!status)
+				IsAttemptingMove = false;
 			foreach (var ability in GetComponents<BaseAbility>())
 			{
 				ability.enabled = status;
@@ -300,6 +304,7 @@ namespace Assets.Scripts.Behaviours.Characters
 			if (_heat >= 1f)
 			{
 				_heat = 0f;
+				GarbebexAudioController.Instance.StopHotRoofEffect();
 				Garbebex.Instance.GameController.KillCharacter(CharacterDeath.Heat);
 			}
 		}

@@ -45,6 +45,7 @@ namespace Assets.Scripts.Controllers.Audio
         
         private int _fadeOutTween = 0;
         private int _fadeInTween = 0;
+        private int _mainMenuMusicFadeOutTween;
 
         public GameObject EmptyAudioSourcesObject;
         
@@ -719,9 +720,18 @@ namespace Assets.Scripts.Controllers.Audio
         {
             var garbebexAudioController = GetComponent<GarbebexAudioController>();
             if (window == MainWindows.Game)
+            {
                 garbebexAudioController.StopMainMenuMusic();
-            else
-                garbebexAudioController.PlayMainMenuMusic();
+                _mainMenuMusicFadeOutTween = _fadeOutTween;
+                return;
+            }
+            // Back before the menu music has faded out: the fade would stop it again.
+            if (LeanTween.isTweening(_mainMenuMusicFadeOutTween))
+            {
+                LeanTween.cancel(_mainMenuMusicFadeOutTween);
+                StopMusic(MusicAudioSourceTypes.MainMenu);
+            }
+            garbebexAudioController.PlayMainMenuMusic();
         }
 
         public void AudioController_ButtonPressed()

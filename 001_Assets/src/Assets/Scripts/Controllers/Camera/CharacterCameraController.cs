@@ -5,7 +5,8 @@ namespace Assets.Scripts.Controllers.Camera
 {
 	/// <summary>
 	/// Follows the current character with an offset, inside the level's camera bounds. A camera
-	/// zone overrides the zoom and the offset while the character stays in it.
+	/// zone overrides the zoom and the offset while the character stays in it. Looking around
+	/// pans it sideways.
 	/// </summary>
 	[RequireComponent(typeof(UnityEngine.Camera))]
 	public class CharacterCameraController : MonoBehaviour
@@ -14,6 +15,7 @@ namespace Assets.Scripts.Controllers.Camera
 		public float VerticalOffset;
 		public float FollowSpeed = 5f;
 		public float ZoomSpeed = 2f;
+		public float LookAroundDistance = 4f;
 
 		private UnityEngine.Camera _camera;
 		private float _defaultZoom;
@@ -36,7 +38,12 @@ namespace Assets.Scripts.Controllers.Camera
 			}
 
 			_camera.orthographicSize = Mathf.Lerp(_camera.orthographicSize, CameraZoomOverride ?? _defaultZoom, Time.deltaTime * ZoomSpeed);
-			transform.position = Vector3.Lerp(transform.position, TargetPosition(character.transform.position), Time.deltaTime * FollowSpeed);
+			// Looking around, the Move axis pans the camera sideways; letting go brings it back.
+			var lookAround = character.CurrentStatus == CharacterStatus.Look
+				? Garbebex.Instance.InputController.PlayerInput.GetAxis("Move") * LookAroundDistance
+				: 0f;
+			var target = TargetPosition((Vector2)character.transform.position + Vector2.right * lookAround);
+			transform.position = Vector3.Lerp(transform.position, target, Time.deltaTime * FollowSpeed);
 
 			// A zone sets its override every physics step while the character is in it.
 			CameraZoomOverride = null;

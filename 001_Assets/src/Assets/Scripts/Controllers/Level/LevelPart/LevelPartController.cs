@@ -11,6 +11,7 @@ namespace Assets.Scripts.Controllers.Level.LevelPart
 	public class LevelPartController : MonoBehaviour
 	{
 		private readonly List<LevelPartItem> _levelPartItems = new List<LevelPartItem>();
+		private readonly HashSet<LevelPartItem> _levelPartItemsWithEnvironmentObjects = new HashSet<LevelPartItem>();
 
 		public void RegisterLevelPartItem(LevelPartItem levelPartItem)
 		{
@@ -30,8 +31,12 @@ namespace Assets.Scripts.Controllers.Level.LevelPart
 				{
 					continue;
 				}
-				levelPartItem.DestroyEnvironmentObjects();
-				if (isNear)
+				if (!isNear)
+				{
+					levelPartItem.DestroyEnvironmentObjects();
+					_levelPartItemsWithEnvironmentObjects.Remove(levelPartItem);
+				}
+				else if (_levelPartItemsWithEnvironmentObjects.Add(levelPartItem))
 				{
 					levelPartItem.CreateEnvironmentObjects();
 				}

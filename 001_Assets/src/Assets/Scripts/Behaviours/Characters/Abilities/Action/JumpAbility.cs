@@ -24,9 +24,10 @@ namespace Assets.Scripts.Behaviours.Characters.Abilities.Action
             {
                 _remainingJumpCount = _baseCharacterBehaviour.CurrentJumpCount;
             }
-            else if (_wasOnGround && _remainingJumpCount == _baseCharacterBehaviour.CurrentJumpCount)
+            else if (_wasOnGround && _remainingJumpCount == _baseCharacterBehaviour.CurrentJumpCount &&
+                     _baseCharacterBehaviour.GetVerticalVelocity() <= 0f)
             {
-                // Walking off an edge uses up the jump from the ground.
+                // Walking off an edge uses up the jump from the ground; a bounce up keeps it.
                 _remainingJumpCount--;
             }
             _wasOnGround = isOnGround;
