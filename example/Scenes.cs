@@ -412,6 +412,7 @@ namespace Example
             gameController.CoinAmountText = UiChild(hud, "CoinAmount", typeof(TextMeshProUGUI)).GetComponent<TextMeshProUGUI>();
             gameController.ButtonPause = Button<GarbebexButton>(hud, "PauseButton", gameController, nameof(GameController.PauseGame));
             gameController.ButtonLookAround = Button<Button>(hud, "LookAroundButton", null, null);
+            gameController.ButtonLookAround.gameObject.AddComponent<TouchButton>().actionName = "LookAround";
             gameController.UIGameObjects = new[] {gameController.CoinAmountText.gameObject, gameController.ButtonPause.gameObject, gameController.ButtonLookAround.gameObject};
             foreach (var uiGameObject in gameController.UIGameObjects)
                 uiGameObject.SetActive(false);
@@ -424,8 +425,11 @@ namespace Example
             gameController.TransformMobileTouchControllers = touchControllers.transform;
             var joystick = UiChild(touchControllers, "Joystick", typeof(Image), typeof(TouchJoystick), typeof(AnalogTypeSwitcher)).GetComponent<AnalogTypeSwitcher>();
             joystick.Base = joystick.GetComponent<Image>();
+            joystick.Joystick.horizontalActionName = "Move";
+            joystick.Joystick.stickRange = 100f;
             gameController.Joystick = joystick;
             var jumpRegion = UiChild(touchControllers, "JumpRegion", typeof(Image), typeof(TouchRegion)).GetComponent<TouchRegion>();
+            jumpRegion.actionName = "Jump";
             var touchMarker = UiChild(jumpRegion, "TouchMarker", typeof(Image), typeof(TouchRegionImageDisplayer)).GetComponent<TouchRegionImageDisplayer>();
             touchMarker.TouchRegion = jumpRegion;
             ((RectTransform)garbebex.CommonUIController.TransformUICanvasMatchHeight).sizeDelta = new Vector2(1920f, 1080f);

@@ -17,14 +17,15 @@ using static Example.SceneBuilder;
 namespace Example
 {
     /// <summary>
-    /// The third level, a Halloween night: its music and effects, a voice trigger, a ghost area,
-    /// a chain to cut with the mouse, a loop and a spiral of line colliders, and the visual
+    /// The third level, a Halloween night: its music and effects, a ghost area, a chain to cut
+    /// with the mouse, a voice trigger (where the ghost's sound is long over, since both play on
+    /// one source), a loop and a spiral of line colliders, and the visual
     /// helpers (a shaking sign, a lantern that follows the player, a tinted skeleton, a bat that
     /// flaps now and then).
     /// </summary>
     public static class ShowcaseLevel
     {
-        public const float VoiceTriggerX = 4f;
+        public const float VoiceTriggerX = 22f;
         public const float GhostAreaX = 10f;
         public const float ChainX = 18f;
         public const float LoopX = 26f;

@@ -72,13 +72,17 @@ namespace Tests
         {
             ToShowcaseLevel();
             var audio = AudioController.Instance;
+            var generalInGame = audio.EffectAudioSources[EffectAudioSourceTypes.GeneralInGame];
             Assert.Equal("Halloween1", audio.MusicAudioSources[MusicAudioSourceTypes.InGameFrontAmbiance].clip.name);
             Seconds(20f);
             Assert.StartsWith("RandomHalloweenEffect", audio.EffectAudioSources[EffectAudioSourceTypes.HalloweenEffect].clip.name);
 
+            // The ghost's sign is out of the camera's view until the character comes near.
+            Assert.Null(generalInGame.clip);
             Run("axis Move 1");
+            Assert.True(Until(() => generalInGame.clip != null && generalInGame.clip.name == "Ghost", 120));
             Assert.True(Until(() => Body.position.x > ShowcaseLevel.VoiceTriggerX + .5f));
-            Assert.Equal("TrainStation", audio.EffectAudioSources[EffectAudioSourceTypes.GeneralInGame].clip.name);
+            Assert.Equal("TrainStation", generalInGame.clip.name);
 
             audio.StopMusic(MusicAudioSourceTypes.MainMenu);
             audio.PlayMusicWithQueue(new List<PlayWithQueueStruct>

@@ -93,13 +93,47 @@ namespace Tests
         }
 
         [Fact]
+        public void TheJoystickSchemeRunsTheBasicTutorialOnTheTouchControls()
+        {
+            ToLevel(withBasicTutorial: true);
+            Run("click Garbebex/CommonUI/UICanvasMatchHeight/HUD/ControlsSelector/JoystickControls");
+            Frames(60);
+            Run("mouse 500 300 up");
+            Run("touch Joystick down");
+            Frames(5);
+            Run("mouse 700 300 up");
+            Frames(10);
+            Assert.True(Body.velocity.x > 1f);
+            Run("mouse 300 300 up");
+            Frames(10);
+            Run("touch Joystick up");
+            Frames(20);
+            Assert.Equal(0f, Play.Input.GetAxis("Move"));
+            Run("touch JumpRegion down");
+            Frames(2);
+            Run("touch JumpRegion up");
+            Frames(30);
+            Assert.True(ObscuredPrefs.GetBool("BasicTutorial"));
+
+            Assert.True(Until(() => Character.CollidableCharacter.IsOnGround && Mathf.Abs(Body.velocity.x) < .01f));
+            Run("touch LookAroundButton down");
+            Frames(30);
+            Assert.Equal(CharacterStatus.Look, Character.CurrentStatus);
+            Run("touch LookAroundButton up");
+            Frames(2);
+            Assert.NotEqual(CharacterStatus.Look, Character.CurrentStatus);
+        }
+
+        [Fact]
         public void PauseStopsTimeAndItsMenuContinuesRestartsOrLeaves()
         {
             ToLevel();
             Run("click " + PauseButton);
-            Frames(30);
+            Frames(120);
             Assert.True(GameController.IsGamePaused);
             Assert.Equal(0f, Time.timeScale);
+            // The click's sound ends during the pause, as audio runs in unscaled time.
+            Assert.False(Assets.Scripts.Controllers.Audio.AudioController.Instance.EffectAudioSources[EffectAudioSourceTypes.ButtonClick].isPlaying);
 
             Run("click " + PauseMenu + "ContinueButton");
             Frames(60);

@@ -93,6 +93,13 @@ namespace Tests
             lorlaNia.ReauthorizeWithPublishPermissions();
             Assert.False(publish);
 
+            // The account leaving the device signs it out: a new login is cancelled.
+            FB.LocalAccount = Account;
+            lorlaNia.LogIn();
+            FB.LocalAccount = null;
+            lorlaNia.LogIn();
+            Assert.False(loggedIn);
+
             FB.LocalAccount = Account;
             lorlaNia.LogIn();
             lorlaNia.LogOut();

@@ -117,7 +117,21 @@ namespace Facebook.Unity
         private static readonly List<string> Requests = new List<string>();
         private static int _nextId = 1;
 
-        public static FacebookAccount LocalAccount { get; set; }
+        private static FacebookAccount _localAccount;
+
+        /// <summary>
+        /// The account signed in on this device; another account, or none, signs the old one out.
+        /// </summary>
+        public static FacebookAccount LocalAccount
+        {
+            get { return _localAccount; }
+            set
+            {
+                if (value?.Id != _localAccount?.Id)
+                    AccessToken.CurrentAccessToken = null;
+                _localAccount = value;
+            }
+        }
         public static string AppId { get; set; } = "";
         public static bool IsInitialized { get; private set; }
         public static bool IsLoggedIn { get { return AccessToken.CurrentAccessToken != null; } }

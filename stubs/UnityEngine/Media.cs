@@ -23,6 +23,14 @@ namespace UnityEngine
             get { return Object.FindObjectsOfType<Camera>().FirstOrDefault(c => c.CompareTag("MainCamera")); }
         }
 
+        /// <summary>
+        /// What the camera sees: its orthographic rectangle, between its near and far planes.
+        /// </summary>
+        internal Bounds ViewBounds
+        {
+            get { return new Bounds(transform.position, new Vector3(orthographicSize * 2f * aspect, orthographicSize * 2f, 2000f)); }
+        }
+
         public Vector3 ScreenToWorldPoint(Vector3 position)
         {
             var unitsPerPixel = orthographicSize * 2f / Screen.height;
@@ -57,7 +65,8 @@ namespace UnityEngine
     }
 
     /// <summary>
-    /// Plays its clip for the clip's length (in scaled time), or until stopped when it loops.
+    /// Plays its clip for the clip's length (in unscaled time, so a pause doesn't hold it), or until
+    /// stopped when it loops.
     /// </summary>
     public sealed class AudioSource : Behaviour
     {
@@ -78,7 +87,7 @@ namespace UnityEngine
             {
                 if (!_playing || clip == null || !isActiveAndEnabled)
                     return false;
-                if (!loop && Time.time - _startTime >= clip.length)
+                if (!loop && Time.unscaledTime - _startTime >= clip.length)
                     _playing = false;
                 return _playing;
             }
@@ -86,7 +95,7 @@ namespace UnityEngine
 
         public float time
         {
-            get { return clip == null ? 0f : _playing ? (Time.time - _startTime) % Math.Max(clip.length, 1e-6f) : Math.Max(_pausedAt, 0f); }
+            get { return clip == null ? 0f : _playing ? (Time.unscaledTime - _startTime) % Math.Max(clip.length, 1e-6f) : Math.Max(_pausedAt, 0f); }
         }
 
         public void Play(ulong delay = 0)
@@ -95,7 +104,7 @@ namespace UnityEngine
                 return;
             _playing = true;
             _pausedAt = -1f;
-            _startTime = Time.time + delay / 44100f;
+            _startTime = Time.unscaledTime + delay / 44100f;
             Debug.Log("[Audio] " + name + " plays " + clip.name + (loop ? " (loop)" : "") + " at volume " + volume.ToString("0.##"));
         }
 
@@ -118,7 +127,7 @@ namespace UnityEngine
             if (_pausedAt < 0f)
                 return;
             _playing = true;
-            _startTime = Time.time - _pausedAt;
+            _startTime = Time.unscaledTime - _pausedAt;
             _pausedAt = -1f;
         }
 

@@ -1,7 +1,8 @@
-// Stand-in for the Unity engine's rendering, with no pixels: a renderer is visible while enabled
-// and active (OnBecameVisible / OnBecameInvisible); sprites, materials and textures are blank
-// placeholders that carry their sizes.
+// Stand-in for the Unity engine's rendering, with no pixels: a renderer is visible while enabled,
+// active and its bounds overlap an enabled camera's view (OnBecameVisible / OnBecameInvisible);
+// sprites, materials and textures are blank placeholders that carry their sizes.
 using System;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -19,8 +20,9 @@ namespace UnityEngine
         {
             PlayerLoop.Render += () =>
             {
+                var views = FindObjectsOfType<Camera>().Where(camera => camera.isActiveAndEnabled).Select(camera => camera.ViewBounds).ToArray();
                 foreach (var renderer in All.ToArray())
-                    renderer.UpdateVisibility();
+                    renderer.UpdateVisibility(views);
             };
             PlayerLoop.Reseted += All.Clear;
         }
@@ -48,9 +50,9 @@ namespace UnityEngine
         /// <summary>
         /// Tells the object's scripts when the renderer comes into or goes out of view.
         /// </summary>
-        internal void UpdateVisibility()
+        internal void UpdateVisibility(Bounds[] views)
         {
-            var visible = _enabled && !_destroyed && gameObject != null && gameObject.activeInHierarchy;
+            var visible = _enabled && !_destroyed && gameObject != null && gameObject.activeInHierarchy && views.Any(view => view.Intersects(bounds));
             if (visible == _visible)
                 return;
             _visible = visible;
@@ -63,7 +65,7 @@ namespace UnityEngine
         {
             All.Remove(this);
             _enabled = false;
-            UpdateVisibility();
+            UpdateVisibility(new Bounds[0]);
         }
     }
 
