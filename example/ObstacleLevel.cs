@@ -46,7 +46,7 @@ namespace Example
         public const float SpikedBallX = 55f;
         public const float CrabX = 63f;
         public const float RatX = 73f;
-        public const float VultureX = 83f;
+        public const float VultureX = 90f;
         public const float FinalX = 95f;
 
         public static void Build()
@@ -61,7 +61,8 @@ namespace Example
 
             var checkPoints = Child(root, "CheckPoints", typeof(CheckPointController));
             var checkpointId = 1;
-            foreach (var x in new[] {0f, TentX + 3f, NailX - 3f, ElectricX - 3f, HotAreaX - 3f, LaserX - 3f, CrusherX - 3f, SpikedBallX - 3f, CrabX - 4f, RatX - 4f, VultureX - 5f})
+            // The vulture's checkpoint stands out of its 12-unit sight, so a respawn there is safe.
+            foreach (var x in new[] {0f, TentX + 3f, NailX - 3f, ElectricX - 3f, HotAreaX - 3f, LaserX - 3f, CrusherX - 3f, SpikedBallX - 3f, CrabX - 4f, RatX - 4f, VultureX - 13f})
                 Level.CheckPoint(checkPoints, checkpointId++, x, false);
             Level.CheckPoint(checkPoints, checkpointId, FinalX, true);
             level.CheckPointController = checkPoints.GetComponent<CheckPointController>();
@@ -102,7 +103,8 @@ namespace Example
             laser.BodySprite = laser.Body.GetComponent<SpriteRenderer>();
             laser.BodySprite.sprite = Sprite("LaserBody", 10f, 100f);
             laser.Tip = Child(laser, "Tip").transform;
-            laser.MaxDistance = 10f;
+            // A low beam, to jump over.
+            laser.MaxDistance = 1f;
 
             var crusher = Child(root, "Crusher", typeof(BoxCollider2D), typeof(CrusherObstacleItem)).GetComponent<CrusherObstacleItem>();
             crusher.transform.position = new Vector3(CrusherX, 3.5f, 0f);

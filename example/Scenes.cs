@@ -64,7 +64,7 @@ namespace Example
         public const string MainSceneName = "Main";
 
         /// <summary>
-        /// The project's layer names, as its settings hold them.
+        /// The project's layer names and collision rules, as its settings hold them.
         /// </summary>
         public static void RegisterLayers()
         {
@@ -76,6 +76,8 @@ namespace Example
             LayerMask.SetLayerName(14, "LoopRollGround");
             LayerMask.SetLayerName(25, "NoCollision");
             LayerMask.SetLayerName(26, "CameraZone");
+            for (var layer = 0; layer < 32; layer++)
+                Physics2D.IgnoreLayerCollision(25, layer);
         }
 
         /// <summary>

@@ -56,6 +56,17 @@ namespace Tests
         }
 
         [Fact]
+        public void TheLaserIsCrossedByAJump()
+        {
+            ToObstacleLevel();
+            PlaceCharacter(ObstacleLevel.LaserX - 2f);
+            Run("axis Move 1");
+            Run("press Jump");
+            Assert.True(Until(() => Body.position.x > ObstacleLevel.LaserX + 2f, 120));
+            Assert.Null(_death);
+        }
+
+        [Fact]
         public void TheElectricCableKillsWhatJumpsIntoIt()
         {
             ToObstacleLevel();
@@ -145,6 +156,8 @@ namespace Tests
             PlaceCharacter(ObstacleLevel.UnstableBoxX, 5f);
             Assert.True(Until(() => !box.IsActive, 120));
             Assert.Equal(LayerMask.NameToLayer("NoCollision"), box.gameObject.layer);
+            // The broken box is no longer solid: the character falls through to the floor.
+            Assert.True(Until(() => Body.position.y < 0f, 120));
 
             Root.GameController.KillCharacter(CharacterDeath.None);
             Assert.True(Until(() => box.IsActive, 200));
