@@ -76,7 +76,10 @@ namespace Example
                             words.Length > 2 && IsNumber(words[words.Length - 1]) ? words[words.Length - 1] : null);
                         break;
                     case "state":
-                        State();
+                        if (words.Length > 1)
+                            State(string.Join(" ", words.Skip(1)));
+                        else
+                            State();
                         break;
                     default:
                         _output.WriteLine("unknown command: " + words[0]);
@@ -173,6 +176,8 @@ namespace Example
                 .Cast<SROptions.DisplayNameAttribute>().Any(a => a.Name == name));
             if (member == null)
                 throw new ArgumentException("no option named " + name);
+            if (!Garbebex.Instance)
+                throw new ArgumentException("the debug panel comes with the main scene, not loaded yet");
             if (member is System.Reflection.PropertyInfo property)
             {
                 if (value != null)
@@ -237,6 +242,38 @@ namespace Example
                 Assets.Raldadex.CreaVideo.CreaVideoController.Instance.PlayImmediate(args);
             else
                 Assets.Raldadex.CreaVideo.CreaVideoController.Instance.PlayFromQueue(args);
+        }
+
+        /// <summary>
+        /// One object, active or not: where it is, and where it has them its colours and text.
+        /// </summary>
+        private void State(string path)
+        {
+            var names = path.Split('/', 2);
+            var root = GameObject.FindObjectsOfType<Transform>().FirstOrDefault(t => t.parent == null && t.name == names[0]);
+            var found = root && names.Length > 1 ? root.Find(names[1]) : root;
+            if (!found)
+                throw new ArgumentException("no object at " + path);
+            var line = string.Format(CultureInfo.InvariantCulture, "{0}: {1} at ({2:0.00}, {3:0.00}) scale ({4:0.##}, {5:0.##}) rotation {6:0.#}", path,
+                found.gameObject.activeInHierarchy ? "active" : found.gameObject.activeSelf ? "active under an inactive parent" : "inactive",
+                found.position.x, found.position.y, found.localScale.x, found.localScale.y, found.localEulerAngles.z);
+            var spriteRenderer = found.GetComponent<SpriteRenderer>();
+            var graphic = found.GetComponent<Graphic>();
+            if (spriteRenderer || graphic)
+                line += ", colour " + Colour(spriteRenderer ? spriteRenderer.color : graphic.color);
+            var skeleton = found.GetComponent<Spine.Unity.ISkeletonComponent>();
+            if (skeleton != null)
+                line += ", skeleton " + Colour(skeleton.Skeleton.GetColor()) + string.Concat(skeleton.Skeleton.Slots
+                    .Where(slot => slot.GetColor() != Color.white).Select(slot => ", slot " + slot.Data.Name + " " + Colour(slot.GetColor())));
+            var text = found.GetComponent<TMPro.TMP_Text>()?.text ?? found.GetComponent<Text>()?.text;
+            if (text != null)
+                line += ", text \"" + text + "\"";
+            _output.WriteLine(line);
+        }
+
+        private static string Colour(Color colour)
+        {
+            return string.Format(CultureInfo.InvariantCulture, "({0:0.##}, {1:0.##}, {2:0.##}, {3:0.##})", colour.r, colour.g, colour.b, colour.a);
         }
 
         private void State()

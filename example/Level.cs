@@ -39,11 +39,12 @@ namespace Example
         public const float CameraZoneX = 20f;
 
         /// <summary>
-        /// The level's root stays inactive: the game wakes it once it is the current level.
+        /// Level 1, or another level on its layout. The level's root stays inactive: the game
+        /// wakes it once it is the current level.
         /// </summary>
-        public static void Build()
+        public static void Build(int levelId)
         {
-            var level = LevelRoot(1, Color.white);
+            var level = LevelRoot(levelId, Color.white);
             var root = level.gameObject;
             level.CameraHorizontalOffset = 2f;
             level.CameraVerticalOffset = 1f;

@@ -52,6 +52,7 @@ namespace Example
         public static void Build()
         {
             var level = Level.LevelRoot(2, Color.white);
+            level.Tints = new[] {Color.white, new Color(.8f, .6f, .4f)};
             var root = level.gameObject;
             level.LevelPartController = Child(root, "LevelParts", typeof(LevelPartController)).GetComponent<LevelPartController>();
             level.LevelPartController.gameObject.SetActive(false);
@@ -174,6 +175,8 @@ namespace Example
             box.GetComponent<Rigidbody2D>().freezeRotation = true;
             box.GetComponent<Rigidbody2D>().mass = 2f;
             box.BoxAnimatorController = Animator<TAnimator>(box.gameObject);
+            // Boxes take the level's second tint, the wood colour.
+            box.gameObject.AddComponent<BoxTintObject>().TintIndex = 1;
             box.BoxAnimatorController.IdleAnimationName = "idle";
             box.BoxAnimatorController.BaseSlotName = "base";
             box.BoxAnimatorController.BaseColor = Color.white;

@@ -19,6 +19,8 @@ namespace Example
             Assets.Scripts.Controllers.Game.GameController.LevelUnloaded += levelId => Console.WriteLine("[Game] level " + levelId + " unloaded");
             Assets.Scripts.Controllers.Game.GameController.CharacterDeathStarted += (character, death) => Console.WriteLine("[Game] the character died: " + death);
             Assets.Scripts.Controllers.Game.GameController.CharacterDeathCompleted += (character, death) => Console.WriteLine("[Game] the character is back at its checkpoint");
+            Assets.Raldadex.LorlaNia.InitializationCompleted += () => Console.WriteLine("[Social] initialized");
+            Assets.Raldadex.LorlaNia.GetProfileImageResponseEvent += texture => Console.WriteLine("[Social] profile picture " + texture.width + "x" + texture.height);
         }
 
         public static void Main(string[] args)

@@ -40,6 +40,7 @@ using Assets.Scripts.Controllers.UI.Popup.UserAgreement;
 using Assets.Scripts.Controllers.Window;
 using Assets.Scripts.Helpers.Animation;
 using Assets.Scripts.Helpers.UI;
+using Assets.Scripts.Helpers.Constants;
 using Assets.Scripts.Controllers.Information;
 using UnityEngine.UI.Extensions;
 using Assets.Scripts.Models.Common;
@@ -88,9 +89,11 @@ namespace Example
             RegisterLayers();
             Facebook.Unity.FB.AppId = "garbebex";
             SceneManager.Register(MainSceneName, BuildMain);
-            SceneManager.Register("Level1", Level.Build);
+            SceneManager.Register("Level1", () => Level.Build(1));
             SceneManager.Register("Level2", ObstacleLevel.Build);
             SceneManager.Register("Level3", ShowcaseLevel.Build);
+            // The last level, whose finish ends the game, on level 1's layout.
+            SceneManager.Register("Level" + GarbebexConstants.TotalLevelCount, () => Level.Build(GarbebexConstants.TotalLevelCount));
             BuildLoader();
         }
 
@@ -317,7 +320,7 @@ namespace Example
             var levelSelect = windowController.GarbebexWindows[(int)MainWindows.LevelSelect];
             var pins = UiChild(levelSelect, "LevelPins", typeof(LevelSelectController));
             mainMenuController.LevelPinsTransform = pins.transform;
-            for (var levelId = 1; levelId <= 3; levelId++)
+            foreach (var levelId in new[] {1, 2, 3, GarbebexConstants.TotalLevelCount})
             {
                 var pin = UiChild(pins, "LevelPin", typeof(Image), typeof(GarbebexButton), typeof(LevelPinItem)).GetComponent<LevelPinItem>();
                 pin.LevelId = levelId;
@@ -560,6 +563,7 @@ namespace Example
 
             var particles = Child(character, "Particles", typeof(GarbebexParticleController)).GetComponent<GarbebexParticleController>();
             particles.GarbebexCharacterBehaviour = behaviour;
+            particles.gameObject.AddComponent<CharacterParticleTintObject>().GarbebexParticleController = particles;
             particles.GarbebexRigidbody2D = body;
             particles.TransformParticles = particles.transform;
             particles.JumpParticleSpawnTransform = Child(particles, "JumpSpawn").transform;

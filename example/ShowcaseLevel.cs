@@ -6,6 +6,7 @@ using Assets.Scripts.Helpers.Animation;
 using Assets.Scripts.Helpers.ChainableEventSystem;
 using Assets.Scripts.Helpers.ChainableEventSystem.Holders;
 using Assets.Scripts.Helpers.Common;
+using Assets.Scripts.Helpers.Patrol;
 using Assets.Scripts.Models.Game.LineItem;
 using Assets.Scripts.Models.Halloween;
 using Assets.Scripts.Models.Level.CheckPoint;
@@ -21,7 +22,7 @@ namespace Example
     /// with the mouse, a voice trigger (where the ghost's sound is long over, since both play on
     /// one source), a loop and a spiral of line colliders, and the visual
     /// helpers (a shaking sign, a lantern that follows the player, a tinted skeleton, a bat that
-    /// flaps now and then).
+    /// flaps now and then as it patrols).
     /// </summary>
     public static class ShowcaseLevel
     {
@@ -94,10 +95,14 @@ namespace Example
             bat.AnimationDuration = .5f;
             bat.RandomMinWaitValue = 1f;
             bat.RandomMaxWaitValue = 2f;
+            bat.transform.position = new Vector3(6f, 4f, 0f);
+            bat.gameObject.AddComponent<PositionalPatroller>().TargetOffset = new Vector2(3f, 0f);
+            bat.GetComponent<PositionalPatroller>().Period = 4f;
         }
 
         /// <summary>
-        /// The ghost rides the area: its chained moves carry the area and the ghost in it.
+        /// The ghost rides the area: its chained moves lift the area's floor with the ghost on it
+        /// to a fixed height and back to the start, while a spinning light shows.
         /// </summary>
         private static void BuildGhostArea(GameObject root)
         {
@@ -105,11 +110,20 @@ namespace Example
             area.transform.position = new Vector3(GhostAreaX, 1f, 0f);
             area.GetComponent<BoxCollider2D>().size = new Vector2(8f, 4f);
             area.GetComponent<BoxCollider2D>().isTrigger = true;
+            var lift = Child(area, "Lift", typeof(BoxCollider2D));
+            lift.layer = LayerMask.NameToLayer("Ground");
+            lift.transform.localPosition = new Vector3(0f, -1.6f, 0f);
+            lift.GetComponent<BoxCollider2D>().size = new Vector2(8f, .2f);
+            var light = Child(area, "GhostLight", typeof(SpriteRenderer), typeof(RotationalPatroller));
+            light.transform.localPosition = new Vector3(0f, 2f, 0f);
+            light.GetComponent<RotationalPatroller>().Period = 2f;
+            light.GetComponent<RotationalPatroller>().enabled = false;
+            light.SetActive(false);
+
             var chainer = area.GetComponent<EventHolderChainer>();
             var up = area.AddComponent<MovementChainableEventHolder>();
             up.Transform = area.transform;
-            up.Target = new Vector3(0f, 1f, 0f);
-            up.IsRelative = true;
+            up.Target = area.transform.position + Vector3.up;
             up.CurveMultiplier = AnimationCurve.Linear(0f, 0f, 1f, 1f);
             up.Duration = 1f;
             var back = area.AddComponent<PositionSetChainableEventHolder>();
@@ -118,10 +132,30 @@ namespace Example
             chainer.ChainableEvents = new List<EventHolderChainer.Entry>
             {
                 new EventHolderChainer.Entry {Holder = up},
-                new EventHolderChainer.Entry {Holder = back, Delay = .5f}
+                new EventHolderChainer.Entry {Holder = Show(area, light, true), Simultaneous = true},
+                new EventHolderChainer.Entry {Holder = Spin(area, light, true), Simultaneous = true},
+                new EventHolderChainer.Entry {Holder = back, Delay = .5f},
+                new EventHolderChainer.Entry {Holder = Spin(area, light, false), Delay = .5f, Simultaneous = true},
+                new EventHolderChainer.Entry {Holder = Show(area, light, false), Delay = .5f, Simultaneous = true}
             };
             var ghostSign = Child(area, "GhostSign", typeof(SpriteRenderer), typeof(GhostBehaviour));
             ghostSign.transform.localPosition = new Vector3(0f, 3f, 0f);
+        }
+
+        private static ChainableEventHolder Show(GameObject owner, GameObject target, bool active)
+        {
+            var holder = owner.AddComponent<GameObjectActivenessChainableEventHolder>();
+            holder.GameObject = target;
+            holder.Boolean = active;
+            return holder;
+        }
+
+        private static ChainableEventHolder Spin(GameObject owner, GameObject target, bool active)
+        {
+            var holder = owner.AddComponent<BehaviourActivenessChainableEventHolder>();
+            holder.Behaviour = target.GetComponent<RotationalPatroller>();
+            holder.Active = active;
+            return holder;
         }
 
         private static void BuildChain(GameObject root)

@@ -59,12 +59,23 @@ namespace Tests
             Assert.False(ghost.gameObject.activeSelf);
             Seconds(1.5f);
             Assert.True(ghost.gameObject.activeSelf);
-            Assert.True(area.transform.position.y > start.y + .2f);
+            Assert.True(GameObject.Find("Level3/GhostArea/GhostLight").GetComponent<Assets.Scripts.Helpers.Patrol.RotationalPatroller>().enabled);
+            // The ghost rides the area up and back down to the start.
+            Assert.True(Until(() => area.transform.position.y > start.y + .9f, 60));
+            Assert.True(ghost.transform.position.y > .8f);
             Assert.True(Until(() => area.transform.position == start, 120));
+            Assert.Null(GameObject.Find("Level3/GhostArea/GhostLight"));
+            Frames(60);
+            Assert.True(ghost.transform.position.y > -.1f);
 
+            // Leaving mid-move and coming back, the ghost comes again.
+            Assert.True(Until(() => area.transform.position.y > start.y + .5f, 120));
             Body.position = new Vector2(ShowcaseLevel.GhostAreaX - 8f, -.05f);
             Frames(5);
             Assert.False(ghost.gameObject.activeSelf);
+            Body.position = new Vector2(ShowcaseLevel.GhostAreaX, -.05f);
+            Seconds(21f);
+            Assert.True(ghost.gameObject.activeSelf);
         }
 
         [Fact]
@@ -103,6 +114,7 @@ namespace Tests
             var sign = GameObject.Find("Level3/ShakingSign").transform;
             var lantern = GameObject.Find("Level3/Lantern").transform;
             var bat = GameObject.Find("Level3/Bat").GetComponent<Animation>();
+            var batStart = bat.transform.position;
             var scales = new HashSet<float>();
             var flapped = false;
             for (var i = 0; i < 180; i++)
@@ -114,6 +126,7 @@ namespace Tests
             Assert.True(scales.Count > 10);
             Assert.InRange(scales.Max(), 1.05f, 1.1f);
             Assert.True(flapped);
+            Assert.NotEqual(batStart, bat.transform.position);
             Assert.Equal(Character.transform.localPosition, lantern.localPosition);
             var pumpkin = GameObject.Find("Level3/Pumpkin").GetComponent<Spine.Unity.SkeletonAnimation>().Skeleton;
             Assert.Equal(.5f, pumpkin.G, 3);

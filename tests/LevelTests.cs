@@ -52,6 +52,16 @@ namespace Tests
         }
 
         [Fact]
+        public void FinishingTheLastLevelShowsTheGameFinishPopup()
+        {
+            ToLevel(levelId: Assets.Scripts.Helpers.Constants.GarbebexConstants.TotalLevelCount);
+            Run("option Teleport to Last Checkpoint");
+            Assert.True(Until(() => Root.WindowController.CurrentWindow == MainWindows.LevelSelect));
+            Frames(60);
+            Assert.True(Root.CommonUIController.PopupController.GameFinishPopupController.gameObject.activeInHierarchy);
+        }
+
+        [Fact]
         public void TheDiePointKillsAndTheCharacterComesBackAtTheCheckpointWithItsCoins()
         {
             ToLevel();

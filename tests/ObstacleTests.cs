@@ -137,6 +137,7 @@ namespace Tests
             ToObstacleLevel();
             var box = Object.FindObjectOfType<StableBoxObstacleItem>();
             var start = box.transform.position.x;
+            Assert.Equal(.6f, ((Color)box.BoxAnimatorController.BaseColor).g, 2);
             Run("axis Move 1");
             Frames(60);
             Assert.Equal(CharacterStatus.Pushing, Character.CurrentStatus);
