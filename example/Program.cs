@@ -14,7 +14,7 @@ namespace Example
         /// </summary>
         private static void Watch()
         {
-            Assets.Scripts.Behaviours.Characters.BaseCharacterBehaviour.CharacterStatusChangedEvent += (previous, current) => Console.WriteLine("[Character] " + previous + " -> " + current);
+            Assets.Scripts.Behaviours.Characters.BaseCharacterBehaviour.CharacterStatusChangedEvent += (character, previous, current) => Console.WriteLine("[Character] " + previous + " -> " + current);
             Assets.Scripts.Controllers.Game.GameController.LevelLoaded += levelId => Console.WriteLine("[Game] level " + levelId + " loaded");
             Assets.Scripts.Controllers.Game.GameController.LevelUnloaded += levelId => Console.WriteLine("[Game] level " + levelId + " unloaded");
             Assets.Scripts.Controllers.Game.GameController.CharacterDeathStarted += (character, death) => Console.WriteLine("[Game] the character died: " + death);

@@ -98,12 +98,19 @@ namespace Tests
             audio.StopMusic(MusicAudioSourceTypes.MainMenu);
             audio.PlayMusicWithQueue(new List<PlayWithQueueStruct>
             {
-                new PlayWithQueueStruct {audioSourceType = MusicAudioSourceTypes.MainMenu, audioClipType = MusicAudioClipTypes.Berimbau, volume = .5f, repeatCount = 1}
+                new PlayWithQueueStruct {audioSourceType = MusicAudioSourceTypes.MainMenu, audioClipType = MusicAudioClipTypes.Berimbau, volume = .5f, repeatCount = 1},
+                new PlayWithQueueStruct {audioSourceType = MusicAudioSourceTypes.MainMenu, audioClipType = MusicAudioClipTypes.Domestic, volume = .5f}
             }, new List<MusicAudioSourceTypes> {MusicAudioSourceTypes.MainMenu}, new List<MusicAudioClipTypes> {MusicAudioClipTypes.Berimbau});
             var mainMenuSource = audio.MusicAudioSources[MusicAudioSourceTypes.MainMenu];
             Assert.True(mainMenuSource.isPlaying);
             Assert.Equal("Berimbau", mainMenuSource.clip.name);
+            // The first entry plays once more for its repeat, then the second entry once.
             Seconds(61f);
+            Assert.True(mainMenuSource.isPlaying);
+            Assert.Equal("Berimbau", mainMenuSource.clip.name);
+            Seconds(60f);
+            Assert.Equal("Domestic", mainMenuSource.clip.name);
+            Seconds(60f);
             Assert.False(mainMenuSource.isPlaying);
         }
 

@@ -29,7 +29,7 @@ namespace Tests
         {
             ToLevel();
             var celebrated = false;
-            Assets.Scripts.Behaviours.Characters.BaseCharacterBehaviour.CharacterStatusChangedEvent += (previous, current) => celebrated |= current == CharacterStatus.Happy;
+            Assets.Scripts.Behaviours.Characters.BaseCharacterBehaviour.CharacterStatusChangedEvent += (character, previous, current) => celebrated |= current == CharacterStatus.Happy;
             Run("axis Move 1");
             Assert.True(Until(() => Body.position.x > Level.CheckPoint2X + 1f));
             Assert.Equal("3/150", Root.GameController.CoinAmountText.text);

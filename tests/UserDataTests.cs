@@ -50,7 +50,7 @@ namespace Tests
 
             Assert.Equal(460, userData.GetEpisodeCoinAmount(EpisodeTypes.Episode1));
             Assert.Equal(100, userData.GetEpisodeCoinAmount(EpisodeTypes.Episode2));
-            Assert.Equal(0, userData.GetEpisodeCoinAmount(EpisodeTypes.Episode3));
+            Assert.Equal(150, userData.GetEpisodeCoinAmount(EpisodeTypes.Episode3));
         }
 
         [Fact]

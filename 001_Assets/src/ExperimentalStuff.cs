@@ -50,11 +50,12 @@ public class ExperimentalStuff : MonoBehaviour {
                 garbebex = GameObject.Find("Garbebex_1").gameObject;
                 rb = garbebex.GetComponent<Rigidbody2D>();
                 characterCamera = GameObject.Find("GameCamera").GetComponent<Camera>();
-                prevPos = transform.position;
+                prevPos = garbebex.transform.position;
 
                 if (meshRendererDisable.Length >= 1) {
                     for (int j = 0; j < meshRendererDisable.Length; j++) {
-                        meshRendererDisable[j].GetComponent<MeshRenderer>().enabled = false;
+                        if (meshRendererDisable[j] != null && meshRendererDisable[j].GetComponent<MeshRenderer>())
+                            meshRendererDisable[j].GetComponent<MeshRenderer>().enabled = false;
                     }
                 }
 

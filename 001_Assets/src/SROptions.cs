@@ -178,9 +178,12 @@ public class SROptions {
         var parallaxLayers = parallaxController.GetComponentsInChildren<LevelParallaxItem>(true);
 
         foreach (var parallaxLayer in parallaxLayers) {
+            // This destroys the object at once rather than at the end of the frame, so a layer
+            // nested in one destroyed before it is already gone and skipped.
+            if (!parallaxLayer) {
+                continue;
+            }
             parallaxLayer.SetParallaxItemStatus(false);
-            // This destroys the object at once rather than at the end of the frame. Layers
-            // gathered above may already be gone when later iterations reach them.
             UnityEngine.Object.DestroyImmediate(parallaxLayer.gameObject);
         }
     }

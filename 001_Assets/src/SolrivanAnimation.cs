@@ -191,13 +191,12 @@ public class SolrivanAnimation : MonoBehaviour
 
 
     /// <summary>
-    /// Besides this object's tweens, cancelAll(false) stops every running tween without calling
-    /// their completions. Starting any animation therefore ends all others silently.
+    /// Stops this object's running tweens without calling their completions; other objects'
+    /// tweens run on.
     /// </summary>
     private static void CancelTween(GameObject gameObjectToCancel)
     {
         LeanTween.cancel(gameObjectToCancel);
-        LeanTween.cancelAll(false);
     }
 
     public static void CancelAllTweens(bool callComplete = false)
@@ -213,7 +212,7 @@ public class SolrivanAnimation : MonoBehaviour
             _screenFadeCoroutine = null;
         }
 
-        CoroutineController.StartChildCoroutine(Instance.ScreenFadeToBlackOperations(targetImage, animationTime));
+        _screenFadeCoroutine = CoroutineController.StartChildCoroutine(Instance.ScreenFadeToBlackOperations(targetImage, animationTime));
     }
 
 

@@ -13,6 +13,7 @@ namespace Spine
         public SlotData(string name) { Name = name; }
 
         public string Name { get; }
+        public string AttachmentName { get; set; }
     }
 
     public class BoneData
@@ -111,6 +112,13 @@ namespace Spine
         }
 
         public void SetToSetupPose()
+        {
+            SetBonesToSetupPose();
+            foreach (var slot in slots)
+                slot.AttachmentName = slot.Data.AttachmentName;
+        }
+
+        public void SetBonesToSetupPose()
         {
             foreach (var bone in Bones)
                 bone.rotation = 0f;

@@ -82,7 +82,10 @@ namespace Assets.Scripts.Behaviours.Characters
             {
                 result = _maxValue;
             }
-            _baseBarCoroutine = CoroutineController.StartChildCoroutine(DoSliderOperations(result));
+            if (_coroutineInProgress)
+                _targetValue = result;
+            else
+                _baseBarCoroutine = CoroutineController.StartChildCoroutine(DoSliderOperations(result));
         }
 
         public void DecreaseValue(float value)
@@ -97,7 +100,10 @@ namespace Assets.Scripts.Behaviours.Characters
             {
                 result = 0;
             }
-            _baseBarCoroutine = CoroutineController.StartChildCoroutine(DoSliderOperations(result));
+            if (_coroutineInProgress)
+                _targetValue = result;
+            else
+                _baseBarCoroutine = CoroutineController.StartChildCoroutine(DoSliderOperations(result));
         }
 
         public void SetValue(float value)
@@ -107,12 +113,15 @@ namespace Assets.Scripts.Behaviours.Characters
                 return;
             }
             var result = Mathf.Clamp(value, 0, _maxValue);
-            _baseBarCoroutine = CoroutineController.StartChildCoroutine(DoSliderOperations(result));
+            if (_coroutineInProgress)
+                _targetValue = result;
+            else
+                _baseBarCoroutine = CoroutineController.StartChildCoroutine(DoSliderOperations(result));
         }
 
         /// <summary>
-        /// Each call only updates the target. If a loop is already running, the new coroutine ends
-        /// at once and the running loop moves toward the new target.
+        /// Runs one loop toward the target; while it runs, the callers only update the target, so
+        /// the stored handle stays the running loop's.
         /// </summary>
         private IEnumerator DoSliderOperations(float newValue)
         {

@@ -25,7 +25,7 @@ namespace Assets.Scripts.Behaviours.Characters
 		private const float StandVelocityThreshold = .1f;
 
 		#region Events
-		public static event Action<CharacterStatus, CharacterStatus> CharacterStatusChangedEvent;
+		public static event Action<BaseCharacterBehaviour, CharacterStatus, CharacterStatus> CharacterStatusChangedEvent;
 		public static event Action<MoveStatus> MoveStatusChanged;
 		#endregion
 
@@ -175,7 +175,7 @@ namespace Assets.Scripts.Behaviours.Characters
 			if (Animator && Animator.CharacterAnimator)
 				Animator.CharacterAnimator.SetInteger("Status", (int)status);
 			if (CharacterStatusChangedEvent != null)
-				CharacterStatusChangedEvent(previousStatus, status);
+				CharacterStatusChangedEvent(this, previousStatus, status);
 		}
 
 		public void Celebrate()

@@ -249,15 +249,15 @@ namespace Assets.Scripts.Controllers.Audio
 
 
         /// <summary>
-        /// Reads only the first queue entry and runs a single pass, so at most one clip plays per
-        /// start. Each branch waits for the clip's full length before stopping it.
+        /// Plays the queue entries in order, each once plus its repeat count. Each branch waits for
+        /// the clip's full length before stopping it.
         /// </summary>
         private IEnumerator PlayWithQueueCoroutine()
         {
             int audioIndex = 0;
             PlayWithQueueStruct playWithQueueStruct = playWithQueueStructList[audioIndex];
             
-            if (audioIndex <= playWithQueueStructList.Count)
+            while (audioIndex < playWithQueueStructList.Count)
             {
                 if (playWithQueueStruct.repeatCount > 0) 
                 {
@@ -265,8 +265,8 @@ namespace Assets.Scripts.Controllers.Audio
                     playWithQueueStruct.Play();
                     yield return new WaitForSeconds(playWithQueueStruct.audioSource.clip.length);
                     playWithQueueStruct.Stop();
-                    // The struct is a local copy, so this decrement does not change the entry
-                    // stored in playWithQueueStructList.
+                    // The struct is a local copy, so this decrement counts the repeats without
+                    // changing the entry stored in playWithQueueStructList.
                     playWithQueueStruct.repeatCount -= 1;
                 }
                 else
@@ -276,6 +276,8 @@ namespace Assets.Scripts.Controllers.Audio
                     yield return new WaitForSeconds(playWithQueueStruct.audioSource.clip.length);
                     playWithQueueStruct.Stop();
                     audioIndex += 1;
+                    if (audioIndex < playWithQueueStructList.Count)
+                        playWithQueueStruct = playWithQueueStructList[audioIndex];
                 }
             }
         }
@@ -314,10 +316,9 @@ namespace Assets.Scripts.Controllers.Audio
             while (i >= 0)
             {
                 PlayMusic(musicAudioSourceType, audioClips[i]);
-                // This waits for the clip currently on the channel. If PlayMusic returned early
-                // because music was off or the channel was busy, the length of that older clip is
-                // used instead.
-                yield return new WaitForSeconds(MusicAudioSources[musicAudioSourceType].clip.length);
+                // This waits for the requested clip's length, also when PlayMusic returned early
+                // because music was off or the channel was busy.
+                yield return new WaitForSeconds(MusicAudioClips[audioClips[i]].length);
                 yield return new WaitForSeconds(waitSeconds);
                 i++;
                 if (i >= audioClips.Count)
@@ -353,15 +354,14 @@ namespace Assets.Scripts.Controllers.Audio
         {
             if (pauseWithFade)
             {
-                // Pause is passed as the callback, but stopEndOfFading is true, so Stop runs
-                // before Pause in the completion handler.
-                FadeOutAudio(MusicAudioSources[musicAudioSourceType], fadeTime, 0, true,
+                // Pause is passed as the callback and the source is not stopped at the end of the
+                // fade, so the playback position is kept.
+                FadeOutAudio(MusicAudioSources[musicAudioSourceType], fadeTime, 0, false,
                     MusicAudioSources[musicAudioSourceType].Pause);
             }
             else
             {
-                // The no-fade path calls Stop, not Pause, so playback position is lost.
-                MusicAudioSources[musicAudioSourceType].Stop();
+                MusicAudioSources[musicAudioSourceType].Pause();
             }
         }
 
@@ -439,9 +439,14 @@ namespace Assets.Scripts.Controllers.Audio
         public void PlayEffectAfterGivenSeconds(EffectAudioSourceTypes effectAudioSourceType, List<EffectAudioClipTypes> audioClips,
             float waitSeconds)
         {
-            // Only the most recent effect sequence is tracked. Starting another one overwrites
-            // effectCoroutine without stopping the earlier sequence, which then can no longer be
-            // stopped through StopEffect.
+            // Only the most recent effect sequence is tracked. The previous one is stopped first so
+            // it cannot keep playing out of StopEffect's reach.
+            if (effectCoroutine != null)
+            {
+                CoroutineController.StopChildCoroutine(effectCoroutine);
+                effectCoroutine = null;
+            }
+
             effectTypePlayingCoroutine = effectAudioSourceType;
             effectCoroutine = CoroutineController.StartChildCoroutine(
                 PlayEffectAfterGivenSecondsCoroutine(effectAudioSourceType, audioClips, waitSeconds));
@@ -455,7 +460,7 @@ namespace Assets.Scripts.Controllers.Audio
             while (i >= 0)
             {
                 PlayEffect(effectAudioSourceType, effectaudioClips[i]);
-                yield return new WaitForSeconds(EffectAudioSources[effectAudioSourceType].clip.length);
+                yield return new WaitForSeconds(EffectAudioClips[effectaudioClips[i]].length);
                 yield return new WaitForSeconds(waitSeconds);
                 i++;
                 if (i >= effectaudioClips.Count)
@@ -496,12 +501,12 @@ namespace Assets.Scripts.Controllers.Audio
         {
             if (pauseWithFade)
             {
-                FadeOutAudio(EffectAudioSources[effectAudioSourceType], fadeTime, 0, true,
+                FadeOutAudio(EffectAudioSources[effectAudioSourceType], fadeTime, 0, false,
                     EffectAudioSources[effectAudioSourceType].Pause);
             }
             else
             {
-                EffectAudioSources[effectAudioSourceType].Stop();
+                EffectAudioSources[effectAudioSourceType].Pause();
             }
         }
         public void SetEffectVolume(EffectAudioSourceTypes effectAudioSourceType, float volume)
@@ -513,9 +518,9 @@ namespace Assets.Scripts.Controllers.Audio
         #region Audio Methods
         public void FadeInAudio(AudioSource fadeInAudioSource, float volume = 1f, float fadeTime = 0.05f)
         {
-            // This is gated on the music status even for effect sources, so fading in an effect
-            // does nothing while music is off.
-            if (_musicStatus == MusicStatus.Off)
+            // Music sources are gated on the music status; effect sources were checked by
+            // PlayEffect.
+            if (_musicStatus == MusicStatus.Off && MusicAudioSources.Values.Contains(fadeInAudioSource))
                 return;
 
             // Starting at volume 0 before Play avoids a burst at the old volume before the tween
@@ -699,9 +704,8 @@ namespace Assets.Scripts.Controllers.Audio
             }
 
             // While in GameCycle, the main menu channel is always stopped. When the volume is
-            // below 0.1, the back ambiance is also stopped. This needs _garbebex.GameController to be
-            // non-null.
-            if (GameController.CurrentGameState == GameStates.GameCycle && _garbebex.GameController.gameObject.activeInHierarchy)
+            // below 0.1, the back ambiance is also stopped.
+            if (GameController.CurrentGameState == GameStates.GameCycle && _garbebex.GameController != null && _garbebex.GameController.gameObject.activeInHierarchy)
             {
                 StopMusic( MusicAudioSourceTypes.MainMenu,false,.05f);
 

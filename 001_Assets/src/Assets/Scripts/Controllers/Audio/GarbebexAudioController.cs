@@ -69,21 +69,20 @@ namespace Assets.Scripts.Controllers.Audio
         }
 
         /// <summary>
-        /// Level music is skipped entirely when music is off or its volume is at or below 0.1, and
-        /// then the listeners are not swapped either.
+        /// Level music is skipped when music is off or its volume is at or below 0.1; the
+        /// listeners are swapped and the deep effects asked for either way.
         /// </summary>
         public void GameControllerOnLevelLoaded(int levelId)
         {
-            if (AudioController.GetMusicStatus() != MusicStatus.On
-                || !(AudioController.GetVoiceVolume(VoiceTypes.Music) > 0.1f))
-            {
-                return;
-            }
-
             GeneralAudioListener.enabled = false;
             CharacterAudioListener.enabled = true;
-            PlayInGameBackAmbianceMusic(levelId, true, true, 2);
-            PlayInGameFrontAmbianceMusic(levelId, false, true, 2);
+
+            if (AudioController.GetMusicStatus() == MusicStatus.On
+                && AudioController.GetVoiceVolume(VoiceTypes.Music) > 0.1f)
+            {
+                PlayInGameBackAmbianceMusic(levelId, true, true, 2);
+                PlayInGameFrontAmbianceMusic(levelId, false, true, 2);
+            }
 
             // Levels 8 and up ask for deep effects, but PlayFranceDeepEffects only plays anything
             // for levels 10 and 12.
@@ -148,8 +147,11 @@ namespace Assets.Scripts.Controllers.Audio
             }
         }
 
-        private void CharacterStatusChangedEvent(CharacterStatus previousStatus, CharacterStatus currentStatus)
+        private void CharacterStatusChangedEvent(BaseCharacterBehaviour characterBehaviour, CharacterStatus previousStatus, CharacterStatus currentStatus)
         {
+            if (characterBehaviour != _garbebex.GameController.CurrentCharacterBehaviour)
+                return;
+
             var collidableCharacter = _garbebex.GameController.CurrentCharacterBehaviour.CollidableCharacter;
             // A landing is a change away from Jump while the character is on ground; the landing
             // sound scales with the absolute last fall speed.
@@ -284,8 +286,8 @@ namespace Assets.Scripts.Controllers.Audio
         }
 
         /// <summary>
-        /// The clip is cleared only inside the stop callback, after any fade, while the source is
-        /// also stopped right away.
+        /// The clip is cleared only inside the stop callback, after any fade; without a fade the
+        /// source is stopped right away.
         /// </summary>
         public void StopInGameFrontAmbianceMusic(bool isFade = false, float fadeTime = 1, Action callback = null)
         {
@@ -295,7 +297,8 @@ namespace Assets.Scripts.Controllers.Audio
                     AudioController.MusicAudioSources[MusicAudioSourceTypes.InGameFrontAmbiance].clip = null;
                     callback?.Invoke();
                 });
-            AudioController.MusicAudioSources[MusicAudioSourceTypes.InGameFrontAmbiance].Stop();
+            if (!isFade)
+                AudioController.MusicAudioSources[MusicAudioSourceTypes.InGameFrontAmbiance].Stop();
         }
 
         public void PlayInGameBackAmbianceMusic(int levelId, bool isLoop = false, bool isFade = false,
@@ -362,7 +365,8 @@ namespace Assets.Scripts.Controllers.Audio
                     AudioController.MusicAudioSources[MusicAudioSourceTypes.InGameBackAmbiance].clip = null;
                     callback?.Invoke();
                 });
-            AudioController.MusicAudioSources[MusicAudioSourceTypes.InGameBackAmbiance].Stop();
+            if (!isFade)
+                AudioController.MusicAudioSources[MusicAudioSourceTypes.InGameBackAmbiance].Stop();
         }
 
         #region Character Effects
@@ -421,9 +425,7 @@ namespace Assets.Scripts.Controllers.Audio
             while (true)
             {
                 TimeSpan timediff = (DateTime.Now - _doubleJumpStartTime);
-                // TimeSpan.Seconds is only the whole-second component, so this is true from 1
-                // second elapsed and again wraps after each minute.
-                if (timediff.Seconds >= 1.05 & !isEffectStarted)
+                if (timediff.TotalSeconds >= 1.05 & !isEffectStarted)
                 {
                     isEffectStarted = true;
                     PlayGarbebexFlyingEffect();

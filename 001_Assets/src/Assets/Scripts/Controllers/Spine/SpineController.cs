@@ -66,17 +66,18 @@ namespace Assets.Scripts.Controllers.Spine
         public static void SetAttachment(Skeleton spineSkeleton, SpineItem attachmentItem)
         {
             spineSkeleton.SetAttachment(attachmentItem.SlotName, attachmentItem.AttachmentName);
-            spineSkeleton.SetToSetupPose();
+            spineSkeleton.SetBonesToSetupPose();
         }
 
         /// <summary>
-        /// Setup pose is applied once after all slots are set rather than after each one.
+        /// The bones' setup pose is applied once after all slots are set rather than after each one;
+        /// the slots keep the attachments just set.
         /// </summary>
         public static void SetAttachments(Skeleton spineSkeleton, List<SpineItem> attachmentItems)
         {
             foreach (var attachmentItem in attachmentItems)
                 spineSkeleton.SetAttachment(attachmentItem.SlotName, attachmentItem.AttachmentName);
-            spineSkeleton.SetToSetupPose();
+            spineSkeleton.SetBonesToSetupPose();
         }
     }
 }

@@ -144,8 +144,8 @@ namespace Assets.Scripts.Controllers.Window
         {
             if (windowParallaxDirection == WindowParallaxDirections.Right)
             {
-                // Right moves to a lower id, left to a higher one.
-                if (CurrentWindowId - 1 < 0)
+                // Right moves to a lower id, left to a higher one; ids start at 1.
+                if (CurrentWindowId - 1 < 1)
                 {
                     return;
                 }

@@ -28,12 +28,16 @@ namespace Assets.Scripts.Helpers.Animation
 
         void Start()
         {
-            PlayAnimation();
+            if (_playAnimationCoroutine == null)
+                PlayAnimation();
         }
 
+        /// <summary>
+        /// Starts the loop again after OnDisable stopped it.
+        /// </summary>
         private void OnEnable()
         {
-            
+            PlayAnimation();
         }
 
         private void OnDisable()

@@ -110,8 +110,8 @@ namespace Assets.Scripts.Models.User {
 		public int GetEpisodeCoinAmount(EpisodeTypes episodeType) {
 			var totalCoinAmount = 0;
 			var index = (int)episodeType;
-			if (index < 3) {
-				// Episode index 2 sums levels 8, 7, 6 and 5; index 3 or above returns 0.
+			if (index <= 3) {
+				// Episode index 2 sums levels 8, 7, 6 and 5, index 3 levels 12 to 9; above 3 it returns 0.
 				var lastLevelId = index * 4;
 				for(int i = lastLevelId; i > lastLevelId - 4; i--) {
 					totalCoinAmount += GetLevelCoinAmount(i);

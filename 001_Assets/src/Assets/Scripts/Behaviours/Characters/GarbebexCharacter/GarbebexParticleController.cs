@@ -60,8 +60,8 @@ namespace Assets.Scripts.Behaviours.Characters.GarbebexCharacter
         private void OnEnable()
         {
             GameController.CharacterDeathStarted += GameController_CharacterDeathStarted;
-            // This is a static event, so it fires for every character; the handler checks this
-            // hero's ground state.
+            // This is a static event, so it fires for every character; the handler skips the
+            // other characters' changes.
             BaseCharacterBehaviour.CharacterStatusChangedEvent += GarbebexCharacterBehaviour_CharacterStatusChanged;
 
             ((JumpAbility)GarbebexCharacterBehaviour.GetAbilityScript(CharacterAbilityTypes.DoubleJump)).JumpStartedEvent += JumpAbility_OnJumpStarted;
@@ -181,11 +181,17 @@ namespace Assets.Scripts.Behaviours.Characters.GarbebexCharacter
 
         private void GameController_CharacterDeathStarted(BaseCharacterBehaviour baseCharacterBehaviour, CharacterDeath characterDeath)
         {
+            if (baseCharacterBehaviour != GarbebexCharacterBehaviour)
+                return;
+
             OpenAppropriateDeathParticle(characterDeath);
         }
 
-        void GarbebexCharacterBehaviour_CharacterStatusChanged(CharacterStatus prevCharacterStatus, CharacterStatus currentCharacterStatus)
+        void GarbebexCharacterBehaviour_CharacterStatusChanged(BaseCharacterBehaviour baseCharacterBehaviour, CharacterStatus prevCharacterStatus, CharacterStatus currentCharacterStatus)
         {
+            if (baseCharacterBehaviour != GarbebexCharacterBehaviour)
+                return;
+
             // While on loop-roll ground every particle stays hidden, whatever the status.
             if (GarbebexCharacterBehaviour.CollidableCharacter.IsOnLoopRollGround)
             {

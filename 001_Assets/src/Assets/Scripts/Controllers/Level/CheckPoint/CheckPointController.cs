@@ -46,6 +46,7 @@ namespace Assets.Scripts.Controllers.Level.CheckPoint
 
 			// The lock is cleared first, then checkpoint 1 is set as the start point;
 			// SetCheckPoint ignores ids no higher than the current one.
+			_latestCheckpointItem = null;
 			SetCheckPoint(1);
 		}
 

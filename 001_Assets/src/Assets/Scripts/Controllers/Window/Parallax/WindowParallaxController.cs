@@ -63,7 +63,7 @@ namespace Assets.Scripts.Controllers.Window.Parallax
             {
                 // Snaps to the exact target at the end so eased tweens leave no rounding drift
                 // that would add up over many slides.
-                ParallaxContainerTransform.transform.localPosition = moveTo;
+                ParallaxContainerTransform.transform.localPosition = new Vector3(moveTo.x, ParallaxContainerTransform.transform.localPosition.y, ParallaxContainerTransform.transform.localPosition.z);
 
                 if (actionToInvoke != null)
                 {

@@ -49,12 +49,12 @@ namespace Assets.Scripts.Models.Game.LineItem
 
             // Uses DrawNumPoints + 1 points, so the last point repeats the first and closes the
             // loop. Example: 4 points give 5, at 0°, 90°, 180°, 270° and 360°.
-            var angleStep = Mathf.PI * 2 / DrawNumPoints;
+            // The point count is capped at 156, the closing point included.
+            var angleStep = Mathf.PI * 2 / Mathf.Min(DrawNumPoints, 155);
             var angle = 0f;
 
-            for (var i = 0; i < DrawNumPoints + 1; i++)
+            for (var i = 0; i < Mathf.Min(DrawNumPoints, 155) + 1; i++)
             {
-                // The point count is capped at 156.
                 if (i >= 156) break;
 
                 // The points are local to the collider's transform and centred on it.

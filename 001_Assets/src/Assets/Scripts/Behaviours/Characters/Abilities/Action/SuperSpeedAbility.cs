@@ -77,8 +77,11 @@ namespace Assets.Scripts.Behaviours.Characters.Abilities.Action
                     //Player has hit something during the charging phase so cancel it automatically
                     _lastSpeedTime = Time.time;
                     _onCharging = false;
+                    _baseCharacterBehaviour.IsCharging = false;
 
                     SetRelatedPhysics(true);
+
+                    GarbebexAudioController.Instance.StopGarbebexSuperSpeedChargeEffect();
                 }
                 else if (!ControlLock && _playerInput.GetButtonUp("SuperSpeed"))
                 {

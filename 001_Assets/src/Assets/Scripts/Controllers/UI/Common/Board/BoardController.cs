@@ -73,9 +73,10 @@ namespace Assets.Scripts.Controllers.UI.Common.Board
                 return;
             }
 
+            // Activated first, so a board that was never enabled has woken and found its animator.
+            gameObject.SetActive(true);
             SetCloseButtonVisibility(isCloseButtonVisible);
 
-            gameObject.SetActive(true);
             _isActive = true;
             _animator.AnimationState.SetAnimation(0, EntryAnimation, false);
             // After the entry plays once, the chosen idle animation loops.

@@ -30,7 +30,7 @@ namespace Assets.Scripts.Controllers.UI.Popup.UserAgreement
 
         #region Methods
         /// <summary>
-        /// Not called anywhere here, so _isActive is cleared only by Hide.
+        /// Brings back the Container that Hide turned off, so a later Show has its board again.
         /// </summary>
         private void ResetVariables()
         {
@@ -46,6 +46,7 @@ namespace Assets.Scripts.Controllers.UI.Popup.UserAgreement
                 return;
             }
 
+            ResetVariables();
             gameObject.SetActive(true);
             _isActive = true;
 

@@ -64,8 +64,8 @@ namespace Assets.Scripts.Models.Game.Collidable.Obstacle
                     return;
                 }
 
-                // Steps use fixedDeltaTime inside Update, so the speed depends on frame rate.
-                transform.localPosition = Vector2.Lerp(transform.localPosition, _initialPos, Time.fixedDeltaTime * _crushSpeed);
+                // Steps use the frame's deltaTime, so the speed does not depend on frame rate.
+                transform.localPosition = Vector2.Lerp(transform.localPosition, _initialPos, Time.deltaTime * _crushSpeed);
             }
             else
             {
@@ -79,7 +79,7 @@ namespace Assets.Scripts.Models.Game.Collidable.Obstacle
                     return;
                 }
 
-                transform.localPosition = Vector2.Lerp(transform.localPosition, _targetPos, Time.fixedDeltaTime * _crushSpeed);
+                transform.localPosition = Vector2.Lerp(transform.localPosition, _targetPos, Time.deltaTime * _crushSpeed);
             }
         }
 

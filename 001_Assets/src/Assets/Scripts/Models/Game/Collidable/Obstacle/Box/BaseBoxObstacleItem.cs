@@ -358,6 +358,9 @@ namespace Assets.Scripts.Models.Game.Collidable.Obstacle.Box
         {
             _rigidbody2D.velocity = Vector2.zero;
             transform.position = registerEnvObjArg.ResetPos;
+            // Exits are skipped while inactive, so the boxes on top are found again from contacts.
+            _upBlockingBoxItems.Clear();
+            SetBoxItemRigidbodyConstraints(RigidbodyConstraints2D.FreezeRotation);
 
             SetBoxStatus(registerEnvObjArg.IsActive);
         }

@@ -89,6 +89,9 @@ namespace Assets.Scripts.Models.Game.Collidable.Obstacle.DieObstacles.Rat
 
         private void OnDisable()
         {
+            // A pause cut short by the stop ends here, so the rat walks again once enabled.
+            _isWaiting = false;
+
             // Clearing the handle prevents a stop on a stale handle if the rat is disabled twice.
             if (_waitCoroutine != null)
             {

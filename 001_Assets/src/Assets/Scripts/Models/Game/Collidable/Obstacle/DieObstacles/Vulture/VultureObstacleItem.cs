@@ -128,6 +128,9 @@ namespace Assets.Scripts.Models.Game.Collidable.Obstacle.DieObstacles.Vulture
             // back.
             if (!_onChasing && !_onFallBack)
             {
+                // A target out of range or out of sight is dropped.
+                _currentTargetCharacterBehaviour = null;
+
                 var detectedCollider2Ds = Physics2D.OverlapCircleAll(DetectTransform.position, Range, _detectLayers);
 
                 foreach (var detectedCollider2D in detectedCollider2Ds)
