@@ -114,6 +114,18 @@ namespace Tests
             Frames(2);
             Assert.Equal(0f, Body.velocity.x);
 
+            // A push during the charge cancels it, with its sound.
+            Frames(20);
+            Run("hold SuperSpeed");
+            Frames(10);
+            Character.ApplyHorizontalVelocity(1f);
+            Frames(2);
+            Assert.False(Character.IsCharging);
+            Assert.NotEqual(CharacterStatus.Charge, Character.CurrentStatus);
+            Assert.False(Assets.Scripts.Controllers.Audio.AudioController.Instance.EffectAudioSources[EffectAudioSourceTypes.GeneralGarbebex2].isPlaying);
+            Run("release SuperSpeed");
+            Assert.True(Until(() => Body.velocity.x == 0f));
+
             Frames(20);
             Run("hold SuperSpeed");
             Frames(180);

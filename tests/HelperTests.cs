@@ -1,11 +1,14 @@
 using System.Collections.Generic;
 using System.Linq;
 using Assets.Scripts.Behaviours.Characters;
+using Assets.Scripts.Behaviours.Characters.GarbebexCharacter;
 using Assets.Scripts.Controllers.Audio;
 using Assets.Scripts.Controllers.Information;
+using Assets.Scripts.Controllers.Spine;
 using Assets.Scripts.Helpers.Animation;
 using Assets.Scripts.Models.Game.LineItem;
 using Assets.Scripts.Models.Level.Ghost;
+using Assets.Scripts.Models.Spine;
 using CodeStage.AntiCheat.ObscuredTypes;
 using Example;
 using UnityEngine;
@@ -76,6 +79,12 @@ namespace Tests
             Body.position = new Vector2(ShowcaseLevel.GhostAreaX, -.05f);
             Seconds(21f);
             Assert.True(ghost.gameObject.activeSelf);
+
+            // The hero's run raises the hero's dust, not the standing ghost's.
+            Run("axis Move .3");
+            Assert.True(Until(() => Character.CurrentStatus == CharacterStatus.Move, 120));
+            Assert.True(Character.GetComponentInChildren<GarbebexParticleController>().GarbebexParticles[CharacterParticleTypes.Move].activeSelf);
+            Assert.False(ghost.GetComponentInChildren<GarbebexParticleController>().GarbebexParticles[CharacterParticleTypes.Move].activeSelf);
         }
 
         [Fact]
@@ -112,6 +121,32 @@ namespace Tests
             Assert.Equal("Domestic", mainMenuSource.clip.name);
             Seconds(60f);
             Assert.False(mainMenuSource.isPlaying);
+
+            // Pausing keeps the playback position, with or without a fade.
+            audio.PlayMusic(MusicAudioSourceTypes.MainMenu, MusicAudioClipTypes.Berimbau);
+            Seconds(2f);
+            audio.PauseMusic(MusicAudioSourceTypes.MainMenu, false);
+            Assert.False(mainMenuSource.isPlaying);
+            Assert.InRange(mainMenuSource.time, 1.9f, 2.1f);
+            mainMenuSource.UnPause();
+            Seconds(1f);
+            audio.PauseMusic(MusicAudioSourceTypes.MainMenu, true, .5f);
+            Seconds(1f);
+            Assert.False(mainMenuSource.isPlaying);
+            Assert.InRange(mainMenuSource.time, 3.4f, 3.6f);
+
+            // A second effect sequence replaces the first, so stopping the channel ends both.
+            var deepEffects = audio.EffectAudioSources[EffectAudioSourceTypes.FranceDeepEffects];
+            audio.PlayEffectAfterGivenSeconds(EffectAudioSourceTypes.FranceDeepEffects, new List<EffectAudioClipTypes> {EffectAudioClipTypes.FranceSiphon}, 1f);
+            audio.PlayEffectAfterGivenSeconds(EffectAudioSourceTypes.FranceDeepEffects, new List<EffectAudioClipTypes> {EffectAudioClipTypes.FranceSubway}, 1f);
+            Assert.True(deepEffects.isPlaying);
+            audio.StopEffect(EffectAudioSourceTypes.FranceDeepEffects);
+            Assert.False(Until(() => deepEffects.isPlaying, 300));
+
+            // With the music off, an effect still fades in.
+            audio.SetVoiceVolume(VoiceTypes.Music, 0f);
+            audio.PlayEffect(EffectAudioSourceTypes.GeneralInGame, EffectAudioClipTypes.Ghost, fade: true);
+            Assert.True(generalInGame.isPlaying);
         }
 
         [Fact]
@@ -134,6 +169,11 @@ namespace Tests
             Assert.InRange(scales.Max(), 1.05f, 1.1f);
             Assert.True(flapped);
             Assert.NotEqual(batStart, bat.transform.position);
+            // Switched off and on again, the bat flaps again.
+            bat.gameObject.SetActive(false);
+            Frames(1);
+            bat.gameObject.SetActive(true);
+            Assert.True(Until(() => bat.isPlaying, 30));
             Assert.Equal(Character.transform.localPosition, lantern.localPosition);
             var pumpkin = GameObject.Find("Level3/Pumpkin").GetComponent<Spine.Unity.SkeletonAnimation>().Skeleton;
             Assert.Equal(.5f, pumpkin.G, 3);
@@ -145,6 +185,13 @@ namespace Tests
             Assert.True(Physics2D.OverlapPoint(new Vector2(ShowcaseLevel.LoopX, 5f), 1 << LayerMask.NameToLayer("Ground")));
             Assert.False(Physics2D.OverlapPoint(new Vector2(ShowcaseLevel.LoopX, 3f), 1 << LayerMask.NameToLayer("Ground")));
             Assert.Equal(13, GameObject.Find("Level3/Spiral").GetComponent<EdgeCollider2D>().pointCount);
+
+            // Past the point cap the circle still closes.
+            loop.GetComponent<DrawCircleCollider>().DrawNumPoints = 200;
+            loop.GetComponent<DrawCircleCollider>().enabled = false;
+            loop.GetComponent<DrawCircleCollider>().enabled = true;
+            Assert.Equal(156, loop.pointCount);
+            Assert.True(Vector2.Distance(loop.points[0], loop.points[155]) < .001f);
         }
 
         [Fact]
@@ -169,8 +216,16 @@ namespace Tests
             Assert.True(rays.GetFloat("_Offset") > 0f);
             Assert.NotEqual("LightRays2D", rays.name);
 
-            Run("mouse 500 400 up");
-            Frames(3);
+            // The cursor goes over a neighbour, then over both, then leaves the neighbour: the
+            // info button stays its target.
+            var neighbour = SceneBuilder.Child(GameObject.Find("Garbebex/Windows/MainMenuWindow"), "VRNeighbour", typeof(BoxCollider));
+            neighbour.transform.position = new Vector3(3.5f, 3f, 0f);
+            neighbour.GetComponent<BoxCollider>().size = new Vector3(2f, 2f, 1f);
+            foreach (var x in new[] {300, 430, 500})
+            {
+                Run("mouse " + x + " 400 up");
+                Frames(3);
+            }
             Run("mouse 500 400 down");
             Frames(2);
             Assert.True(GameObject.Find("Garbebex/CommonUI/UICanvasMatchWidth/Popups/InfoPopup"));
@@ -196,6 +251,17 @@ namespace Tests
             Frames(5);
             var blocker = Assets.Raldadex.CreaVideo.CreaVideoController.Instance.BackgroundBlockerTransform;
             Assert.Equal(new Vector2(1920f, 1080f), blocker.GetComponent<BoxCollider2D>().size);
+
+            // A board that starts switched off shows with its entry animation.
+            var lateBoard = new GameObject("LateBoard");
+            lateBoard.SetActive(false);
+            var board = lateBoard.AddComponent<Assets.Scripts.Controllers.UI.Common.Board.BoardController>();
+            board.EntryAnimation = "entry";
+            board.LoopAnimation = "loop";
+            SceneBuilder.UiChild(lateBoard, "Skeleton", typeof(Spine.Unity.SkeletonGraphic)).GetComponent<Spine.Unity.SkeletonGraphic>().skeletonDataAsset = SceneBuilder.Skeleton("LateBoard", .5f);
+            board.Show(false);
+            Assert.True(lateBoard.activeSelf);
+            Assert.Equal("entry", lateBoard.GetComponentInChildren<Spine.Unity.SkeletonGraphic>().AnimationState.GetCurrent(0).Animation.Name);
         }
 
         [Fact]
@@ -245,6 +311,27 @@ namespace Tests
             Assert.Equal(new[] {AnimationTypes.Open, AnimationTypes.Close}, completed);
             Assert.False(panel.activeSelf);
 
+            // Animating an object again leaves the other objects' animations running to their end.
+            var first = new GameObject("First");
+            var second = new GameObject("Second");
+            completed.Clear();
+            SolrivanAnimation.AnimationCompleted += onCompleted;
+            SolrivanAnimation.MoveLocal(first, Vector3.zero, Vector3.one, 1f, .5f, LeanTweenType.linear, 0f, AnimationTypes.Open);
+            SolrivanAnimation.MoveLocal(second, Vector3.zero, Vector3.one, 1f, .5f, LeanTweenType.linear);
+            Frames(5);
+            SolrivanAnimation.MoveLocal(second, Vector3.zero, Vector3.up, 1f, .5f, LeanTweenType.linear);
+            Frames(40);
+            SolrivanAnimation.AnimationCompleted -= onCompleted;
+            Assert.Equal(Vector3.one, first.transform.localPosition);
+            Assert.Equal(new[] {AnimationTypes.Open, AnimationTypes.None}, completed);
+
+            var skeleton = new Spine.Skeleton(SceneBuilder.Skeleton("Hat", 1f, "hat", "cape").GetSkeletonData(true));
+            SpineController.SetAttachment(skeleton, new SpineItem {SlotName = "hat", AttachmentName = "crown"});
+            Assert.Equal("crown", skeleton.FindSlot("hat").AttachmentName);
+            SpineController.SetAttachments(skeleton, new List<SpineItem> {new SpineItem {SlotName = "hat", AttachmentName = "cap"}, new SpineItem {SlotName = "cape", AttachmentName = "red"}});
+            Assert.Equal("cap", skeleton.FindSlot("hat").AttachmentName);
+            Assert.Equal("red", skeleton.FindSlot("cape").AttachmentName);
+
             var fade = new GameObject("Fade").AddComponent<Image>();
             fade.color = new Color(0f, 0f, 0f, 0f);
             var half = false;
@@ -255,6 +342,17 @@ namespace Tests
             SolrivanAnimation.ScreenFadeAnimationAtHalf -= onHalf;
             Assert.True(half);
             Assert.Equal(0f, fade.color.a, 2);
+
+            // A fade started over a running one replaces it.
+            var fades = 0;
+            System.Action onFaded = () => fades++;
+            SolrivanAnimation.ScreenFadeAnimationCompleted += onFaded;
+            SolrivanAnimation.ScreenFadeToBlack(fade, .4f);
+            Frames(5);
+            SolrivanAnimation.ScreenFadeToBlack(fade, .4f);
+            Seconds(1f);
+            SolrivanAnimation.ScreenFadeAnimationCompleted -= onFaded;
+            Assert.Equal(1, fades);
 
             var camera = new GameObject("GameCamera").AddComponent<Camera>();
             camera.orthographicSize = 7f;
@@ -272,11 +370,14 @@ namespace Tests
             experiment.expEnabled = true;
             experiment.superSpeedCameraExperiment = true;
             experiment.interp = .5f;
+            var mesh = new GameObject("Mesh", typeof(MeshRenderer));
+            experiment.meshRendererDisable = new[] {null, new GameObject("NoMesh"), mesh};
             Object.Destroy(runner.GetComponent<CameraZoom>());
             UnityEngine.Input.SetKey(KeyCode.LeftShift, true);
             Frames(30);
             Assert.Equal(experiment.superSpeedZoomOut, camera.orthographicSize, 1);
             Assert.True(experiment.dirRight);
+            Assert.False(mesh.GetComponent<MeshRenderer>().enabled);
         }
     }
 }

@@ -1,4 +1,5 @@
 using Assets.Scripts.Controllers.Game;
+using Assets.Scripts.Helpers.Common;
 using Assets.Scripts.Models.Game.Collidable.Obstacle;
 using Assets.Scripts.Models.Game.Collidable.Obstacle.Box;
 using Assets.Scripts.Models.Game.Collidable.Obstacle.DieObstacles.Crab;
@@ -136,6 +137,16 @@ namespace Tests
         {
             ToObstacleLevel();
             var box = Object.FindObjectOfType<StableBoxObstacleItem>();
+            // A box that had another on it when it was switched off is free again once reset.
+            var unstable = Object.FindObjectOfType<UnstableBoxObstacleItem>();
+            unstable.transform.position = new Vector3(ObstacleLevel.StableBoxX, 1.1f, 0f);
+            Frames(30);
+            Assert.Equal(RigidbodyConstraints2D.FreezePositionX | RigidbodyConstraints2D.FreezeRotation, box.GetComponent<Rigidbody2D>().constraints);
+            box.ResetBoxItem(new RegisterEnvObjArgs {ResetPos = box.transform.position, IsActive = false});
+            unstable.transform.position = new Vector3(ObstacleLevel.UnstableBoxX, 0f, 0f);
+            Frames(5);
+            box.ResetBoxItem(new RegisterEnvObjArgs {ResetPos = box.transform.position, IsActive = true});
+            Frames(5);
             var start = box.transform.position.x;
             Assert.Equal(.6f, ((Color)box.BoxAnimatorController.BaseColor).g, 2);
             Run("axis Move 1");

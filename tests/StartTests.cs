@@ -33,6 +33,12 @@ namespace Tests
             Assert.False(agreement.gameObject.activeInHierarchy);
             Assert.True(AudioController.Instance.EffectAudioSources[EffectAudioSourceTypes.ButtonClick].isPlaying);
 
+            // Shown again, it has its board and its okay button.
+            agreement.Show();
+            Assert.True(GameObject.Find(OkayButton));
+            new Commands(System.IO.TextWriter.Null).Run("click " + OkayButton);
+            Assert.False(agreement.gameObject.activeInHierarchy);
+
             Restart();
             Scenes.Start();
             Frames(300);

@@ -491,8 +491,11 @@ namespace UnityEngine
                     var axis = overlapX < overlapY ? 0 : 1;
                     var direction = Mathf.Sign((minA + maxA)[axis] - (minB + maxB)[axis]);
                     var depth = axis == 0 ? overlapX : overlapY;
-                    var dynamicOther = otherBody != null && otherBody.IsActive && otherBody.bodyType == RigidbodyType2D.Dynamic;
-                    var share = dynamicOther ? otherBody.mass / (body.mass + otherBody.mass) : 1f;
+                    // A body frozen on the axis holds like a static one there.
+                    var frozen = axis == 0 ? RigidbodyConstraints2D.FreezePositionX : RigidbodyConstraints2D.FreezePositionY;
+                    var ownFrozen = (body.constraints & frozen) != 0;
+                    var dynamicOther = otherBody != null && otherBody.IsActive && otherBody.bodyType == RigidbodyType2D.Dynamic && (otherBody.constraints & frozen) == 0;
+                    var share = dynamicOther ? ownFrozen ? 0f : otherBody.mass / (body.mass + otherBody.mass) : 1f;
                     var move = Vector2.zero;
                     move[axis] = direction * depth;
                     body.position += move * share;
@@ -503,7 +506,7 @@ namespace UnityEngine
                         var otherVelocity = otherBody.velocity;
                         if ((velocity[axis] - otherVelocity[axis]) * direction < 0f)
                         {
-                            var shared = (velocity[axis] * body.mass + otherVelocity[axis] * otherBody.mass) / (body.mass + otherBody.mass);
+                            var shared = ownFrozen ? 0f : (velocity[axis] * body.mass + otherVelocity[axis] * otherBody.mass) / (body.mass + otherBody.mass);
                             velocity[axis] = shared;
                             otherVelocity[axis] = shared;
                             otherBody.velocity = otherVelocity;
