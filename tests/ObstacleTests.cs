@@ -115,6 +115,14 @@ namespace Tests
             Assert.True(Until(() => crusher.GetComponent<BoxCollider2D>().enabled, 60));
             Assert.Equal(top, crusher.transform.position.y, 1);
 
+            // While the game is paused it stands still.
+            Run("click " + PauseButton);
+            Frames(2);
+            var pausedY = crusher.transform.position.y;
+            Frames(30);
+            Assert.Equal(pausedY, crusher.transform.position.y);
+            Run("click " + PauseMenu + "ContinueButton");
+
             PlaceCharacter(ObstacleLevel.CrusherX);
             Assert.Equal(CharacterDeath.Burst, DeathWithin(300));
         }
@@ -130,6 +138,18 @@ namespace Tests
             Assert.True(Until(() => crab.GetComponent<Rigidbody2D>().velocity.x < 0f, 400));
             Assert.True(crab.transform.position.x < ObstacleLevel.CrabX + 2.5f);
             Assert.True(Until(() => rat.GetComponent<Rigidbody2D>().velocity.x > 0f, 600));
+
+            // A rat switched off in a pause walks again once it is back.
+            rat.WaitChancePercentage = 100;
+            rat.WaitCheckFrequency = .1f;
+            rat.MinWaitTime = rat.MaxWaitTime = 30f;
+            Assert.True(Until(() => rat.GetComponent<Rigidbody2D>().velocity == Vector2.zero, 300));
+            rat.WaitChancePercentage = 0;
+            rat.gameObject.SetActive(false);
+            Frames(1);
+            rat.gameObject.SetActive(true);
+            Frames(10);
+            Assert.NotEqual(0f, rat.GetComponent<Rigidbody2D>().velocity.x);
         }
 
         [Fact]
@@ -195,6 +215,18 @@ namespace Tests
             ToObstacleLevel();
             var vulture = Object.FindObjectOfType<Assets.Scripts.Models.Game.Collidable.Obstacle.DieObstacles.Vulture.VultureObstacleItem>();
             var start = vulture.transform.position;
+            // Seen during its cooldown and gone out of range before its end, the character is
+            // not chased.
+            var cooldown = vulture.Cooldown;
+            vulture.Cooldown = 1000;
+            PlaceCharacter(ObstacleLevel.VultureX - 2f);
+            Seconds(5f);
+            PlaceCharacter(ObstacleLevel.VultureX - 13f);
+            vulture.Cooldown = cooldown;
+            Frames(120);
+            Assert.Null(_death);
+            Assert.Equal(start, vulture.transform.position);
+
             PlaceCharacter(ObstacleLevel.VultureX - 2f);
             Assert.Equal(CharacterDeath.Scare, DeathWithin(600));
             Assert.NotEqual(start, vulture.transform.position);
