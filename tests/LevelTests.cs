@@ -59,6 +59,9 @@ namespace Tests
             Assert.True(Until(() => Root.WindowController.CurrentWindow == MainWindows.LevelSelect));
             Frames(60);
             Assert.True(Root.CommonUIController.PopupController.GameFinishPopupController.gameObject.activeInHierarchy);
+            // The level's deep effects end with it.
+            var deepEffects = Assets.Scripts.Controllers.Audio.AudioController.Instance.EffectAudioSources[EffectAudioSourceTypes.FranceDeepEffects];
+            Assert.False(Until(() => deepEffects.isPlaying, 1500));
         }
 
         [Fact]
