@@ -105,6 +105,8 @@ namespace Assets.Scripts.Controllers.Audio
             // Clears the guard so PlayBarrelRollingEffect can start the loop again in the next
             // level.
             _barrelRollingPlaying = false;
+            // The deep effects and the barrel loop share a channel; they end with the level.
+            AudioController.StopEffect(EffectAudioSourceTypes.FranceDeepEffects);
 
             StopInGameBackAmbianceMusic();
             StopInGameFrontAmbianceMusic();
