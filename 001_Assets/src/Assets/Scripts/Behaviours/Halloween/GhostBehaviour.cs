@@ -12,8 +12,8 @@ namespace Assets.Scripts.Behaviours.Halloween
         {
             // Uses an existing visibility detector or adds one to the first child renderer; with
             // neither present, GetComponentInChildren returns null and this throws.
-            var rVD = GetComponentInChildren<RendererVisibilityDetector>() ?? GetComponentInChildren<Renderer>().gameObject.AddComponent<RendererVisibilityDetector>();
-            rVD.VisibilityChanged += (visible) =>
+            var visibilityDetector = GetComponentInChildren<RendererVisibilityDetector>() ?? GetComponentInChildren<Renderer>().gameObject.AddComponent<RendererVisibilityDetector>();
+            visibilityDetector.VisibilityChanged += (visible) =>
             {
                 // The sound plays only the first time the ghost becomes visible.
                 if (!_soundPlayed && visible)

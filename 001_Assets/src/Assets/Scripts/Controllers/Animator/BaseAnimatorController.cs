@@ -22,21 +22,21 @@ namespace Assets.Scripts.Controllers.Animator
         {
             // Adds a detector to the first child renderer when none exists; this throws if there
             // is no renderer.
-            RendererVisibilityDetector rVD = GetComponentInChildren<RendererVisibilityDetector>();
-            if (!rVD)
+            RendererVisibilityDetector visibilityDetector = GetComponentInChildren<RendererVisibilityDetector>();
+            if (!visibilityDetector)
             {
-                rVD = GetComponentInChildren<Renderer>().gameObject.AddComponent<RendererVisibilityDetector>();
+                visibilityDetector = GetComponentInChildren<Renderer>().gameObject.AddComponent<RendererVisibilityDetector>();
             }
 
-            if (SkeletonAnimation && rVD)
+            if (SkeletonAnimation && visibilityDetector)
             {
-                rVD.VisibilityChanged += (visible) =>
+                visibilityDetector.VisibilityChanged += (visible) =>
                 {
                     SkeletonAnimation.enabled = visible;
                 };
 
                 // Sets the starting state at once, since the event fires only on later changes.
-                SkeletonAnimation.enabled = rVD.IsVisible;
+                SkeletonAnimation.enabled = visibilityDetector.IsVisible;
             }
         }
 

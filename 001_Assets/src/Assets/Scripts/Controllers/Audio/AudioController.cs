@@ -202,19 +202,19 @@ namespace Assets.Scripts.Controllers.Audio
                 // Dividing by (1 / musicVolume) equals multiplying by it, so 0.5 requested at a
                 // saved volume of 0.8 gives 0.4. The floor of 0.1 only catches zero or negative
                 // results, because the early return already filters volumes at or below 0.1.
-                float volume2 = volume / (1f / musicVolume);
-                if (volume2 <= 0)
-                    volume2 = .1f;
+                float sourceVolume = volume / (1f / musicVolume);
+                if (sourceVolume <= 0)
+                    sourceVolume = .1f;
                 if (fade)
                 {
                     MusicAudioSources[musicAudioSourceType].clip = MusicAudioClips[audioClipType];
                     MusicAudioSources[musicAudioSourceType].loop = isLoop;
-                    FadeInAudio(MusicAudioSources[musicAudioSourceType], volume2, fadeTime);
+                    FadeInAudio(MusicAudioSources[musicAudioSourceType], sourceVolume, fadeTime);
                 }
                 else
                 {
                     MusicAudioSources[musicAudioSourceType].clip = MusicAudioClips[audioClipType];
-                    MusicAudioSources[musicAudioSourceType].volume = volume2;
+                    MusicAudioSources[musicAudioSourceType].volume = sourceVolume;
                     MusicAudioSources[musicAudioSourceType].loop = isLoop;
                     MusicAudioSources[musicAudioSourceType].Play(delay);
                 }
@@ -383,21 +383,21 @@ namespace Assets.Scripts.Controllers.Audio
             
             // This scales the same way as the music volume: requested volume times the saved
             // effect volume, floored at 0.1 when the result is zero or below.
-            float volume2 = volume / (1f / effectVolume);
-            if (volume2 <= 0)
-                volume2 = .1f;
+            float sourceVolume = volume / (1f / effectVolume);
+            if (sourceVolume <= 0)
+                sourceVolume = .1f;
             
             if (fade)
             {
                 EffectAudioSources[effectAudioSourceType].clip = EffectAudioClips[effectAudioClipType];
                 EffectAudioSources[effectAudioSourceType].volume = 0;
                 EffectAudioSources[effectAudioSourceType].loop = isLoop;
-                FadeInAudio(EffectAudioSources[effectAudioSourceType], volume2, fadeTime);
+                FadeInAudio(EffectAudioSources[effectAudioSourceType], sourceVolume, fadeTime);
             }
             else
             {
                 EffectAudioSources[effectAudioSourceType].clip = EffectAudioClips[effectAudioClipType];
-                EffectAudioSources[effectAudioSourceType].volume = volume2;
+                EffectAudioSources[effectAudioSourceType].volume = sourceVolume;
                 EffectAudioSources[effectAudioSourceType].loop = isLoop;
                 EffectAudioSources[effectAudioSourceType].Play(delay);
             }
@@ -416,21 +416,21 @@ namespace Assets.Scripts.Controllers.Audio
             // volume is at or below 0.1. Such a volume reaches the 0.1 floor and still plays
             // quietly.
             float effectVolume = GetVoiceVolume(VoiceTypes.Effect);
-            float volume2 = volume / (1f / effectVolume);
-            if (volume2 <= 0)
-                volume2 = .1f;
+            float sourceVolume = volume / (1f / effectVolume);
+            if (sourceVolume <= 0)
+                sourceVolume = .1f;
             
             if (fade)
             {
                 effectAudioSource.clip = EffectAudioClips[effectAudioClipType];
                 effectAudioSource.volume = 0;
                 effectAudioSource.loop = isLoop;
-                FadeInAudio(effectAudioSource, volume2, fadeTime);
+                FadeInAudio(effectAudioSource, sourceVolume, fadeTime);
             }
             else
             {
                 effectAudioSource.clip = EffectAudioClips[effectAudioClipType];
-                effectAudioSource.volume = volume2;
+                effectAudioSource.volume = sourceVolume;
                 effectAudioSource.loop = isLoop;
                 effectAudioSource.Play(delay);
             }
@@ -651,17 +651,17 @@ namespace Assets.Scripts.Controllers.Audio
             }
 
             // A GarbebexAudioController must sit on the same GameObject, or the calls below throw.
-            GarbebexAudioController lac = GetComponent<GarbebexAudioController>();
+            var garbebexAudioController = GetComponent<GarbebexAudioController>();
             // Any audible volume change restarts the music for the current state: main menu music
             // outside GameCycle, or the current level's music inside it.
             if (GameController.CurrentGameState != GameStates.GameCycle && value > 0.1f)
             {
-                lac.PlayMainMenuMusic();
+                garbebexAudioController.PlayMainMenuMusic();
             }
 			if (GameController.CurrentGameState == GameStates.GameCycle && value > 0.1f)
 			{
 				if (_garbebex.GameController != null)
-					lac.GameControllerOnLevelLoaded(_garbebex.GameController.CurrentLevelController.LevelId);
+					garbebexAudioController.GameControllerOnLevelLoaded(_garbebex.GameController.CurrentLevelController.LevelId);
 			}
 
         }
@@ -769,12 +769,12 @@ namespace Assets.Scripts.Controllers.Audio
                     newMusicSource.volume = 1f;
                     newMusicSource.loop = false;
                     
-                    var musicBuffers = Enum.GetNames(typeof(MusicAudioSourceTypes));
-                    for (int j = 0; j < musicBuffers.Length; j++)
+                    var musicSourceTypeNames = Enum.GetNames(typeof(MusicAudioSourceTypes));
+                    for (int j = 0; j < musicSourceTypeNames.Length; j++)
                     {
-                        if (tempMusicSourceKeys[i] == musicBuffers[j])
+                        if (tempMusicSourceKeys[i] == musicSourceTypeNames[j])
                         {
-                            var tempMusicEnum = (MusicAudioSourceTypes) Enum.Parse(typeof(MusicAudioSourceTypes), musicBuffers[j]);
+                            var tempMusicEnum = (MusicAudioSourceTypes) Enum.Parse(typeof(MusicAudioSourceTypes), musicSourceTypeNames[j]);
                             if (MusicAudioSources.ContainsKey(tempMusicEnum))
                             {
                                 MusicAudioSources[tempMusicEnum] = newMusicSource;
@@ -818,12 +818,12 @@ namespace Assets.Scripts.Controllers.Audio
                     newEffectSource.volume = 1f;
                     newEffectSource.loop = false;
                     
-                    var effectBuffers = Enum.GetNames(typeof(EffectAudioSourceTypes));
-                    for (int j = 0; j < effectBuffers.Length; j++)
+                    var effectSourceTypeNames = Enum.GetNames(typeof(EffectAudioSourceTypes));
+                    for (int j = 0; j < effectSourceTypeNames.Length; j++)
                     {
-                        if (tempEffectSourceKeys[i] == effectBuffers[j])
+                        if (tempEffectSourceKeys[i] == effectSourceTypeNames[j])
                         {
-                            var tempEffectEnum = (EffectAudioSourceTypes) Enum.Parse(typeof(EffectAudioSourceTypes), effectBuffers[j]);
+                            var tempEffectEnum = (EffectAudioSourceTypes) Enum.Parse(typeof(EffectAudioSourceTypes), effectSourceTypeNames[j]);
                             if (EffectAudioSources.ContainsKey(tempEffectEnum))
                             {
                                 EffectAudioSources[tempEffectEnum] = newEffectSource;

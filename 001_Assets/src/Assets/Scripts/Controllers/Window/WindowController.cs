@@ -89,16 +89,16 @@ namespace Assets.Scripts.Controllers.Window
 			//Check if it is about to open the same window
 			PreviousWindow = CurrentWindow;
 				
-			GarbebexWindow luckyWindow = GetWindow(window);
+			GarbebexWindow garbebexWindow = GetWindow(window);
 			// The cast to UnityEngine.Object uses Unity's null check, which also catches destroyed
 			// windows, not just missing ones.
-			if (!(luckyWindow as UnityEngine.Object))
+			if (!(garbebexWindow as UnityEngine.Object))
             {
                 Debug.LogWarning("WindowController.cs >> GarbebexWindow is null for > " + window);
 				return;
 			}
             FireWindowOpening(window);
-            luckyWindow.gameObject.SetActive (true);
+            garbebexWindow.gameObject.SetActive (true);
 			CurrentWindow = window;
 			// Closing only when the window differs, since closing the window just opened would
 			// hide it again.
@@ -116,8 +116,8 @@ namespace Assets.Scripts.Controllers.Window
         public void OpenWindowWithParallax(MainWindows window, WindowParallaxDirections windowParallaxDirection, Action actionToInvoke = null)
         {
             PreviousWindow = CurrentWindow;
-            GarbebexWindow luckyWindow = GetWindow(window);
-            if (!(luckyWindow as UnityEngine.Object))
+            GarbebexWindow garbebexWindow = GetWindow(window);
+            if (!(garbebexWindow as UnityEngine.Object))
             {
                 Debug.LogWarning("WindowController.cs >> GarbebexWindow is null for > " + window);
                 return;
@@ -125,7 +125,7 @@ namespace Assets.Scripts.Controllers.Window
 
             ShowBackgroundMask();
             FireWindowOpening(window);
-            luckyWindow.gameObject.SetActive(true);
+            garbebexWindow.gameObject.SetActive(true);
             CurrentWindow = window;
         }
 
@@ -231,8 +231,8 @@ namespace Assets.Scripts.Controllers.Window
 		public void CloseWindow(MainWindows window, Action actionToInvoke = null)
 		{
 
-			GarbebexWindow luckyWindow = GetWindow(window);
-			if (!(luckyWindow as UnityEngine.Object))
+			GarbebexWindow garbebexWindow = GetWindow(window);
+			if (!(garbebexWindow as UnityEngine.Object))
 			{
 				Debug.LogWarning("WindowController.cs >> GarbebexWindow is null for > " + window);
 				return;
@@ -240,7 +240,7 @@ namespace Assets.Scripts.Controllers.Window
 
 		    FireWindowClosing(window);
 
-			luckyWindow.gameObject.SetActive (false);
+			garbebexWindow.gameObject.SetActive (false);
 
             // The mask is hidden on every close, even if another window opened with parallax still
             // shows.

@@ -8,19 +8,19 @@ namespace Assets.Scripts.Helpers.ChainableEventSystem
     public class GameObjectActivenessChainableEvent : ChainableEvent
     {
         private readonly GameObject _gameObject;
-        private readonly bool _boolean;
+        private readonly bool _active;
 
-        public GameObjectActivenessChainableEvent(GameObject gameObject, bool boolean)
+        public GameObjectActivenessChainableEvent(GameObject gameObject, bool active)
         {
             _gameObject = gameObject;
-            _boolean = boolean;
+            _active = active;
         }
 
         public override void Begin()
         {
             base.Begin();
 
-            _gameObject.SetActive(_boolean);
+            _gameObject.SetActive(_active);
         }
     }
 }

@@ -41,7 +41,7 @@ namespace Assets.Scripts.Behaviours.Characters.Abilities
             {
                 // A related ability stays off when its stored AbilityState is false. With no
                 // stored state it counts as unlocked.
-                var charAbilitySatate = _baseCharacterBehaviour.AbilityStates.Values.ToList()
+                var charAbilityState = _baseCharacterBehaviour.AbilityStates.Values.ToList()
                     .Find(abs => abs.GetBaseAbility() == relatedPhysic);
 
                 // JumpAbility is always switched by isEnabled, so an ability state that is false
@@ -49,10 +49,10 @@ namespace Assets.Scripts.Behaviours.Characters.Abilities
                 if (relatedPhysic is JumpAbility)
                 {
                     relatedPhysic.enabled = isEnabled;
-                    ((JumpAbility) relatedPhysic).CanDoubleJump = charAbilitySatate == null || charAbilitySatate.State;
+                    ((JumpAbility) relatedPhysic).CanDoubleJump = charAbilityState == null || charAbilityState.State;
                 }
                 else
-                    relatedPhysic.enabled = (charAbilitySatate == null || charAbilitySatate.State) &&
+                    relatedPhysic.enabled = (charAbilityState == null || charAbilityState.State) &&
                                             isEnabled;
             }
         }

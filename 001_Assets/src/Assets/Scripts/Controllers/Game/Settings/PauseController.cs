@@ -89,7 +89,7 @@ namespace Assets.Scripts.Controllers.Game.Settings
 				var entry = _animator.AnimationState.SetAnimation(0, ExitAnimation, false);
 				if (callback != null)
 				{
-					entry.Complete += fl =>
+					entry.Complete += trackEntry =>
 					                  {
 						                  callback();
 						                  gameObject.SetActive(false);

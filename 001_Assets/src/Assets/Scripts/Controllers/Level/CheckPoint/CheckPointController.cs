@@ -22,7 +22,7 @@ namespace Assets.Scripts.Controllers.Level.CheckPoint
 			_gameController = Garbebex.Instance.GameController;
 		}
 
-		public void RegisterLevelPinItem(CheckPointItem checkPointItem)
+		public void RegisterCheckPointItem(CheckPointItem checkPointItem)
 		{
 			if (_checkPointItems == null)
 			{

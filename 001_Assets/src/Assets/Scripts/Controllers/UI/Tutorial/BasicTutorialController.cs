@@ -66,11 +66,11 @@ namespace Assets.Scripts.Controllers.UI.Tutorial
             StopAllCoroutines();
         }
 
-        private void SetGameObjectsActiveness(bool b)
+        private void SetGameObjectsActiveness(bool isActive)
         {
-            Animator.gameObject.SetActive(b);
-            TextTutorialLeft.gameObject.SetActive(b);
-            TextTutorialRight.gameObject.SetActive(b);
+            Animator.gameObject.SetActive(isActive);
+            TextTutorialLeft.gameObject.SetActive(isActive);
+            TextTutorialRight.gameObject.SetActive(isActive);
         }
 
         private void BeginTutorial()

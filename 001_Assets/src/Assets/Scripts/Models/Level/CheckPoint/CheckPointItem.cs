@@ -41,7 +41,7 @@ namespace Assets.Scripts.Models.Level.CheckPoint
 			_checkPointController = GetComponentInParent<CheckPointController>();
 			// Registration happens before ResetVariables, so the controller sees the object before
 			// it is renamed.
-			_checkPointController.RegisterLevelPinItem(this);
+			_checkPointController.RegisterCheckPointItem(this);
 			ResetVariables();
 		}
 

@@ -63,13 +63,13 @@ namespace Assets.Scripts.Behaviours.Characters.Abilities.Action
 
             float horizontalVelocity, verticalVelocity;
 
-            var currentHorizontalRotation = _playerInput.GetAxisRaw("Move");
+            var horizontalAxisRaw = _playerInput.GetAxisRaw("Move");
 
             // Input toward the current facing gives the stronger "towards" jump (9 horizontal);
             // any other input gives 7. Both launch with 8 vertical.
             if ((int) _baseCharacterBehaviour.CurrentHorizontalRotation == (int) HorizontalRotation.Left)
             {
-                if (currentHorizontalRotation < 0f)
+                if (horizontalAxisRaw < 0f)
                 {
                     horizontalVelocity = _wallJumpTowardsHorizontalVelocity;
                     verticalVelocity = _wallJumpTowardsVerticalVelocity;
@@ -82,7 +82,7 @@ namespace Assets.Scripts.Behaviours.Characters.Abilities.Action
             }
             else
             {
-                if (currentHorizontalRotation > 0f)
+                if (horizontalAxisRaw > 0f)
                 {
                     horizontalVelocity = _wallJumpTowardsHorizontalVelocity;
                     verticalVelocity = _wallJumpTowardsVerticalVelocity;

@@ -96,7 +96,7 @@ namespace Assets.Scripts.Controllers.UI.Common.Board
             TrackEntry currentTrackEntry = _animator.AnimationState.SetAnimation(0, ExitAnimation, false);
             if (actionToInvoke != null)
             {
-                currentTrackEntry.Complete += fl =>
+                currentTrackEntry.Complete += trackEntry =>
                 {
                     gameObject.SetActive(false);
                     _isActive = false;
