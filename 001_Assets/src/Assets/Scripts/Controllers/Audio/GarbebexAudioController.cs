@@ -478,7 +478,7 @@ namespace Assets.Scripts.Controllers.Audio
             // Gives an offset of 0 to 4 from CoinCollect1, so the five coin clips must stay
             // consecutive in the enum.
             var randomNumber = UnityEngine.Random.Range(0, 5);
-            AudioController.PlayEffect(FindAvailableAudioSource(), EffectAudioClipTypes.CoinCollect1 + (int) randomNumber);
+            AudioController.PlayEffect(FindAvailableAudioSource(), EffectAudioClipTypes.CoinCollect1 + randomNumber);
         }
 
         /// <summary>

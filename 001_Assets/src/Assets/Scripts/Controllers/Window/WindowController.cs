@@ -53,7 +53,7 @@ namespace Assets.Scripts.Controllers.Window
                 _currentWindowId = value;
                 if (WindowChanged != null)
                 {
-                    WindowChanged((ParallaxWindows)(byte)value);
+                    WindowChanged((ParallaxWindows)value);
                 }
             }
         }
@@ -90,9 +90,8 @@ namespace Assets.Scripts.Controllers.Window
 			PreviousWindow = CurrentWindow;
 				
 			GarbebexWindow garbebexWindow = GetWindow(window);
-			// The cast to UnityEngine.Object uses Unity's null check, which also catches destroyed
-			// windows, not just missing ones.
-			if (!(garbebexWindow as UnityEngine.Object))
+			// Unity's null check also catches destroyed windows, not just missing ones.
+			if (!garbebexWindow)
             {
                 Debug.LogWarning("WindowController.cs >> GarbebexWindow is null for > " + window);
 				return;
@@ -117,7 +116,7 @@ namespace Assets.Scripts.Controllers.Window
         {
             PreviousWindow = CurrentWindow;
             GarbebexWindow garbebexWindow = GetWindow(window);
-            if (!(garbebexWindow as UnityEngine.Object))
+            if (!garbebexWindow)
             {
                 Debug.LogWarning("WindowController.cs >> GarbebexWindow is null for > " + window);
                 return;
@@ -161,7 +160,7 @@ namespace Assets.Scripts.Controllers.Window
 
                 // Id 3 maps to Episode1 (value 1), so id minus 2 is the episode just left; moving
                 // past id 3 needs its coins collected.
-                var prevEpisodeType = (EpisodeTypes)((int)CurrentWindowId - 2);
+                var prevEpisodeType = (EpisodeTypes)(CurrentWindowId - 2);
                 if (CurrentWindowId + 1 > 3 && !_garbebex.UserData.IsCollectedCoinAmountEnoughToPassNextLevel(prevEpisodeType))
                 {
                     _garbebex.CommonUIController.PopupController.RequireCoinPopupController.Show();
@@ -232,7 +231,7 @@ namespace Assets.Scripts.Controllers.Window
 		{
 
 			GarbebexWindow garbebexWindow = GetWindow(window);
-			if (!(garbebexWindow as UnityEngine.Object))
+			if (!garbebexWindow)
 			{
 				Debug.LogWarning("WindowController.cs >> GarbebexWindow is null for > " + window);
 				return;

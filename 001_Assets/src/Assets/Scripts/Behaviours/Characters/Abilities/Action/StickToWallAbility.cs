@@ -57,7 +57,7 @@ namespace Assets.Scripts.Behaviours.Characters.Abilities.Action
                     var horizontalAxisRaw = _playerInput.GetAxisRaw("Move");
                     var movementAxisActiveTime = _playerInput.GetAxisTimeActive("Move");
 
-                    if ((int) _baseCharacterBehaviour.CurrentHorizontalRotation == (int) HorizontalRotation.Left)
+                    if (_baseCharacterBehaviour.CurrentHorizontalRotation == HorizontalRotation.Left)
                     {
                         // Dropping requires input pointing away from the wall, the opposite of the
                         // facing, held longer than 0.1 s, so a brief tap does not detach the

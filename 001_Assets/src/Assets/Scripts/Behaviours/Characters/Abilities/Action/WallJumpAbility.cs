@@ -67,7 +67,7 @@ namespace Assets.Scripts.Behaviours.Characters.Abilities.Action
 
             // Input toward the current facing gives the stronger "towards" jump (9 horizontal);
             // any other input gives 7. Both launch with 8 vertical.
-            if ((int) _baseCharacterBehaviour.CurrentHorizontalRotation == (int) HorizontalRotation.Left)
+            if (_baseCharacterBehaviour.CurrentHorizontalRotation == HorizontalRotation.Left)
             {
                 if (horizontalAxisRaw < 0f)
                 {
