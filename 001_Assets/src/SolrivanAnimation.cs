@@ -51,7 +51,7 @@ public class SolrivanAnimation : MonoBehaviour
         }
 
 
-        LTDescr move = LeanTween.moveLocal(gameObjectToMove, to, moveTime)
+        LeanTween.moveLocal(gameObjectToMove, to, moveTime)
            .setFrom(from)
            .setDelay(delay)
            .setEase(leanTweenType)
@@ -92,7 +92,7 @@ public class SolrivanAnimation : MonoBehaviour
         }
 
 
-        LTDescr move = LeanTween.moveLocalX(gameObjectToMove, to, moveTime)
+        LeanTween.moveLocalX(gameObjectToMove, to, moveTime)
             .setFrom(from)
             .setDelay(delay)
             .setEase(leanTweenType)
@@ -129,7 +129,7 @@ public class SolrivanAnimation : MonoBehaviour
         }
 
 
-        LTDescr move = LeanTween.moveLocalY(gameObjectToMove, to, moveTime)
+        LeanTween.moveLocalY(gameObjectToMove, to, moveTime)
             .setFrom(from)
             .setDelay(delay)
             .setEase(leanTweenType)
@@ -167,7 +167,7 @@ public class SolrivanAnimation : MonoBehaviour
         }
 
 
-        LTDescr scale = LeanTween.scale(gameObjectToScale, to, scaleTime)
+        LeanTween.scale(gameObjectToScale, to, scaleTime)
             .setFrom(from)
             .setDelay(delay)
             .setEase(leanTweenType)

@@ -669,8 +669,7 @@ namespace Assets.Scripts.Controllers.Audio
         public float GetVoiceVolume(VoiceTypes voiceType)
         {
             // Both volumes default to 1 when nothing is saved yet.
-            var volume = voiceType == VoiceTypes.Effect ? ObscuredPrefs.GetFloat("EffectVolume", 1f) : ObscuredPrefs.GetFloat("MusicVolume", 1f);
-            return volume;
+            return voiceType == VoiceTypes.Effect ? ObscuredPrefs.GetFloat("EffectVolume", 1f) : ObscuredPrefs.GetFloat("MusicVolume", 1f);
         }
 
         private void SetEffectAudioSourcesVolumes(float effectVolume)

@@ -129,11 +129,8 @@ namespace Assets.Scripts.Controllers.Level
 			// character.
 			_gameController.CharacterCameraController.gameObject.SetActive(false);
 			
-			var trans = _gameController.CharacterCameraController.transform;
-			var pos = position;
-
-			_gameController.CurrentCharacterBehaviour.transform.position = pos;
-			trans.position = pos;
+			_gameController.CurrentCharacterBehaviour.transform.position = position;
+			_gameController.CharacterCameraController.transform.position = position;
 
 			_gameController.CharacterCameraController.MoveCameraSharp(position);
 			_gameController.CharacterCameraController.gameObject.SetActive(true);

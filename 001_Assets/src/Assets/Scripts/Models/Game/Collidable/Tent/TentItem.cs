@@ -100,9 +100,7 @@ namespace Assets.Scripts.Models.Game.Collidable.Tent
             }
 
             // Spatter force calculations
-            var absVelY = Mathf.Abs(collision2D.relativeVelocity.y);
-
-            var spatterForce = absVelY;
+            var spatterForce = Mathf.Abs(collision2D.relativeVelocity.y);
             // Example: a landing speed of 7 plus the increment of 5 gives 12, which lies within
             // 5..15. A speed of 20 is capped at 15.
             spatterForce = Mathf.Clamp(spatterForce + SpatterIncrement, SpatterMinAmount, SpatterMaxAmount);
