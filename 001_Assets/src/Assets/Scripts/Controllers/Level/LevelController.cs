@@ -6,6 +6,7 @@ using Assets.Scripts.Controllers.Level.EnvironmentObjects;
 using Assets.Scripts.Controllers.Level.LevelPart;
 using Assets.Scripts.Controllers.Level.Parallax;
 using Assets.Scripts.Controllers.Loading;
+using Assets.Scripts.Helpers.Constants;
 using Assets.Scripts.Helpers.Visual.Tint;
 using Assets.Scripts.Models.Level.CheckPoint;
 using GarbebexDll.Helpers.Enums;
@@ -200,8 +201,9 @@ namespace Assets.Scripts.Controllers.Level
 
 		private void SetCoinAmountText(int coinAmount)
 		{
-			// Formats with thousands separators against a fixed 150, such as 1,234/150.
-			_gameController.CoinAmountText.text = $"{coinAmount:n0}/150";
+			// Formats with thousands separators against the level's full coin amount, such as
+			// 1,234/150.
+			_gameController.CoinAmountText.text = $"{coinAmount:n0}/{GarbebexConstants.LevelTotalCoinAmount}";
 		}
 	}
 }

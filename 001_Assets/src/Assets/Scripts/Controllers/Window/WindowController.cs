@@ -70,7 +70,7 @@ namespace Assets.Scripts.Controllers.Window
         {
             currentParalaxWindow = _garbebex.WindowController.ParallaxWindowsList[1];
             // Id 2 is the main menu, so ParallaxWindowsList[1] is its screen.
-            CurrentWindowId = 2; //start from main menu
+            CurrentWindowId = (byte) ParallaxWindows.MainMenu;
         }
 		#endregion
 		#region Custom Methods
@@ -161,7 +161,7 @@ namespace Assets.Scripts.Controllers.Window
                 // Id 3 maps to Episode1 (value 1), so id minus 2 is the episode just left; moving
                 // past id 3 needs its coins collected.
                 var prevEpisodeType = (EpisodeTypes)(CurrentWindowId - 2);
-                if (CurrentWindowId + 1 > 3 && !_garbebex.UserData.IsCollectedCoinAmountEnoughToPassNextLevel(prevEpisodeType))
+                if (CurrentWindowId + 1 > (int) ParallaxWindows.Episode1 && !_garbebex.UserData.IsCollectedCoinAmountEnoughToPassNextLevel(prevEpisodeType))
                 {
                     _garbebex.CommonUIController.PopupController.RequireCoinPopupController.Show();
                     return;
@@ -179,11 +179,11 @@ namespace Assets.Scripts.Controllers.Window
 
             // The gold indicator shows only on the first episode screen, after half a second so
             // the camera slide is under way; above 3 it is left as is.
-            if (CurrentWindowId == 3)
+            if (CurrentWindowId == (int) ParallaxWindows.Episode1)
             {
                 CoroutineController.DoAfterGivenTime(.5f, _garbebex.MainMenuController.EpisodeGoldIndicator.Show);
             }
-            else if(CurrentWindowId < 3)
+            else if(CurrentWindowId < (int) ParallaxWindows.Episode1)
             {
                 _garbebex.MainMenuController.EpisodeGoldIndicator.Hide();
             }
@@ -210,11 +210,11 @@ namespace Assets.Scripts.Controllers.Window
 
             FireParallaxWindowChanged(CurrentWindowId);
 
-            if (CurrentWindowId == 3)
+            if (CurrentWindowId == (int) ParallaxWindows.Episode1)
             {
                 CoroutineController.DoAfterGivenTime(.5f, _garbebex.MainMenuController.EpisodeGoldIndicator.Show);
             }
-            else if (CurrentWindowId < 3)
+            else if (CurrentWindowId < (int) ParallaxWindows.Episode1)
             {
                 _garbebex.MainMenuController.EpisodeGoldIndicator.Hide();
             }

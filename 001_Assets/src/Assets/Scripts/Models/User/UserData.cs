@@ -90,8 +90,8 @@ namespace Assets.Scripts.Models.User {
 
 		private Dictionary<int, int> DeserializeLevelCoinAmountDictionary() {
 			var dictionary = new Dictionary<int, int>();
-			for(int i = 12, j = 1; j <= i; j++) {
-				dictionary.Add(j, GetLevelCoinAmount(j));
+			for(int levelId = 1; levelId <= GarbebexConstants.TotalLevelCount; levelId++) {
+				dictionary.Add(levelId, GetLevelCoinAmount(levelId));
 			}
 			return dictionary;
 		}
@@ -110,10 +110,10 @@ namespace Assets.Scripts.Models.User {
 		public int GetEpisodeCoinAmount(EpisodeTypes episodeType) {
 			var totalCoinAmount = 0;
 			var index = (int)episodeType;
-			if (index <= 3) {
+			if (index <= GarbebexConstants.EpisodeCount) {
 				// Episode index 2 sums levels 8, 7, 6 and 5, index 3 levels 12 to 9; above 3 it returns 0.
-				var lastLevelId = index * 4;
-				for(int i = lastLevelId; i > lastLevelId - 4; i--) {
+				var lastLevelId = index * GarbebexConstants.LevelCountInEachEpisode;
+				for(int i = lastLevelId; i > lastLevelId - GarbebexConstants.LevelCountInEachEpisode; i--) {
 					totalCoinAmount += GetLevelCoinAmount(i);
 				}
 			}
@@ -132,11 +132,11 @@ namespace Assets.Scripts.Models.User {
 		public int GetMaxAchievedEpisodeId() {
 			// Integer division: levels 0–7 give episode 1, 8–11 give 2, 12–15 give 3, and anything
 			// higher falls back to 1.
-			if (MaxAchievedLevelId / 4 < 1)
+			if (MaxAchievedLevelId / GarbebexConstants.LevelCountInEachEpisode < 1)
 				return 1;
-			if (MaxAchievedLevelId / 4 > 1 && MaxAchievedLevelId / 4 <= 2)
+			if (MaxAchievedLevelId / GarbebexConstants.LevelCountInEachEpisode > 1 && MaxAchievedLevelId / GarbebexConstants.LevelCountInEachEpisode <= 2)
 				return 2;
-			if (MaxAchievedLevelId / 4 > 2 && MaxAchievedLevelId / 4 <= 3)
+			if (MaxAchievedLevelId / GarbebexConstants.LevelCountInEachEpisode > 2 && MaxAchievedLevelId / GarbebexConstants.LevelCountInEachEpisode <= 3)
 				return 3;
 			
 			return 1;
@@ -145,7 +145,7 @@ namespace Assets.Scripts.Models.User {
 		public bool IsCollectedCoinAmountEnoughToPassNextLevel(EpisodeTypes episodeType) {
 			// The disable flag skips every check; Episode3 also needs level 12 reached.
 			return IsCoinCheckDisable || (GetEpisodeCoinAmount(episodeType) >= GarbebexConstants.TotalCoinAmountToPassEpisodeDict[episodeType]
-				&& !(episodeType == EpisodeTypes.Episode3 && MaxAchievedLevelId < 12));
+				&& !(episodeType == EpisodeTypes.Episode3 && MaxAchievedLevelId < GarbebexConstants.TotalLevelCount));
 		}
 
 		/// <summary>
@@ -158,8 +158,8 @@ namespace Assets.Scripts.Models.User {
 			// The setter below only accepts higher values, so this drops the field under the
 			// default 0 and lets Initialize write 0 back.
 			_maxAchievedLevelId = -1;
-			for(int i = 12, j = 1; j <= i; j++) {
-				ClearLevelCoinAmount(j);
+			for(int levelId = 1; levelId <= GarbebexConstants.TotalLevelCount; levelId++) {
+				ClearLevelCoinAmount(levelId);
 			}
 			Initialize();
 		}

@@ -1,5 +1,6 @@
 using Assets.Scripts.Controllers.Audio;
 using Assets.Scripts.Controllers.LevelSelect;
+using Assets.Scripts.Helpers.Constants;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
@@ -93,8 +94,8 @@ namespace Assets.Scripts.Models.LevelSelect.LevelPin
 		/// </summary>
 		public void SetCollectedCoinAmount()
 		{
-			// The total is fixed at 150; locked pins always show 0/150.
-			CoinText.text = _isPinActive ? string.Format("{0}/{1}", _garbebex.UserData.GetLevelCoinAmount(LevelId), 150) : string.Format("{0}/{1}", "0", 150);
+			// The total is the level's full coin amount; locked pins always show 0 of it.
+			CoinText.text = _isPinActive ? string.Format("{0}/{1}", _garbebex.UserData.GetLevelCoinAmount(LevelId), GarbebexConstants.LevelTotalCoinAmount) : string.Format("{0}/{1}", "0", GarbebexConstants.LevelTotalCoinAmount);
 		}
 	}
 }

@@ -46,7 +46,7 @@ namespace Assets.Scripts.Models.Game.Collidable.Obstacle
         /// </summary>
         protected void Awake()
         {
-            ObstacleId = 10;
+            ObstacleId = (int)ObstacleTypes.Crusher;
             ObstacleType = ObstacleTypes.Crusher;
 
             Name = "Crusher";

@@ -17,7 +17,7 @@ namespace Assets.Scripts.Models.Game.Collidable.Obstacle.DieObstacles.Nail
             base.Awake();
 
             // Fixed identity values for the nail obstacle.
-            ObstacleId = 60;
+            ObstacleId = (int)ObstacleTypes.Nail;
             ObstacleType = ObstacleTypes.Nail;
             Name = "Nail";
             Description = "This is Nail";

@@ -70,7 +70,7 @@ namespace Assets.Scripts.Models.Game.Collidable.Obstacle.DieObstacles.Rat
         {
             base.Awake();
 
-            ObstacleId = 170;
+            ObstacleId = (int)ObstacleTypes.Rat;
             ObstacleType = ObstacleTypes.Rat;
             Name = "Rat";
             Description = "This is Rat";

@@ -27,7 +27,7 @@ namespace Assets.Scripts.Models.Game.Collidable.Obstacle.DieObstacles.Vulture
         {
             base.Awake();
 
-            ObstacleId = 160;
+            ObstacleId = (int)ObstacleTypes.Vulture;
             ObstacleType = ObstacleTypes.Vulture;
             Name = "Vulture";
             Description = "This is Vulture";
@@ -74,7 +74,7 @@ namespace Assets.Scripts.Models.Game.Collidable.Obstacle.DieObstacles.Vulture
                 var gap = Time.time - _lastWaitTime;
 
                 // A fixed half-second pause at the start of a chase before it starts moving.
-                var isCooldown = gap >= 0.5f;
+                var isCooldown = gap >= _waitTime;
 
                 if (!isCooldown) return;
 
@@ -200,7 +200,7 @@ namespace Assets.Scripts.Models.Game.Collidable.Obstacle.DieObstacles.Vulture
 
                 // On arriving within 0.2 units of home, the fall back ends. The return-home time
                 // is recorded for the chase cooldown, and speed is restored.
-                if (_onFallBack && distance < 0.2f)
+                if (_onFallBack && distance < _returnTargetOffset)
                 {
                     _lastFallBackTime = Time.time;
                     _onFallBack = false;
@@ -259,7 +259,7 @@ namespace Assets.Scripts.Models.Game.Collidable.Obstacle.DieObstacles.Vulture
             var distance = Vector2.Distance(transform.position, _targetPos);
             var gap = Time.time - _lastAttackTime;
 
-            var isInPos = distance < 0.2f;
+            var isInPos = distance < _startAttackOffset;
             var isCooldown = gap >= Cooldown;
 
             return isInPos && isCooldown;
