@@ -1,4 +1,5 @@
 using Assets.Scripts;
+using Assets.Scripts.Behaviours.Characters.GarbebexCharacter;
 using Assets.Scripts.Controllers.Game;
 using Assets.Scripts.Controllers.Level;
 using Assets.Scripts.Models.Spine;
@@ -89,11 +90,11 @@ namespace Controllers.PopupNotification
             // character's states are expected to exist.
             level.OnLevelPrepared.AddListener(() =>
             {
-                Dictionary<Assets.Scripts.Behaviours.Characters.GarbebexCharacter.CharacterAbilityTypes, Assets.Scripts.Behaviours.Characters.GarbebexCharacter.CharacterAbilityState> abilityStates = Garbebex.Instance.GameController.CurrentCharacterBehaviour.AbilityStates;
-                foreach (KeyValuePair<Assets.Scripts.Behaviours.Characters.GarbebexCharacter.CharacterAbilityTypes, Assets.Scripts.Behaviours.Characters.GarbebexCharacter.CharacterAbilityState> abilityState in abilityStates)
+                Dictionary<CharacterAbilityTypes, CharacterAbilityState> abilityStates = Garbebex.Instance.GameController.CurrentCharacterBehaviour.AbilityStates;
+                foreach (KeyValuePair<CharacterAbilityTypes, CharacterAbilityState> abilityState in abilityStates)
                 {
                     // Copied to a local so each closure formats its own ability name.
-                    Assets.Scripts.Behaviours.Characters.GarbebexCharacter.CharacterAbilityTypes characterAbilityType = abilityState.Key;
+                    CharacterAbilityTypes characterAbilityType = abilityState.Key;
                     abilityState.Value.StateChangedEvent += (item, state) =>
                     {
                         // Only transitions to true are announced; losing an ability shows nothing.

@@ -1,5 +1,3 @@
-using Assets.Raldadex.CreaVideo.Args;
-
 namespace Assets.Raldadex.CreaVideo.Args
 {
     /// <summary>

@@ -44,8 +44,8 @@ namespace Assets.Scripts.Controllers.Audio
 
             _garbebex = Garbebex.Instance;
 
-            // These static events are subscribed here and never unsubscribed in the shown code, so
-            // a second instance would receive every event too.
+            // These static events are subscribed here and never unsubscribed, so a second instance
+            // would receive every event too.
             BaseCharacterBehaviour.CharacterStatusChangedEvent += CharacterStatusChangedEvent;
             BaseCharacterBehaviour.MoveStatusChanged += BaseCharacterBehaviourOnMoveStatusChanged;
             GameController.LevelLoaded += GameControllerOnLevelLoaded;

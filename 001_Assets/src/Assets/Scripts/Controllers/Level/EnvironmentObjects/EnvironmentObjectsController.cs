@@ -62,8 +62,8 @@ namespace Assets.Scripts.Controllers.Level.EnvironmentObjects
 
 		public void RegisterAllItems()
 		{
-			// Reaches every child with a RegisterToEnvironmentObjects method, including inactive
-			// ones? No; BroadcastMessage only reaches active objects.
+			// Reaches every active child with a RegisterToEnvironmentObjects method; BroadcastMessage
+			// skips inactive ones.
 			BroadcastMessage("RegisterToEnvironmentObjects");
 		}
 

@@ -3,7 +3,7 @@ using System;
 namespace Assets.Scripts.Helpers.ChainableEventSystem.Holders
 {
     /// <summary>
-    /// Marks a field with a vertical-layout flag; no use is shown here.
+    /// Marks a field with a vertical-layout flag.
     /// </summary>
     public class SceneSettableAttribute : Attribute
     {
